@@ -1,0 +1,29 @@
+using RSG;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using LuaInterface;
+using Newtonsoft.Json;
+using Spine;
+using System.Numerics;
+using Spine.Unity;
+using Dreamteck.Splines.Primitives;
+
+public class NewbieEquipSystem : BaseSystem   {
+
+    public override IPromise DoInit () {
+        GameObject mediator = GameObject.Instantiate(app.assetSystem.LoadGameObject("NewbieEquip/Prefabs/NewbieEquipView"));
+        app.layerSystem.addToUILayer(mediator.GetComponent<RectTransform>());
+        AddMediator(mediator.GetComponent<NewbieEquipMediator>());
+        return base.DoInit();
+    }
+
+    public override IPromise DoStart() {
+        app.adSystem.ShowScreenInsertion();
+        return base.DoStart();
+    }
+
+    public override IPromise DoStop() {
+        return base.DoStop(); 
+    }
+}

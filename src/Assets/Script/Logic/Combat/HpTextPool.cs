@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class HpTextPool
+{
+    private static List<HpTextItemMediator> pool = new List<HpTextItemMediator> ();
+    private static GameObject prefab;
+    private static Transform parant;
+
+    public static void Init (GameObject gameObject, Transform parantTrans, int num)
+    {
+        parant = parantTrans;
+        prefab = gameObject;
+        for (int i = 0; i < num; i++) {
+            CreateItem ();
+        }
+    }
+
+    private static void CreateItem ()
+    {
+        Transform obj = GameObject.Instantiate (prefab).transform;
+        HpTextItemMediator mediator = obj.GetComponent <HpTextItemMediator> ();
+        mediator.worldCamera = GameObject.Find ("Main Camera").transform;
+        if (parant != null) {
+            obj.SetParent (parant);
+        }
+        Release (mediator);
+    }
+
+    public static HpTextItemMediator Get ()
+    {
+        if (pool.Count <= 0) {
+            CreateItem ();
+        }
+        HpTextItemMediator item = pool [0];
+        item.gameObject.SetActive (true);
+        pool.RemoveAt (0);
+        return item;
+    }
+
+    public static void Release (HpTextItemMediator item)
+    {
+        pool.Add (item);
+        item.transform.Translate (-1000, 1000, 1000);
+        item.gameObject.SetActive (false);
+        item.offsetY = 1;
+    }
+
+    public static void Destroy ()
+    {
+        pool.Clear ();
+    }
+}

@@ -1,0 +1,25 @@
+using system.resource.config;
+using RSG;
+using UnityEngine;
+
+public class BuyDiamondSystem : BaseSystem
+{
+    public override IPromise DoInit()
+    {
+        var view = GameObject.Instantiate(app.assetSystem.LoadGameObject("BuyDiamond/Prefabs/BuyDiamond"));
+        app.layerSystem.addToUILayer(view.GetComponent<RectTransform>());
+        AddMediator(view.GetComponent<BuyDiamondMediator>());
+        return base.DoInit();
+    }
+
+    public override IPromise DoStart()
+    {
+        app.adSystem.ShowScreenInsertion();
+        return base.DoStart();
+    }
+
+    public override IPromise DoStop()
+    {
+        return base.DoStop();
+    }
+}

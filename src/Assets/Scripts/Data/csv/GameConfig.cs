@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class GameConfig
+{
+    public int ID;
+
+    public int Value;
+}

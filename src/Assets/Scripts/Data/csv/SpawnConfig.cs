@@ -1,0 +1,7 @@
+public class PropSpawnConfig
+{
+    public int Id;
+
+    public float SpawnTime;
+
+}

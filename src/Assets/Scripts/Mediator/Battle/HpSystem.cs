@@ -1,0 +1,42 @@
+using UnityEngine;
+using RSG;
+
+public class HpSystem : BaseSystem, UpdateAble
+{
+
+    BattleData _battleData;
+
+    public override IPromise DoInit()
+    {
+        var battleData = stageData as BattleData;
+        _battleData = battleData;
+
+        GameObject canvas = GameObject.Find("WorldCanvas");
+        var m = canvas.GetComponent<HpMediator>();
+        AddMediator(m);
+
+        var m2 = canvas.GetComponent<BoxHpMediator>();
+        AddMediator(m2);
+        return base.DoInit();
+    }
+
+    public override IPromise DoStart()
+    {
+        return base.DoStart();
+    }
+
+    public override IPromise DoStop()
+    {
+        return base.DoStop();
+    }
+
+    public void frameUpdate(float delta)
+    {
+
+    }
+
+    public void secondUpdate()
+    {
+
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using RSG;
+
+public class PropSystem : BaseSystem, UpdateAble
+{
+
+    BattleData _battleData;
+
+    public override IPromise DoInit()
+    {
+        var battleData = stageData as BattleData;
+        _battleData = battleData;
+        
+
+        GameObject canvas = GameObject.Find("PropRoot");
+        var m=canvas.GetComponent<PropMediator>();
+        AddMediator(m);
+        return base.DoInit();
+    }
+
+    public override IPromise DoStart()
+    {
+        return base.DoStart();
+    }
+
+    public override IPromise DoStop()
+    {
+        return base.DoStop();
+    }
+
+    public void frameUpdate(float delta)
+    {
+
+    }
+
+    public void secondUpdate()
+    {
+
+    }
+}

@@ -1,0 +1,4 @@
+public class DeviceInfo
+{
+    public string device;
+}

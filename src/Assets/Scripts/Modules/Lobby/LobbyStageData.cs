@@ -1,0 +1,5 @@
+public class LobbyStageData: IData {
+
+    public bool isBattleFailed;
+
+}

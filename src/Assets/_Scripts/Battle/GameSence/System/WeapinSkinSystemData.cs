@@ -1,0 +1,5 @@
+public class WeapinSkinSystemData : IData
+{
+    public WeaponType defaultWeaponType;
+    public WeaponSkinInfo defaultSkin;
+}

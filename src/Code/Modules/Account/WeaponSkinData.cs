@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class WeaponSkinData:IData
+{
+    internal WeaponSkinInfo GetSkinById(GameApp app, int trialEquipSkin)
+    {
+        var skilConfig = app.configData.skinConfigs[trialEquipSkin];
+        return GetSkinById(weaponSkins[skilConfig.Type], skilConfig.ID);
+    }
+
+    public static WeaponSkinInfo GetSkinById(List<WeaponSkinInfo> list, int id)
+    {
+        int length = list.Count;
+        for (int i = 0; i < length; i++)
+        {
+            if (list[i].ID == id)
+                return list[i];
+        }
+        return null;
+    }
+
+    public Dictionary<WeaponType, List<WeaponSkinInfo>> weaponSkins = new Dictionary<WeaponType, List<WeaponSkinInfo>>();
+
+    public WeaponSkinInfo GetUsedSkinByType(WeaponType type)
+    {
+        for (int i = 0; i < weaponSkins[type].Count; i++)
+        {
+            if (weaponSkins[type][i].config.Type == type && weaponSkins[type][i].state == 2)
+            {
+                return weaponSkins[type][i];
+            }
+        }
+        return null;
+    }
+
+    public bool HasNewSkin(WeaponType type)
+    {
+        return false;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CON_Skill_2_CanUse : BTPrecondition
+{
+    public override bool IsTrue(BTWorkData wData)
+    {
+        AIEntityWorkingData data = wData.As<AIEntityWorkingData>();
+        SkillInfo skillInfo = data.player.GetComponent<SkillComponent>().getSkillByIndex(2);
+        return data.player.IsCanCast(skillInfo)
+            && data.skillTime <= 0;
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class CON_Skill_3_IsUsing : BTPrecondition
+{
+    public override bool IsTrue(BTWorkData wData)
+    {
+        AIEntityWorkingData data = wData.As<AIEntityWorkingData>();
+        var order = data.player.GetCurrentOrder();
+        if (order == null)
+        {
+            data.attackingTime = 0;
+            data.isAttacking = false;
+        }
+        var skill = data.player.GetComponent<SkillComponent>().getSkillByIndex(3);
+        return order != null && order.skill == skill;
+    }
+}

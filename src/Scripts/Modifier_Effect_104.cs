@@ -1,0 +1,28 @@
+public class Modifier_Effect_104 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source,BaseEntity target,SkillInfo skill, EffectConfig effect)
+    {
+        if(!ValidTarget(source,target,effect))
+        {
+            return;
+        }
+        ExecuteToTarget(source,target,skill,effect);
+    }
+
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target,  SkillInfo skill,  EffectConfig effect)
+    {
+        if(!ValidTarget(source,target,effect))
+        {
+            return;
+        }
+        ExecuteToTarget(source,target,skill,effect);
+    }
+
+    private void ExecuteToTarget(BaseEntity source,BaseEntity target,SkillInfo skill, EffectConfig effect)
+    {
+        if(target is BattleEntity && target.GetComponent<RoleStatusComponent>().isCanInterrupt())
+        {
+            target.CleanAction();
+        }
+    }
+}

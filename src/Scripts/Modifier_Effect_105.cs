@@ -1,0 +1,37 @@
+public class Modifier_Effect_105 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source,BaseEntity target,SkillInfo skill, EffectConfig effect)
+    {
+        if(!ValidTarget(source,target,effect))
+        {
+            return;
+        }
+        
+        if(target is BattleEntity)
+        {
+            var status = target.GetComponent<RoleStatusComponent>();
+            status.immuneHitMotion = status.immuneHitMotion + 1;
+            status.commit();
+        }
+    }
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if(!ValidTarget(source,target,effect))
+        {
+            return;
+        }
+        if(target is BattleEntity)
+        {
+            var status = target.GetComponent<RoleStatusComponent>();
+            status.immuneHitMotion = status.immuneHitMotion + 1;
+            status.commit();
+        }
+    }
+
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        var status = target.GetComponent<RoleStatusComponent>();
+        status.immuneHitMotion = status.immuneHitMotion - 1;
+        status.commit();
+    }
+}

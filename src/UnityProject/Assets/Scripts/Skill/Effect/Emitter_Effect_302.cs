@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// 生成实体特效
+/// </summary>
+public class Emitter_Effect_302 : BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        AttributeComponent sourceAttribute = source.GetComponent<AttributeComponent>();
+        BulletComponent sourlebulletcom = source.GetComponent<BulletComponent>();
+        IndicateComponent sourceicom = source.GetComponent<IndicateComponent>();
+        MoveComponent smovecom = source.GetComponent<MoveComponent>();
+        BuffComponent bufcom = source.GetComponent<BuffComponent>();
+        HeroModelComponent heroModelCom = source.GetComponent<HeroModelComponent>();
+        BulletEntity bulletEntity = new BulletEntity(source, skill, effect);
+        bulletEntity.time = skill.skillConfig.CastTime;
+        bulletEntity.commit();
+
+        bulletEntity.GetComponent<AttributeComponent>().attack.roleValue = GetFinalValue(sourceAttribute.attackValue, effect, skill.level);
+        //根据角色和instance的属性生成实体
+        MoveComponent entityMoveCom = bulletEntity.GetComponent<MoveComponent>();
+        entityMoveCom.pos = heroModelCom.bulletPos;
+        entityMoveCom.forward = smovecom.forward;
+        entityMoveCom.commit();
+        CastFollowMoveAction action = bulletEntity.GetAction<CastFollowMoveAction>();
+        action.setSourceMovecomponent(smovecom);
+        action.duration = skill.skillConfig.CastTime;
+        action.isComplete = false;
+        bulletEntity.AddAction(action);
+
+        //为effect绑定buff, 对自己就绑定自己的实体，对敌人就绑定给伤害的实体
+        GetBuffByEffect(source, bulletEntity, skill, effect);
+
+		//实体产生之前执行的buff(给自己离开即将结束的buff传递buff，配置到子弹里)
+		for (int i = 0; i < bufcom.buffs.Count; i++) {
+			if (bufcom.buffs[i].config.Occasion == ExecuteTime.ATTACK_BEFORE) {
+				SkillExecutor.ExecuteBuff(source, bulletEntity, bufcom.buffs[i]);
+			}
+		}
+
+        sourlebulletcom.addBullet(bulletEntity);
+        sourlebulletcom.commit();
+    }
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+
+    }
+
+    /// <summary>
+    /// 伤害目标
+    /// </summary>
+    private void ExecuteToTarget(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+
+    }
+}

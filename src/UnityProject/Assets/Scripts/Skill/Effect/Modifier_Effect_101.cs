@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// 修改器特效-免疫
+/// </summary>
+public class Modifier_Effect_101:BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        RoleStatusComponent targetAttribute;
+        targetAttribute = target.GetComponent<RoleStatusComponent>();
+        targetAttribute.invincible++;
+    }
+
+    /// <summary>
+    /// 执行buff
+    /// </summary>
+    /// <param name="source"></param>
+    /// <param name="target"></param>
+    /// <param name="skill"></param>
+    /// <param name="effect"></param>
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        RoleStatusComponent targetAttribute;
+        targetAttribute = target.GetComponent<RoleStatusComponent>();
+        targetAttribute.invincible++;
+    }
+
+    /// <summary>
+    /// 删除buff
+    /// </summary>
+    /// <param name="source"></param>
+    /// <param name="target"></param>
+    /// <param name="skill"></param>
+    /// <param name="effect"></param>
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        RoleStatusComponent targetAttribute;
+        targetAttribute = target.GetComponent<RoleStatusComponent>();
+        targetAttribute.invincible--;
+    }
+}

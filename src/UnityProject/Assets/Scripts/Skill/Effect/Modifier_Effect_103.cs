@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// 修改器特效-免控
+/// </summary>
+public class Modifier_Effect_103:BaseEffect
+{
+    public override void ExecuteSkill(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        //目前BOSS buff免打断了
+        if(target as BattleEntity !=null)
+        {
+            RoleStatusComponent targetAttribute = target.GetComponent<RoleStatusComponent>();
+            targetAttribute.immuneInterrupt++;
+            targetAttribute.commit();
+        }
+    }
+
+    /// <summary>
+    /// 执行buff
+    /// </summary>
+    /// <param name="source"></param>
+    /// <param name="target"></param>
+    /// <param name="skill"></param>
+    /// <param name="effect"></param>
+    public override void ExecuteBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        if (!ValidTarget(source, target, effect))
+        {
+            return;
+        }
+        if (target as BattleEntity != null)
+        {
+            RoleStatusComponent targetAttribute = target.GetComponent<RoleStatusComponent>();
+            targetAttribute.immuneInterrupt++;
+            targetAttribute.commit();
+        }
+    }
+
+    /// <summary>
+    /// 删除buff
+    /// </summary>
+    /// <param name="source"></param>
+    /// <param name="target"></param>
+    /// <param name="skill"></param>
+    /// <param name="effect"></param>
+    public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
+    {
+        RoleStatusComponent targetAttribute;
+        targetAttribute = target.GetComponent<RoleStatusComponent>();
+        targetAttribute.immuneInterrupt--;
+        targetAttribute.commit();
+    }
+}
