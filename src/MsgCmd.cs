@@ -166,8 +166,8 @@ public abstract class MsgCmd
             }
         }
     }
-    public abstract void Receive(params object[] args);
+    public virtual void Receive(params object[] args) { }
     public abstract IPromise<object> Send(params object[] args);
-    public abstract string GetMain();
-    public abstract string GetSub();
+    public virtual string GetMain() { return ""; }
+    public virtual string GetSub() { return ""; }
 }

@@ -290,7 +290,7 @@ public class BattleMedalEffect : BaseMediator
 	public void RefreshDanStar()
 	{
 		DanRewardInfo danRewardInfoById = app.appData.danRewardData.GetDanRewardInfoById(app.appData.userInfo.Dan);
-		m_StarBig.sprite = app.assetSystem.LoadDanIconAsset(danRewardInfoById.config.Icon, commonAtlas: false);
+		m_StarBig.sprite = app.assetSystem.LoadDanIconAsset(danRewardInfoById.config.Icon, isSamll: false);
 		m_TextRank.text = danRewardInfoById.config.Name;
 		for (int i = 0; i < 5; i++)
 		{
@@ -399,7 +399,7 @@ public class BattleMedalEffect : BaseMediator
 		float time = addDanTime_1;
 		action1 = new DelayAction(time, delegate
 		{
-			m_StarBig.sprite = app.assetSystem.LoadDanIconAsset(info.config.Icon, commonAtlas: false);
+			m_StarBig.sprite = app.assetSystem.LoadDanIconAsset(info.config.Icon, isSamll: false);
 			m_TextRank.text = info.config.Name;
 			for (int i = 0; i < 5; i++)
 			{

@@ -1,0 +1,6 @@
+public enum ModolRotaType
+{
+    x,
+    y,
+    z
+}

@@ -1,0 +1,5 @@
+public enum MoveType
+{
+    LINE,
+    Follow
+}

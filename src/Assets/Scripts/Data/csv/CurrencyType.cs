@@ -1,0 +1,7 @@
+public enum CurrencyType
+{
+    Coin,
+    Diamond,
+    Vedio,
+    Free
+}

@@ -1,0 +1,4 @@
+public interface IWeight
+{
+    int Weight { get; set; }
+}

@@ -1,0 +1,9 @@
+public enum WeaponType
+{
+    Sword,
+    Axe,
+    Dagger,
+    Arch,
+    Wand,
+    Boss
+}

@@ -1,0 +1,5 @@
+public enum TaskState
+{
+    Normal,
+    Rewarded
+}

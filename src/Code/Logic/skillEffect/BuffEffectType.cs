@@ -1,0 +1,5 @@
+public enum BuffEffectType
+{
+    None,
+    Attack
+}

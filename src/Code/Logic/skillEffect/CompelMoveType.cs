@@ -1,0 +1,6 @@
+public enum CompelMoveType
+{
+    Forward,
+    SourceToTarget,
+    LeftOrRight
+}

@@ -1,0 +1,8 @@
+public enum ExecuteTime
+{
+    ATTACK_BEFORE,
+    HIT,
+    ADD,
+    TIME,
+    DISAPPEARS
+}

@@ -1,0 +1,19 @@
+public static class Config
+{
+    public static string API_URL = "https://api.example/";
+
+    public static string GAME_ID = "1";
+
+    public static string OS_TYPE = "1";
+
+    public static LanguageType LanguageType = LanguageType.Chinese;
+
+    public static ChannelPlatform channelPlatform = ChannelPlatform.NONE;
+
+    public static bool openGm = false;
+
+    // Screen space (in UI units) taken by the notch at the top and the banner ad at the bottom.
+    public static float NotchHeight = 0;
+
+    public static float BannerHeight = 0;
+}

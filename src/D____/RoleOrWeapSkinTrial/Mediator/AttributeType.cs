@@ -1,0 +1,5 @@
+// BaseFloatAttribute.type 2 is a rate shown as a percentage (EquipAttrItemMeditor: case 2).
+public enum AttributeType
+{
+    CRIT_DAMAGE = 2
+}

@@ -1,0 +1,4 @@
+public interface IIndicateInfo
+{
+    void Draw();
+}

@@ -1,0 +1,9 @@
+public enum BattleModelType
+{
+    Warrior,
+    Archer,
+    Wizard,
+    Primary,
+    Middle,
+    Hight
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// 最近的目标在技能4的搜索范围内
+/// </summary>
+public class CON_EnemyNearBy_Skill_4 : CON_EnemyNearBy
+{
+    protected override float GetSearchRange(AIConfig aIConfig)
+    {
+        return aIConfig.SkillSearchRange_4;
+    }
+}

@@ -1,0 +1,4 @@
+public static class MsgConst
+{
+    public const string USER = "api/user";
+}

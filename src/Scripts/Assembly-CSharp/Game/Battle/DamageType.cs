@@ -1,0 +1,10 @@
+public enum DamageType
+{
+    DAMAGE,
+    CRITICAL,
+    CURE,
+    Thorns,
+    LifeSteal,
+    Invincible,
+    POISION
+}

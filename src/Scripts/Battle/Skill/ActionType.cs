@@ -1,0 +1,8 @@
+public enum ActionType
+{
+    HeroJumpAction,
+    HeroCompelMoveAction,
+    HeroCompelMoveActionNotInterrupt,
+    HeroModolRotationAction,
+    HeroModolRollAction
+}

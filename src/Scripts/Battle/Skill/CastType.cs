@@ -1,0 +1,5 @@
+public enum CastType
+{
+    ACTIVE,
+    PASSIVE
+}

@@ -1,0 +1,5 @@
+public enum FXOccasion
+{
+    Cast,
+    Hit
+}

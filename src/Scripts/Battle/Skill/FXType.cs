@@ -1,0 +1,6 @@
+public enum FXType
+{
+    FollowSource,
+    BulletPos,
+    LinkSourceBulletPosAndTarget
+}

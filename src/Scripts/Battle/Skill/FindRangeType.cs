@@ -1,0 +1,6 @@
+public enum FindRangeType
+{
+    FrontSector,
+    MultistageFrontSector,
+    FowradRay
+}

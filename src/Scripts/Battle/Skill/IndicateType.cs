@@ -1,0 +1,9 @@
+public enum IndicateType
+{
+    Self,
+    Enemy,
+    RandomEnemy,
+    Point,
+    Direction,
+    Auto_Near_Point
+}

@@ -1,0 +1,6 @@
+public enum SkillType
+{
+    normal,
+    cast,
+    moment
+}

@@ -1,0 +1,11 @@
+public enum ChannelPlatform
+{
+    NONE,
+    OHAYOO,
+    OPPO,
+    VIVO,
+    YYB,
+    MOMOYU,
+    YLH,
+    C233
+}

@@ -1,0 +1,6 @@
+public interface UpdateAble
+{
+    void frameUpdate(float delta);
+
+    void secondUpdate();
+}

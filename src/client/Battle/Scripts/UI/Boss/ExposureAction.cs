@@ -1,0 +1,4 @@
+public interface ExposureAction
+{
+    void DoAction(float delayTime);
+}

@@ -1,0 +1,27 @@
+// Stand-in for the RSG promise library's IPromise and IPromise<PromisedT>: the chaining calls the game makes.
+using System;
+
+namespace RSG
+{
+    public interface IPromise
+    {
+        IPromise Then(Action onResolved);
+
+        IPromise Then(Func<IPromise> onResolved);
+
+        IPromise<ConvertedT> Then<ConvertedT>(Func<IPromise<ConvertedT>> onResolved);
+
+        IPromise Catch(Action<Exception> onRejected);
+    }
+
+    public interface IPromise<PromisedT>
+    {
+        IPromise Then(Action<PromisedT> onResolved);
+
+        IPromise Then(Func<PromisedT, IPromise> onResolved);
+
+        IPromise<ConvertedT> Then<ConvertedT>(Func<PromisedT, IPromise<ConvertedT>> onResolved);
+
+        IPromise<PromisedT> Catch(Action<Exception> onRejected);
+    }
+}

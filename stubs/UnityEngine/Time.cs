@@ -1,0 +1,63 @@
+// Stand-in for UnityEngine's Time: game time in fixed frames of 1/30 s, scaled by timeScale (the frame loop advances it).
+namespace UnityEngine
+{
+    public static class Time
+    {
+        internal static double timeD;
+        internal static double unscaledTimeD;
+        private static float m_TimeScale = 1f;
+
+        // Seconds of game time in the current frame (FrameTime * timeScale).
+        public static float deltaTime { get; private set; } = EngineLoop.FrameTime;
+
+        public static float unscaledDeltaTime
+        {
+            get { return EngineLoop.FrameTime; }
+        }
+
+        // The physics step: one per frame.
+        public static float fixedDeltaTime
+        {
+            get { return EngineLoop.FrameTime; }
+        }
+
+        public static float time
+        {
+            get { return (float)timeD; }
+        }
+
+        public static float unscaledTime
+        {
+            get { return (float)unscaledTimeD; }
+        }
+
+        public static int frameCount { get; private set; }
+
+        public static float timeScale
+        {
+            get { return m_TimeScale; }
+            set
+            {
+                m_TimeScale = value < 0f ? 0f : value;
+                deltaTime = EngineLoop.FrameTime * m_TimeScale;
+            }
+        }
+
+        internal static void Advance()
+        {
+            frameCount++;
+            deltaTime = EngineLoop.FrameTime * m_TimeScale;
+            timeD += deltaTime;
+            unscaledTimeD += EngineLoop.FrameTime;
+        }
+
+        internal static void ResetClock()
+        {
+            timeD = 0;
+            unscaledTimeD = 0;
+            frameCount = 0;
+            m_TimeScale = 1f;
+            deltaTime = EngineLoop.FrameTime;
+        }
+    }
+}
