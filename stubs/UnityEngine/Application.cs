@@ -19,11 +19,6 @@ namespace UnityEngine
             get { return RuntimePlatform.LinuxPlayer; }
         }
 
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
         public static bool isMobilePlatform
         {
             get { return false; }
@@ -45,12 +40,6 @@ namespace UnityEngine
                 }
                 return Path.Combine(Directory.GetCurrentDirectory(), "save");
             }
-        }
-
-        // The content root (Resources/ and Scenes/ are under it).
-        public static string dataPath
-        {
-            get { return EngineLoop.ContentRoot; }
         }
     }
 }

@@ -55,19 +55,9 @@ namespace UnityEngine
             EngineLoop.StopCoroutines(this, c => ReferenceEquals(c.routine, routine));
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineLoop.StopCoroutines(this, c => ReferenceEquals(c, routine));
-        }
-
         public void StopCoroutine(string methodName)
         {
             EngineLoop.StopCoroutines(this, c => c.methodName == methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineLoop.StopCoroutines(this, c => true);
         }
 
         // Calls the parameterless method of that name (any access level) after `time` seconds of game time.
