@@ -119,7 +119,7 @@ public class PlayerSession
         {
             return error;
         }
-        return Deliver(() => PointerInput.Drag(from, to)) ? "ok" : "error: nothing at " + fromPath + " takes a drag";
+        return Deliver(() => PointerInput.Drag(from, to, () => EngineLoop.RunSeconds(InputSeconds))) ? "ok" : "error: nothing at " + fromPath + " takes a drag";
     }
 
     private string Type(string path, string text)

@@ -28,8 +28,9 @@ namespace UnityEngine.EventSystems
         // A press on `from`, a move to `to` and a release there. The dragged object is `from` or its nearest parent with an
         // IDragHandler; it gets OnInitializePotentialDrag, OnBeginDrag and OnDrag (position = to, delta = to - from);
         // then `to` or its nearest parent with an IDropHandler gets OnDrop; then the dragged object gets OnEndDrag.
-        // Positions are the objects' world positions. Returns false when an object is missing or inactive, or nothing takes the drag.
-        public static bool Drag(GameObject from, GameObject to)
+        // Positions are the objects' world positions. `hold` runs while the pointer is held at `to`, before the release.
+        // Returns false when an object is missing or inactive, or nothing takes the drag.
+        public static bool Drag(GameObject from, GameObject to, Action hold)
         {
             if (from == null || to == null || !from.activeInHierarchy || !to.activeInHierarchy)
             {
@@ -49,6 +50,7 @@ namespace UnityEngine.EventSystems
             data.position = end;
             data.delta = end - start;
             Send<IDragHandler>(dragged, h => h.OnDrag(data));
+            hold();
             GameObject drop = FindHandler<IDropHandler>(to);
             if (drop != null)
             {
