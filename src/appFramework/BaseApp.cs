@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -77,6 +78,31 @@ public class BaseApp : MonoBehaviour
     private void Update()
     {
         updateSystem.Update();
+    }
+
+    private void OnApplicationPause(bool pause)
+    {
+        if (pause)
+        {
+            SaveOfflineTime();
+        }
+    }
+
+    private void OnApplicationQuit()
+    {
+        SaveOfflineTime();
+    }
+
+    // When the player leaves: the time that GameApp reads (in ticks) for the offline earnings at the next start.
+    private void SaveOfflineTime()
+    {
+        // No stage yet: the player's data is not loaded, and saving it would overwrite the saved one.
+        if (Stage == null)
+        {
+            return;
+        }
+        appData.userInfo.lastOfflineTime = DateTime.Now.Ticks;
+        new SaveUserInfoCmd(this as GameApp).Send();
     }
 
     /// <summary>

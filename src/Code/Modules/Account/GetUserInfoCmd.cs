@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using RSG;
 
 /// <summary>
-/// 读取玩家信息("user_info"); 第一次进游戏时建一个新玩家: 1级, 1段, 用编号最小的英雄(Boss 除外)
+/// 读取玩家信息("user_info"); 第一次进游戏时建一个新玩家: 1级, 1段, 1000 金币, 100 钻石, 用编号最小的英雄(Boss 除外)
 /// </summary>
 public class GetUserInfoCmd : MsgCmd
 {
@@ -33,8 +33,8 @@ public class GetUserInfoCmd : MsgCmd
         else
         {
             UserInfo userInfo = new UserInfo();
-            userInfo.coin = "0";
-            userInfo.diamonds = 0;
+            userInfo.coin = "1000";
+            userInfo.diamonds = 100;
             userInfo.level = 1;
             userInfo.exp = 0;
             userInfo.Dan = 1;

@@ -13,7 +13,10 @@ public class GuideData : IData
     const int BATTLE_GUIDE_END = 3;
     const int LAST_STEP = 20;
 
+    //存档读的是字段: 读档时不经过 setter, 不会重放已保存步骤的 show-guide
+    [JsonProperty("guideIndex")]
     private int _guideIndex;
+    [JsonIgnore]
     public int guideIndex
     {
         get
@@ -30,7 +33,9 @@ public class GuideData : IData
         }
     }
 
+    [JsonProperty("closeIndex")]
     private int _closeIndex;
+    [JsonIgnore]
     public int closeIndex
     {
         get
