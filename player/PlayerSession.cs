@@ -1,6 +1,7 @@
 // The console player's part, shared with the tests: boots the game on the engine stand-in as a Unity build starts,
 // and runs the typed commands (tap, drag, toggle, type, wait, show, quit), returning what the player prints.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -133,6 +134,14 @@ public class PlayerSession
         {
             return error;
         }
+        Dropdown dropdown = go.GetComponent<Dropdown>();
+        int option;
+        if (dropdown != null && int.TryParse(Unquote(text), out option))
+        {
+            // A dropdown takes the number of the option picked from its list.
+            dropdown.value = option;
+            return "ok: " + OneLine(dropdown.options[dropdown.value].text);
+        }
         InputField field = go.GetComponent<InputField>();
         if (field == null)
         {
@@ -154,9 +163,10 @@ public class PlayerSession
     }
 
     // The active object at a path from a root; null with the error line when it is missing or inactive.
-    private static GameObject Find(string path, out string error)
+    // A part "name#N" takes the N-th (from 1) of the children so named, as the copies in a list are.
+    public static GameObject Find(string path, out string error)
     {
-        GameObject go = EngineLoop.FindPath(path);
+        GameObject go = path.Contains('#') ? Walk(Roots(), path.Split('/'), 0) : EngineLoop.FindPath(path);
         error = null;
         if (path.Length == 0)
         {
@@ -171,6 +181,50 @@ public class PlayerSession
             error = "error: " + path + " is inactive";
         }
         return error == null ? go : null;
+    }
+
+    private static GameObject Walk(List<Transform> pool, string[] parts, int at)
+    {
+        string name = parts[at];
+        int hash = name.LastIndexOf('#');
+        int n;
+        if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out n))
+        {
+            n = 0;
+        }
+        else
+        {
+            name = name.Substring(0, hash);
+        }
+        int seen = 0;
+        foreach (Transform t in pool)
+        {
+            if (t.name != name || (n > 0 && ++seen != n))
+            {
+                continue;
+            }
+            GameObject found = at == parts.Length - 1 ? t.gameObject : Walk(Children(t), parts, at + 1);
+            if (found != null)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    private static List<Transform> Roots()
+    {
+        return EngineLoop.GetRootObjects().ConvertAll(root => root.transform);
+    }
+
+    private static List<Transform> Children(Transform t)
+    {
+        List<Transform> children = new List<Transform>();
+        for (int i = 0; i < t.childCount; i++)
+        {
+            children.Add(t.GetChild(i));
+        }
+        return children;
     }
 
     // Delivers a pointer input as the event system does (a handler's exception is logged and the game goes on);
@@ -216,6 +270,11 @@ public class PlayerSession
         if (field != null)
         {
             text.Append(" [input \"").Append(OneLine(field.text)).Append("\"]");
+        }
+        Dropdown dropdown = Shown<Dropdown>(go);
+        if (dropdown != null && dropdown.options.Count > 0)
+        {
+            text.Append(" [dropdown ").Append(dropdown.value).Append(" \"").Append(OneLine(dropdown.options[dropdown.value].text)).Append("\"]");
         }
         Slider slider = Shown<Slider>(go);
         if (slider != null)

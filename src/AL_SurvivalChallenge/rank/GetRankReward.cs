@@ -50,6 +50,8 @@ public class GetRankRewardCmd : MsgCmd
         }
 
         app.localStorageSystem.SetString("rank", JsonConvert.SerializeObject(app.appData.rankData, Formatting.Indented));
+        new SaveItemInfoCmd(app).Send();
+        new SaveUserInfoCmd(app).Send();
         switch (conf.Career)
         {
             case CareerType.Warrior:

@@ -80,9 +80,7 @@ public class RefreshRankCmd : MsgCmd, UpdateAble
                         var preRew = app.configData.rankRewardConfigs.Find(cfg => {return cfg.Type == app.appData.rankData.RankType 
                             && cfg.Career == careerType
                             && cfg.Rank == rankInfos[i].Rank;});
-                        if (preRew != null) {
-                            rankInfos[i].PreviewReward = preRew.ID;
-                        }
+                        rankInfos[i].PreviewReward = preRew != null ? preRew.ID : 0;
                         rankInfos[i].commit();
                     }
                 }
@@ -133,9 +131,7 @@ public class RefreshRankCmd : MsgCmd, UpdateAble
                 var preRew = app.configData.rankRewardConfigs.Find(cfg => {return cfg.Type == app.appData.rankData.RankType 
                             && cfg.Career == careerType
                             && cfg.Rank == rankInfos[i].Rank;});
-                if (preRew != null) {
-                    rankInfos[i].PreviewReward = preRew.ID;
-                }
+                rankInfos[i].PreviewReward = preRew != null ? preRew.ID : 0;
                 rankInfos[i].commit();
             }
         }

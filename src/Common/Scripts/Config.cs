@@ -10,7 +10,8 @@ public static class Config
 
     public static ChannelPlatform channelPlatform = ChannelPlatform.NONE;
 
-    public static bool openGm = false;
+    // The GM panel: off unless the environment sets GAME_OPEN_GM=1 (a build has no other switch for it).
+    public static bool openGm = System.Environment.GetEnvironmentVariable("GAME_OPEN_GM") == "1";
 
     // Screen space (in UI units) taken by the notch at the top and the banner ad at the bottom.
     public static float NotchHeight = 0;

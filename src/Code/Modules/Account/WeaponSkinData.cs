@@ -36,8 +36,13 @@ public class WeaponSkinData:IData
         return null;
     }
 
-    public bool HasNewSkin(WeaponType type)
+    //有可解锁的皮肤(未解锁且碎片已够)
+    public bool HasNewSkin(WeaponType type, ItemData itemData)
     {
-        return false;
+        return weaponSkins[type].Exists(skin =>
+        {
+            ItemInfo part = itemData.GetItemByConfigId(skin.config.PartId);
+            return skin.state == 0 && part != null && part.count >= skin.config.Fragment;
+        });
     }
 }

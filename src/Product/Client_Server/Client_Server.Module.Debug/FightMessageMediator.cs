@@ -17,6 +17,7 @@ public class FightMessageMediator : BaseMediator
     {
         battleData = (BattleData)stageData;
         battleData.messageComponent.regist("show-message", ShowMessage);
+        InitMessageTween();
         return base.DoInit();
     }
 

@@ -80,8 +80,7 @@ public class ResetRankDataCmd : MsgCmd
                     var rankRewardConfig = app.configData.rankRewardConfigs.Find(cfg =>
                         cfg.Type == app.appData.rankData.RankType && cfg.Career == careerType &&
                         cfg.Rank == RankInfos[i].Rank);
-                    if (rankRewardConfig!=null)
-                        RankInfos[i].PreviewReward = rankRewardConfig.ID;
+                    RankInfos[i].PreviewReward = rankRewardConfig != null ? rankRewardConfig.ID : 0;
                     RankInfos[i].commit();
                     
                 }

@@ -115,6 +115,7 @@ public class ChestItemMediator : BaseMediator, UpdateAble
                     if (v != null)
                     {
                         this.app.cpsSystem.EventRequest("12201", "1");
+                        OnItemChange();
                         this.stage.AddSystem(new RewardSystem((RewardData)v));
                     }
                 });

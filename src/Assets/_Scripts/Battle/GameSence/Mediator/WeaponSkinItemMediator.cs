@@ -253,6 +253,7 @@ public class WeaponSkinItemMediator : BaseMediator
         new SaveItemInfoCmd(app).Send();
         skinInfo.state = 1;
         skinInfo.commit();
+        new SaveWeaponSkinDataCmd(app).Send();
         app.cpsSystem.EventRequest($"{100029 + skinInfo.config.ID - 30000}", "1");//解锁武器皮肤
     }
 }

@@ -111,9 +111,9 @@ public class WeaponSkinMediator : BaseMediator
                 break;
         }
 
-        red1.gameObject.SetActive(app.appData.weaponSkinData.HasNewSkin(WeaponType.Sword));
-        red2.gameObject.SetActive(app.appData.weaponSkinData.HasNewSkin(WeaponType.Arch));
-        red3.gameObject.SetActive(app.appData.weaponSkinData.HasNewSkin(WeaponType.Wand));
+        red1.gameObject.SetActive(app.appData.weaponSkinData.HasNewSkin(WeaponType.Sword, app.appData.itemData));
+        red2.gameObject.SetActive(app.appData.weaponSkinData.HasNewSkin(WeaponType.Arch, app.appData.itemData));
+        red3.gameObject.SetActive(app.appData.weaponSkinData.HasNewSkin(WeaponType.Wand, app.appData.itemData));
 
         return base.DoStart();
     }

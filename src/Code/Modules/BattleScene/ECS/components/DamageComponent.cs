@@ -8,6 +8,7 @@ using UnityEngine;
 public class DamageComponent : IData, IComp
 {
     public const string SHOW_DAMAGE = "show-damage";
+    const string LEVEL_UP_FX = "Battle/Prefabs/SpecialEffects/16_FX_YD_shengji";
 
     private GameApp app;
     private BattleData battleData;
@@ -156,6 +157,7 @@ public class DamageComponent : IData, IComp
         {
             CurrentAttributeComponent killerAttribute = killer.GetComponent<CurrentAttributeComponent>();
             killerAttribute.killCount++;
+            AddKillExp(killer, killerAttribute);
             killerAttribute.commit();
         }
         else
@@ -193,6 +195,35 @@ public class DamageComponent : IData, IComp
             battleData.Ranking = battleData.entityComponent.GetAliveCount() + 1;
             battleData.ShowRevive(killerNick);
             battleData.commit();
+        }
+    }
+
+    /// <summary>
+    /// 击杀得一级的经验(gameConfig[12]); 经验满了升级(同 GM 的升级: 下一级要 gameConfig[12] + (等级-1) * gameConfig[13]),
+    /// 每升一级多一次选技能的机会, 玩家没有待选的技能时弹出选择
+    /// </summary>
+    private void AddKillExp(BattleEntity killer, CurrentAttributeComponent attribute)
+    {
+        int levelExp = app.configData.gameConfig[12].Value;
+        int levelExpAdd = app.configData.gameConfig[13].Value;
+        if (attribute.maxExp <= 0)
+        {
+            attribute.maxExp = levelExp + (attribute.level - 1) * levelExpAdd;
+        }
+        int skillCount = attribute.SkillCount;
+        attribute.exp += levelExp;
+        while (attribute.exp >= attribute.maxExp)
+        {
+            attribute.exp -= attribute.maxExp;
+            attribute.level++;
+            attribute.maxExp = levelExp + (attribute.level - 1) * levelExpAdd;
+            attribute.SkillCount++;
+            killer.PlayerFollowFx(LEVEL_UP_FX, 10);
+            killer.commit();
+        }
+        if (killer == battleData.playerInfo && skillCount == 0 && attribute.SkillCount > 0)
+        {
+            new GetSelectSkillsCmd(app).Send(killer);
         }
     }
 

@@ -116,6 +116,15 @@ public class RoleInfoMediator : BaseMediator
     }
     void OnUnLockClick()
     {
+        RoleInfo role = app.appData.roles.Find(r => r.roleId == app.appData.userInfo.selectRoleId);
+        role.fragment -= role.config.ConditionValue;
+        role.status = 2;
+        role.commit();
+        new SaveRoleInfoCmd(app).Send().Then(v =>
+        {
+            list.Find(item => item.role == role).transform.SetParent(unlockShipContent);
+            OnSelectRoleChange(null);
+        });
     }
     void OnBtnLeftClick()
     {
