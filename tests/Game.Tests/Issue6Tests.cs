@@ -16,7 +16,7 @@ public class Issue6Tests
     const string Rows = Ui + "LevelUpAward(Clone)/adapter/scrollView/content/LevelRewardItem(Clone)#";
     const string Tiers = Ui + "DanRewardUI(Clone)/adapter/ItemContent/DanItem(Clone)#";
     const string Dial = Ui + "DialUI(Clone)/adapter/";
-    const string Sign = Sign + "";
+    const string Sign = Ui + "Sign(Clone)/";
 
     static bool Active(string path)
     {
@@ -24,7 +24,7 @@ public class Issue6Tests
         return go != null && go.activeInHierarchy;
     }
 
-    // An object by its path, where "list/name#N/rest" is the N-th (from 1) child of list so named, as the player reads it.
+    // An object by its path; "name#N" is the N-th (from 1) child so named, as the player reads it.
     static GameObject Find(string path)
     {
         int hash = path.IndexOf('#');
@@ -222,6 +222,10 @@ public class Issue6Tests
         // The hero of level 3 is owned: both its rewards count as taken.
         Assert.True(Active(Rows + "3/free/btn_nomal/free_finish") && Active(Rows + "3/video/btn_video/vedio_finish"));
         Assert.False(Active(Rows + "3/free/btn_nomal/red_free") || Active(Rows + "3/video/btn_video/red_video"));
+        // A reached row shows its red dots, a row above the level its locks.
+        Assert.True(Active(Rows + "2/free/btn_nomal/red_free") && Active(Rows + "2/video/btn_video/red_video"));
+        Assert.True(Active(Rows + "4/free/btn_nomal/free_unlock"));
+        Assert.False(Active(Rows + "4/free/btn_nomal/red_free"));
         // Only the player's own row offers "take all", while a free reward below it is left.
         Assert.True(Active(Rows + "3/getBtnNode"));
         Assert.False(Active(Rows + "2/getBtnNode") || Active(Rows + "4/getBtnNode"));
@@ -235,10 +239,7 @@ public class Issue6Tests
         player.Run("tap Canvas/adapter/levelReward");
         LevelRewardData data = Play.App.appData.levelRewardData;
 
-        // Reached rows show their red dots; a row above the level is locked and takes no claim.
-        Assert.True(Active(Rows + "1/free/btn_nomal/red_free") && Active(Rows + "4/video/btn_video/red_video"));
-        Assert.True(Active(Rows + "5/free/btn_nomal/free_unlock"));
-        Assert.False(Active(Rows + "5/free/btn_nomal/red_free"));
+        // A row above the level takes no claim.
         player.Run("tap " + Rows + "5/free/btn_nomal");
         Assert.False(data.list[4].state || Active(Popup));
 

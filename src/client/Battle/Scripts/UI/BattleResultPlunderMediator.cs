@@ -162,6 +162,7 @@ public class BattleResultPlunderMediator : BaseMediator
         app.appData.userInfo.commit();
         app.appData.itemData.ItemChange();
         app.appData.itemData.commit();
+        new SaveItemInfoCmd(app).Send();
         close();
     }
 

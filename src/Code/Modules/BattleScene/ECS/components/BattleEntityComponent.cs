@@ -300,6 +300,8 @@ public class BattleEntityComponent : IData, IComp, UpdateAble
                 return;
             }
             winner = GetBossModeWinner();
+            //Boss 倒下即玩家一方获胜(同 GM 的击杀: 名次记为 1)
+            battleData.Ranking = 1;
         }
         else
         {
