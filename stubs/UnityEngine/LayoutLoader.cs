@@ -271,21 +271,7 @@ namespace UnityEngine
                         items.Add(Parse(element, part.Trim()));
                     }
                 }
-                if (type.IsArray)
-                {
-                    Array array = Array.CreateInstance(element, items.Count);
-                    for (int i = 0; i < items.Count; i++)
-                    {
-                        array.SetValue(items[i], i);
-                    }
-                    return array;
-                }
-                IList list = (IList)Activator.CreateInstance(type);
-                foreach (object item in items)
-                {
-                    list.Add(item);
-                }
-                return list;
+                return MakeCollection(type, element, items);
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
