@@ -8,7 +8,8 @@ public static class Config
 
     public static LanguageType LanguageType = LanguageType.Chinese;
 
-    public static ChannelPlatform channelPlatform = ChannelPlatform.NONE;
+    // The store channel this build is for (its privacy page, service contact and ad flags): GAME_CHANNEL names one, else NONE.
+    public static ChannelPlatform channelPlatform = System.Enum.TryParse(System.Environment.GetEnvironmentVariable("GAME_CHANNEL"), out ChannelPlatform channel) ? channel : ChannelPlatform.NONE;
 
     // The GM panel: off unless the environment sets GAME_OPEN_GM=1 (a build has no other switch for it).
     public static bool openGm = System.Environment.GetEnvironmentVariable("GAME_OPEN_GM") == "1";
