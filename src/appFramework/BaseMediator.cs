@@ -10,22 +10,22 @@ public class BaseMediator : MonoBehaviour
 
     protected GameApp app
     {
-        get { return system == null ? null : system.app; }
+        get { return system.app; }
     }
 
     protected BaseStage stage
     {
-        get { return system == null ? null : system.stage; }
+        get { return system.stage; }
     }
 
     protected IData stageData
     {
-        get { return system == null ? null : system.stageData; }
+        get { return system.stageData; }
     }
 
     protected IData systemData
     {
-        get { return system == null ? null : system.systemData; }
+        get { return system.systemData; }
     }
 
     public virtual IPromise DoInit()

@@ -43,7 +43,6 @@ public class BaseStage
         {
             system.systemData = datas[0];
         }
-        system.started = false;
         systemList.Add(system);
         system.DoInit();
         if (started && systemList.Contains(system) && !system.started)

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's Tween, Tweener, TweenerCore and Sequence: a tween that the hidden runner advances on the game loop.
+// Stand-in for DOTween's Tween, TweenerCore and Sequence: a tween that the hidden runner advances on the game loop.
 using System;
 using DG.Tweening.Core;
 
@@ -8,7 +8,6 @@ namespace DG.Tweening
 
     public enum RotateMode
     {
-        Fast,
         FastBeyond360
     }
 
@@ -21,7 +20,6 @@ namespace DG.Tweening
         internal bool isPlaying = true;
         internal bool isComplete;
         internal TweenCallback onStepComplete;
-        internal TweenCallback onComplete;
 
         // Set by whoever makes the tween: read the start value, and set the value at a share (0 to 1) of the way.
         internal Action startup;
@@ -49,7 +47,6 @@ namespace DG.Tweening
                 {
                     isComplete = true;
                     isPlaying = false;
-                    DOTween.Fire(onComplete);
                     if (autoKill)
                     {
                         active = false;
@@ -63,10 +60,6 @@ namespace DG.Tweening
             }
             apply(elapsed / duration);
         }
-    }
-
-    public abstract class Tweener : Tween
-    {
     }
 
     public sealed class Sequence : Tween
@@ -83,7 +76,7 @@ namespace DG.Tweening.Core
 
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct
+    public class TweenerCore<T1, T2, TPlugOptions> : Tween where TPlugOptions : struct
     {
         internal TweenerCore()
         {

@@ -13,12 +13,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onComplete = action;
-            return t;
-        }
-
         // -1 loops forever; 0 and 1 both play once.
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
@@ -53,56 +47,20 @@ namespace DG.Tweening
             }
             return t;
         }
-
-        public static void Kill(this Tween t)
-        {
-            if (t != null)
-            {
-                t.active = false;
-            }
-        }
     }
 
     public static class ShortcutExtensions
     {
-        // Fast turns each axis the short way to the end angles; FastBeyond360 turns through the whole difference (3 turns and more).
-        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // FastBeyond360 (the only mode the game uses) turns through the whole difference (3 turns and more).
+        public static TweenerCore<Quaternion, Vector3, QuaternionOptions> DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
             TweenerCore<Quaternion, Vector3, QuaternionOptions> tween = new TweenerCore<Quaternion, Vector3, QuaternionOptions>();
             Vector3 start = Vector3.zero;
-            Vector3 change = Vector3.zero;
             tween.duration = duration;
-            tween.startup = () =>
-            {
-                start = target.eulerAngles;
-                change = new Vector3(endValue.x - start.x, endValue.y - start.y, endValue.z - start.z);
-                if (mode == RotateMode.Fast)
-                {
-                    change = new Vector3(ShortAngle(change.x), ShortAngle(change.y), ShortAngle(change.z));
-                }
-            };
-            tween.apply = share =>
-            {
-                target.eulerAngles = share >= 1f
-                    ? endValue
-                    : new Vector3(start.x + change.x * share, start.y + change.y * share, start.z + change.z * share);
-            };
+            tween.startup = () => start = target.eulerAngles;
+            tween.apply = share => target.eulerAngles = share >= 1f ? endValue : Vector3.Lerp(start, endValue, share);
             DOTweenComponent.Add(tween);
             return tween;
-        }
-
-        private static float ShortAngle(float angle)
-        {
-            angle %= 360f;
-            if (angle > 180f)
-            {
-                angle -= 360f;
-            }
-            else if (angle < -180f)
-            {
-                angle += 360f;
-            }
-            return angle;
         }
     }
 }

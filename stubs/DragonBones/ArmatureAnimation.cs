@@ -1,5 +1,6 @@
 // Stand-in for DragonBones' Animation and AnimationState (renamed so they do not clash with UnityEngine's): plays one animation of an armature by time.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace DragonBones
 {
@@ -46,7 +47,7 @@ namespace DragonBones
     {
         private readonly UnityArmatureComponent armature;
         private readonly float length;
-        private readonly List<KeyValuePair<string, float>> frameEvents;
+        private readonly List<ClipEvent> frameEvents;
         private readonly int playTimes;
         private int playedTimes;
         private float position;
@@ -58,7 +59,10 @@ namespace DragonBones
             this.armature = armature;
             this.playTimes = playTimes;
             this.isPlaying = isPlaying;
-            armature.FindClip(animationName, out length, out frameEvents);
+            // From the armature's `animations` text (ClipList's format); an animation not named there lasts 1 s.
+            AnimationState clip = new ClipList(armature.animations).Find(animationName);
+            length = clip != null ? clip.length : 1f;
+            frameEvents = clip != null ? clip.events : new List<ClipEvent>();
             position = time;
         }
 
@@ -98,11 +102,11 @@ namespace DragonBones
         // Raises the events from `from` up to `to` (to included at the end of a play); false once a handler has stopped or replaced this animation.
         private bool RaiseFrameEvents(float from, float to, bool includeEnd)
         {
-            foreach (KeyValuePair<string, float> frameEvent in frameEvents)
+            foreach (ClipEvent frameEvent in frameEvents)
             {
-                if (frameEvent.Value >= from && (frameEvent.Value < to || includeEnd && frameEvent.Value <= to))
+                if (frameEvent.time >= from && (frameEvent.time < to || includeEnd && frameEvent.time <= to))
                 {
-                    armature.DispatchDBEvent(EventObject.FRAME_EVENT, frameEvent.Key);
+                    armature.DispatchDBEvent(EventObject.FRAME_EVENT, frameEvent.call);
                     if (!isPlaying || armature.animation.current != this)
                     {
                         return false;

@@ -1,6 +1,5 @@
 // Stand-in for DragonBones' UnityArmatureComponent: an armature that draws nothing but plays its animations on the game loop and raises their events.
 using System.Collections.Generic;
-using System.Globalization;
 using UnityEngine;
 
 namespace DragonBones
@@ -62,32 +61,6 @@ namespace DragonBones
             if (_listeners != null && _listeners.TryGetValue(type, out listener) && listener != null)
             {
                 listener(type, new EventObject { type = type, name = name });
-            }
-        }
-
-        // Finds an animation's length and frame events in the `animations` text.
-        internal void FindClip(string animationName, out float length, out List<KeyValuePair<string, float>> frameEvents)
-        {
-            length = 1f;
-            frameEvents = new List<KeyValuePair<string, float>>();
-            if (string.IsNullOrEmpty(animations))
-            {
-                return;
-            }
-            foreach (string entry in animations.Split(','))
-            {
-                string[] parts = entry.Trim().Split(':');
-                if (parts[0].Trim() != animationName)
-                {
-                    continue;
-                }
-                length = float.Parse(parts[1], CultureInfo.InvariantCulture);
-                for (int i = 2; i < parts.Length; i++)
-                {
-                    string[] frameEvent = parts[i].Split('@');
-                    frameEvents.Add(new KeyValuePair<string, float>(frameEvent[0].Trim(), float.Parse(frameEvent[1], CultureInfo.InvariantCulture)));
-                }
-                return;
             }
         }
 

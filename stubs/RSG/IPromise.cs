@@ -7,20 +7,12 @@ namespace RSG
     {
         IPromise Then(Action onResolved);
 
-        IPromise Then(Func<IPromise> onResolved);
-
-        IPromise<ConvertedT> Then<ConvertedT>(Func<IPromise<ConvertedT>> onResolved);
-
         IPromise Catch(Action<Exception> onRejected);
     }
 
     public interface IPromise<PromisedT>
     {
         IPromise Then(Action<PromisedT> onResolved);
-
-        IPromise Then(Func<PromisedT, IPromise> onResolved);
-
-        IPromise<ConvertedT> Then<ConvertedT>(Func<PromisedT, IPromise<ConvertedT>> onResolved);
 
         IPromise<PromisedT> Catch(Action<Exception> onRejected);
     }

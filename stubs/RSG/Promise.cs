@@ -1,6 +1,5 @@
 // Stand-in for the RSG promise library's Promise: a promise without a value that its owner resolves or rejects.
 using System;
-using System.Collections.Generic;
 
 namespace RSG
 {
@@ -36,42 +35,6 @@ namespace RSG
             return promise;
         }
 
-        // Resolves when every promise has resolved; rejects with the first rejection.
-        public static IPromise All(params IPromise[] promises)
-        {
-            return All((IEnumerable<IPromise>)promises);
-        }
-
-        public static IPromise All(IEnumerable<IPromise> promises)
-        {
-            Promise result = new Promise();
-            List<IPromise> list = new List<IPromise>(promises);
-            int remaining = list.Count;
-            if (remaining == 0)
-            {
-                result.Resolve();
-                return result;
-            }
-            foreach (IPromise promise in list)
-            {
-                promise.Then(() =>
-                {
-                    remaining--;
-                    if (remaining == 0 && result.settlement.IsPending)
-                    {
-                        result.Resolve();
-                    }
-                }).Catch(ex =>
-                {
-                    if (result.settlement.IsPending)
-                    {
-                        result.Reject(ex);
-                    }
-                });
-            }
-            return result;
-        }
-
         public void Resolve()
         {
             settlement.Resolve(null);
@@ -102,40 +65,6 @@ namespace RSG
                     return;
                 }
                 result.Resolve();
-            }, result.Reject);
-            return result;
-        }
-
-        public IPromise Then(Func<IPromise> onResolved)
-        {
-            Promise result = new Promise();
-            settlement.Await(v =>
-            {
-                try
-                {
-                    onResolved().Then(() => result.Resolve()).Catch(ex => result.Reject(ex));
-                }
-                catch (Exception ex)
-                {
-                    result.Reject(ex);
-                }
-            }, result.Reject);
-            return result;
-        }
-
-        public IPromise<ConvertedT> Then<ConvertedT>(Func<IPromise<ConvertedT>> onResolved)
-        {
-            Promise<ConvertedT> result = new Promise<ConvertedT>();
-            settlement.Await(v =>
-            {
-                try
-                {
-                    onResolved().Then(value => result.Resolve(value)).Catch(ex => result.Reject(ex));
-                }
-                catch (Exception ex)
-                {
-                    result.Reject(ex);
-                }
             }, result.Reject);
             return result;
         }

@@ -9,11 +9,6 @@ namespace RSG
         private readonly Settlement<PromisedT> settlement = new Settlement<PromisedT>();
 
         // Resolves with all the values, in the order given, when every promise has resolved; rejects with the first rejection.
-        public static IPromise<IEnumerable<PromisedT>> All(params IPromise<PromisedT>[] promises)
-        {
-            return All((IEnumerable<IPromise<PromisedT>>)promises);
-        }
-
         public static IPromise<IEnumerable<PromisedT>> All(IEnumerable<IPromise<PromisedT>> promises)
         {
             Promise<IEnumerable<PromisedT>> result = new Promise<IEnumerable<PromisedT>>();
@@ -72,40 +67,6 @@ namespace RSG
                     return;
                 }
                 result.Resolve();
-            }, result.Reject);
-            return result;
-        }
-
-        public IPromise Then(Func<PromisedT, IPromise> onResolved)
-        {
-            Promise result = new Promise();
-            settlement.Await(value =>
-            {
-                try
-                {
-                    onResolved(value).Then(() => result.Resolve()).Catch(ex => result.Reject(ex));
-                }
-                catch (Exception ex)
-                {
-                    result.Reject(ex);
-                }
-            }, result.Reject);
-            return result;
-        }
-
-        public IPromise<ConvertedT> Then<ConvertedT>(Func<PromisedT, IPromise<ConvertedT>> onResolved)
-        {
-            Promise<ConvertedT> result = new Promise<ConvertedT>();
-            settlement.Await(value =>
-            {
-                try
-                {
-                    onResolved(value).Then(converted => result.Resolve(converted)).Catch(ex => result.Reject(ex));
-                }
-                catch (Exception ex)
-                {
-                    result.Reject(ex);
-                }
             }, result.Reject);
             return result;
         }

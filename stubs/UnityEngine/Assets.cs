@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine's asset types: there is no art, so these are blank placeholders named after their path
 // (TextAsset holds real text).
-using System.Text;
-
 namespace UnityEngine
 {
     public class Sprite : Object
@@ -37,11 +35,6 @@ namespace UnityEngine
     {
         private readonly string m_Text;
 
-        public TextAsset()
-            : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             m_Text = text ?? "";
@@ -50,11 +43,6 @@ namespace UnityEngine
         public string text
         {
             get { return m_Text; }
-        }
-
-        public byte[] bytes
-        {
-            get { return Encoding.UTF8.GetBytes(m_Text); }
         }
     }
 }

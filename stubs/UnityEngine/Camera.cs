@@ -6,12 +6,12 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        internal const float ScreenWidth = 1080f;
-        internal const float ScreenHeight = 1920f;
+        private const float ScreenWidth = 1080f;
+        private const float ScreenHeight = 1920f;
+        // Perspective, 60 degrees high, as Unity's default camera (no layout makes one orthographic).
+        private const float FieldOfView = 60f;
 
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; }
-        public float fieldOfView { get; set; } = 60f;
 
         public static Camera main
         {
@@ -61,7 +61,7 @@ namespace UnityEngine
         {
             Vector3 p = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float aspect = ScreenWidth / ScreenHeight;
-            float halfHeight = orthographic ? orthographicSize : Math.Max(p.z, 1e-5f) * MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float halfHeight = Math.Max(p.z, 1e-5f) * MathF.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
             float x = (p.x / (halfHeight * aspect) * 0.5f + 0.5f) * ScreenWidth;
             float y = (p.y / halfHeight * 0.5f + 0.5f) * ScreenHeight;
             return new Vector3(x, y, p.z);

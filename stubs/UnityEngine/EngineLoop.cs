@@ -85,14 +85,7 @@ namespace UnityEngine
                 {
                     if (method.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false) && method.GetParameters().Length == 0)
                     {
-                        try
-                        {
-                            method.Invoke(null, null);
-                        }
-                        catch (TargetInvocationException e)
-                        {
-                            Debug.LogException(e.InnerException ?? e);
-                        }
+                        Call(method, null, null);
                     }
                 }
             }
@@ -696,14 +689,7 @@ namespace UnityEngine
                     Debug.LogError("Trying to Invoke method: " + call.owner.GetType().Name + "." + call.methodName + " couldn't be called.");
                     continue;
                 }
-                try
-                {
-                    method.Invoke(call.owner, null);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogException(e.InnerException ?? e);
-                }
+                Call(method, call.owner, null);
             }
             invokes.RemoveAll(c => c.finished);
         }
@@ -733,17 +719,22 @@ namespace UnityEngine
             return method;
         }
 
-        // Calls the message method if the behaviour has one; an exception is logged and the loop goes on, as in Unity.
+        // Calls the message method if the behaviour has one.
         internal static void Send(Behaviour b, string message, object arg = null, Type argType = null)
         {
             MethodInfo method = FindMessage(b.GetType(), message, argType);
-            if (method == null)
+            if (method != null)
             {
-                return;
+                Call(method, b, argType == null ? null : new[] { arg });
             }
+        }
+
+        // An exception the method throws is logged and the loop goes on, as in Unity.
+        private static void Call(MethodInfo method, object target, object[] args)
+        {
             try
             {
-                method.Invoke(b, argType == null ? null : new[] { arg });
+                method.Invoke(target, args);
             }
             catch (TargetInvocationException e)
             {

@@ -20,11 +20,6 @@ namespace UnityEngine
         internal bool building;
         internal bool dying;
 
-        public GameObject()
-            : this("New Game Object", false)
-        {
-        }
-
         public GameObject(string name)
             : this(name, false)
         {
@@ -225,100 +220,32 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in components)
-            {
-                if (type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
         // Depth first, this object first; inactive objects (and their children) only when includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            List<T> found = new List<T>();
-            CollectInChildren(typeof(T), includeInactive, true, c => found.Add((T)(object)c));
-            return found.Count > 0 ? found[0] : default(T);
+            return (T)(object)FindInChildren(typeof(T), includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            Component result = null;
-            CollectInChildren(type, includeInactive, true, c => result = c);
-            return result;
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            CollectInChildren(typeof(T), includeInactive, false, c => found.Add((T)(object)c));
-            return found.ToArray();
-        }
-
-        // This object, then its parents; active objects only.
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; !(t is null); t = t.parent)
-            {
-                if (t.gameObject.activeInTree)
-                {
-                    T found = t.gameObject.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default(T);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; !(t is null); t = t.parent)
-            {
-                if (t.gameObject.activeInTree)
-                {
-                    Component found = t.gameObject.GetComponent(type);
-                    if (!(found is null))
-                    {
-                        return found;
-                    }
-                }
-            }
-            return null;
-        }
-
-        // Returns true when it stopped early (firstOnly and found).
-        private bool CollectInChildren(Type type, bool includeInactive, bool firstOnly, Action<Component> add)
+        private Component FindInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInTree)
             {
-                return false;
+                return null;
             }
-            foreach (Component c in components)
+            Component found = GetComponent(type);
+            if (!(found is null))
             {
-                if (type.IsInstanceOfType(c))
+                return found;
+            }
+            foreach (Transform child in m_Transform.children)
+            {
+                found = child.gameObject.FindInChildren(type, includeInactive);
+                if (!(found is null))
                 {
-                    add(c);
-                    if (firstOnly)
-                    {
-                        return true;
-                    }
+                    return found;
                 }
             }
-            foreach (Transform child in m_Transform.children.ToArray())
-            {
-                if (child.gameObject.CollectInChildren(type, includeInactive, firstOnly, add))
-                {
-                    return true;
-                }
-            }
-            return false;
+            return null;
         }
     }
 }

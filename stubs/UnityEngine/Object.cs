@@ -59,11 +59,6 @@ namespace UnityEngine
             return !(x == y);
         }
 
-        public static implicit operator bool(Object exists)
-        {
-            return IsAlive(exists);
-        }
-
         public override bool Equals(object other)
         {
             Object o = other as Object;
@@ -94,16 +89,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent);
         }
 
         // Destroys a GameObject (with its children) or a component at the end of the current frame.

@@ -23,12 +23,6 @@ namespace UnityEngine
             set { m_Pivot = value; }
         }
 
-        public Vector2 sizeDelta
-        {
-            get { return m_SizeDelta; }
-            set { m_SizeDelta = value; }
-        }
-
         // The lower-left corner's offset (from the anchors); setting it moves that corner and keeps the other.
         public Vector2 offsetMin
         {

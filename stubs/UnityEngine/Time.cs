@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double timeD;
-        internal static double unscaledTimeD;
         private static float m_TimeScale = 1f;
 
         // Seconds of game time in the current frame (FrameTime * timeScale).
@@ -15,20 +14,9 @@ namespace UnityEngine
             get { return EngineLoop.FrameTime; }
         }
 
-        // The physics step: one per frame.
-        public static float fixedDeltaTime
-        {
-            get { return EngineLoop.FrameTime; }
-        }
-
         public static float time
         {
             get { return (float)timeD; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)unscaledTimeD; }
         }
 
         public static int frameCount { get; private set; }
@@ -48,13 +36,11 @@ namespace UnityEngine
             frameCount++;
             deltaTime = EngineLoop.FrameTime * m_TimeScale;
             timeD += deltaTime;
-            unscaledTimeD += EngineLoop.FrameTime;
         }
 
         internal static void ResetClock()
         {
             timeD = 0;
-            unscaledTimeD = 0;
             frameCount = 0;
             m_TimeScale = 1f;
             deltaTime = EngineLoop.FrameTime;

@@ -28,6 +28,7 @@ public class BattleModelTests
     // The app as GameApp.LoadData fills it: config from Resources/Config, then the player's (fresh) data.
     void Start(BattleType type, int hero = 0)
     {
+        Play.StopLeftStage();
         EngineLoop.Reset();
         EngineLoop.ContentRoot = AppContext.BaseDirectory;
         string save = Path.Combine(Path.GetTempPath(), "battle-model-tests");

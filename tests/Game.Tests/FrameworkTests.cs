@@ -17,6 +17,7 @@ public class FrameworkTests : IDisposable
     // Boots the game as the player does, on a save whose guide is done (so it starts in the lobby, not the guide battle).
     private GameApp Boot(string content = null)
     {
+        Play.StopLeftStage();
         EngineLoop.Reset();
         EngineLoop.ContentRoot = content ?? Built;
         EngineLoop.SaveDirectory = Path.Combine(temp, "save");

@@ -48,22 +48,6 @@ public class Issue10Tests
         return new { roleId = id, fragment, status, equipInfos = slots };
     }
 
-    // The active object at a player's path ("name#N": the N-th copy so named), else null.
-    static GameObject At(string path)
-    {
-        return PlayerSession.Find(path, out string error);
-    }
-
-    static bool Active(string path)
-    {
-        return At(path) != null;
-    }
-
-    static string Text(string path)
-    {
-        return At(path).GetComponent<UnityEngine.UI.Text>().text;
-    }
-
     static RoleInfo RoleOf(int id)
     {
         return Play.App.appData.roles.Find(r => r.roleId == id);
@@ -79,43 +63,43 @@ public class Issue10Tests
     {
         PlayerSession player = Play.Boot(Save());
         player.Run("tap Canvas/adapter/hero");
-        Assert.Equal("剑士", Text(Hero + "Txt_NickName"));
-        Assert.Equal("旋风斩", Text(Hero + "Skills[0]/SkillName"));
+        Assert.Equal("剑士", Play.Text(Hero + "Txt_NickName"));
+        Assert.Equal("旋风斩", Play.Text(Hero + "Skills[0]/SkillName"));
         Assert.Contains("num \"生命  1200\"", player.Show());
 
         // The archer wants an ad; after it, a tap makes it the hero in use.
         player.Run("tap " + Hero + "scrollRect/unlockShipContent/roleItemView(Clone)#2/Btn");
-        Assert.True(Active(Hero + "BtnAd"));
+        Assert.True(Play.Active(Hero + "BtnAd"));
         player.Run("tap " + Hero + "BtnAd");
-        Assert.False(Active(Hero + "BtnAd"));
+        Assert.False(Play.Active(Hero + "BtnAd"));
         Assert.Equal(2, RoleOf(102).status);
         player.Run("tap " + Hero + "scrollRect/unlockShipContent/roleItemView(Clone)#2/Btn");
-        Assert.Equal("使用中", Text(Hero + "scrollRect/unlockShipContent/roleItemView(Clone)#2/State"));
+        Assert.Equal("使用中", Play.Text(Hero + "scrollRect/unlockShipContent/roleItemView(Clone)#2/State"));
         Assert.Equal(102, Play.App.appData.userInfo.roldId);
 
         // Left and right step through the owned heroes, each becoming the hero in use.
         player.Run("tap " + Hero + "BtnLeft");
         Assert.Equal(101, Play.App.appData.userInfo.roldId);
-        Assert.Equal("剑士", Text(Hero + "Txt_NickName"));
+        Assert.Equal("剑士", Play.Text(Hero + "Txt_NickName"));
         player.Run("tap " + Hero + "BtnRight");
         Assert.Equal(102, Play.App.appData.userInfo.roldId);
         Assert.Equal(2, RoleOf(101).status);
 
         // The wizard is got by signing in: its way opens the sign-in.
         player.Run("tap " + Hero + "scrollRect/lockedShipContent/roleItemView(Clone)#1/Btn");
-        Assert.Equal("签到第2天解锁", Text(Hero + "LocktipsBg/Txt_Lock_Desc"));
-        Assert.False(Active(Hero + "BtnUnLock"));
+        Assert.Equal("签到第2天解锁", Play.Text(Hero + "LocktipsBg/Txt_Lock_Desc"));
+        Assert.False(Play.Active(Hero + "BtnUnLock"));
         player.Run("tap " + Hero + "BtnWay");
-        Assert.True(Active(Ui + "Sign(Clone)"));
+        Assert.True(Play.Active(Ui + "Sign(Clone)"));
         Assert.Equal(0, RoleOf(103).status);
 
         // The berserker's fragments are all there: unlocking spends them and moves it to the owned heroes.
         player.Run("tap " + Hero + "scrollRect/lockedShipContent/roleItemView(Clone)#2/Btn");
-        Assert.Equal("5/5", Text(Hero + "FragmentSlider/Txt_Fragment"));
+        Assert.Equal("5/5", Play.Text(Hero + "FragmentSlider/Txt_Fragment"));
         player.Run("tap " + Hero + "BtnUnLock");
-        Assert.False(Active(Hero + "BtnUnLock"));
-        Assert.True(Active(Hero + "scrollRect/unlockShipContent/roleItemView(Clone)#3/Btn"));
-        Assert.False(Active(Hero + "scrollRect/unlockShipContent/roleItemView(Clone)#3/Lock"));
+        Assert.False(Play.Active(Hero + "BtnUnLock"));
+        Assert.True(Play.Active(Hero + "scrollRect/unlockShipContent/roleItemView(Clone)#3/Btn"));
+        Assert.False(Play.Active(Hero + "scrollRect/unlockShipContent/roleItemView(Clone)#3/Lock"));
         player.Run("quit");
 
         var saved = JsonConvert.DeserializeObject<List<RoleInfo>>(PlayerPrefs.GetString("role_info"));
@@ -134,7 +118,7 @@ public class Issue10Tests
         // A locked hero can be looked at, not used; neither can a granted one still wanting its ad.
         player.Run("tap Canvas/adapter/hero");
         player.Run("tap " + Hero + "scrollRect/lockedShipContent/roleItemView(Clone)#1/Btn");
-        Assert.Equal("弓手", Text(Hero + "Txt_NickName"));
+        Assert.Equal("弓手", Play.Text(Hero + "Txt_NickName"));
         RoleOf(102).status = 1;
         player.Run("tap " + Hero + "scrollRect/lockedShipContent/roleItemView(Clone)#1/Btn");
         player.Run("tap " + Hero + "BtnRight");
@@ -151,49 +135,49 @@ public class Issue10Tests
     {
         PlayerSession player = Play.Boot(Save());
         player.Run("tap Canvas/adapter/equip");
-        Assert.Equal("1310", Text(Equip + "allZhandouli"));
-        Assert.True(Active(Equip + "equips[1]/RedPoint"));
+        Assert.Equal("1310", Play.Text(Equip + "allZhandouli"));
+        Assert.True(Play.Active(Equip + "equips[1]/RedPoint"));
 
         // The helmet slot puts on the best helmet (level 3: 90 life).
         player.Run("tap " + Equip + "equips[1]/btnEquip");
         Assert.Same(Bag("h3"), RoleOf(101).equipInfos[1].itemInfo);
-        Assert.Equal("1400", Text(Equip + "allZhandouli"));
+        Assert.Equal("1400", Play.Text(Equip + "allZhandouli"));
         Assert.Contains("num \"生命:  1290\"", player.Show());
-        Assert.False(Active(Equip + "equips[1]/RedPoint"));
+        Assert.False(Play.Active(Equip + "equips[1]/RedPoint"));
 
         // In the helmet bag, the worn one's details take it off, the other's put it on.
         player.Run("toggle " + Equip + "types/BtnHelm");
-        Assert.True(Active(Equip + "equipContent/EquipItem(Clone)#2/use"));
+        Assert.True(Play.Active(Equip + "equipContent/EquipItem(Clone)#2/use"));
         player.Run("tap " + Equip + "equipContent/EquipItem(Clone)#2/btnEquip");
-        Assert.Equal("脱下", Text(Des + "btnUse/Operate"));
+        Assert.Equal("脱下", Play.Text(Des + "btnUse/Operate"));
         player.Run("tap " + Des + "btnUse");
         Assert.Null(RoleOf(101).equipInfos[1].itemInfo);
         Assert.False(Bag("h3").state);
-        Assert.Equal("1310", Text(Equip + "allZhandouli"));
+        Assert.Equal("1310", Play.Text(Equip + "allZhandouli"));
         player.Run("tap " + Equip + "equipContent/EquipItem(Clone)#1/btnEquip");
-        Assert.Equal("装备", Text(Des + "btnUse/Operate"));
+        Assert.Equal("装备", Play.Text(Des + "btnUse/Operate"));
         player.Run("tap " + Des + "btnUse");
         Assert.True(Bag("h1").state);
-        Assert.Equal("1360", Text(Equip + "allZhandouli"));
+        Assert.Equal("1360", Play.Text(Equip + "allZhandouli"));
 
         // The worn weapon's details offer no taking off.
         player.Run("toggle " + Equip + "types/BtnWeapon");
         player.Run("tap " + Equip + "equipContent/EquipItem(Clone)#1/btnEquip");
-        Assert.Equal("装备", Text(Des + "btnUse/Operate"));
+        Assert.Equal("装备", Play.Text(Des + "btnUse/Operate"));
         player.Run("tap " + Des + "btnUse");
         Assert.Same(Bag("w1"), RoleOf(101).equipInfos[0].itemInfo);
         player.Run("toggle " + Equip + "types/BtnClothes");
-        Assert.Equal(1, At(Equip + "equipContent").transform.childCount);
-        Assert.Equal("item_12001", At(Equip + "equipContent/EquipItem(Clone)/Icon").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Equal(1, EngineLoop.FindPath(Equip + "equipContent").transform.childCount);
+        Assert.Equal("item_12001", EngineLoop.FindPath(Equip + "equipContent/EquipItem(Clone)/Icon").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
         // Bulk sale: nothing ticked is refused; quality <= 2 at level <= 1 ticks the clothes and the ring (5 each).
         player.Run("tap " + Equip + "btnSale");
         player.Run("tap " + Sale + "BtnSell");
-        Assert.Equal("请先勾选物品!", Text("GameApp/UI/tips"));
+        Assert.Equal("请先勾选物品!", Play.Text("GameApp/UI/tips"));
         Assert.Equal(100, Play.App.appData.userInfo.diamonds);
         player.Run("type " + Sale + "Dropdown_Quality 2");
         player.Run("type " + Sale + "Dropdown_Level 1");
-        Assert.Equal("10", Text(Sale + "DiamondsNum"));
+        Assert.Equal("10", Play.Text(Sale + "DiamondsNum"));
         player.Run("tap " + Sale + "BtnSell");
         Assert.Equal(110, Play.App.appData.userInfo.diamonds);
         player.Run("quit");
@@ -232,28 +216,28 @@ public class Issue10Tests
     {
         PlayerSession player = Play.Boot(Save());
         player.Run("tap Canvas/adapter/weaponSkin");
-        Assert.True(Active(Skin + "toggles/toggle1/red1"));
-        Assert.False(Active(Skin + "toggles/toggle3/red3"));
-        Assert.Equal("默认皮肤", Text(Skin + "contain/itemPrefab(Clone)#1/Name"));
-        Assert.True(Active(Skin + "contain/itemPrefab(Clone)#1/Used"));
-        Assert.Equal("10/10", Text(Skin + "contain/itemPrefab(Clone)#2/fragment/fagmentProTxt"));
+        Assert.True(Play.Active(Skin + "toggles/toggle1/red1"));
+        Assert.False(Play.Active(Skin + "toggles/toggle3/red3"));
+        Assert.Equal("默认皮肤", Play.Text(Skin + "contain/itemPrefab(Clone)#1/Name"));
+        Assert.True(Play.Active(Skin + "contain/itemPrefab(Clone)#1/Used"));
+        Assert.Equal("10/10", Play.Text(Skin + "contain/itemPrefab(Clone)#2/fragment/fagmentProTxt"));
 
         player.Run("tap " + Skin + "contain/itemPrefab(Clone)#2/BtnLock");
         Assert.Equal(0, Bag("f1").count);
         Assert.Equal(1, JsonConvert.DeserializeObject<WeaponSkinData>(PlayerPrefs.GetString("WeaponSkin")).weaponSkins[WeaponType.Sword][0].state);
         player.Run("tap " + Skin + "contain/itemPrefab(Clone)#2/BtnUse");
-        Assert.True(Active(Skin + "contain/itemPrefab(Clone)#2/Used"));
-        Assert.False(Active(Skin + "contain/itemPrefab(Clone)#1/Used"));
+        Assert.True(Play.Active(Skin + "contain/itemPrefab(Clone)#2/Used"));
+        Assert.False(Play.Active(Skin + "contain/itemPrefab(Clone)#1/Used"));
         Assert.Contains("weaponParent\n          Sword_Skin(Clone)", player.Show());
         Assert.Equal("Models/Weapons/Sword_Skin", Play.App.appData.weaponSkinData.GetUsedSkinByType(WeaponType.Sword).config.Res);
 
         // The wand skin: 3 of 10 fragments, no unlock, for wizards only; its way tells where fragments come from.
         player.Run("toggle " + Skin + "toggles/toggle3");
-        Assert.Equal("3/10", Text(Skin + "contain/itemPrefab(Clone)#1/fragment/fagmentProTxt"));
-        Assert.Equal("仅限法师使用", Text(Skin + "contain/itemPrefab(Clone)#1/LimitContain/CareerLimit"));
+        Assert.Equal("3/10", Play.Text(Skin + "contain/itemPrefab(Clone)#1/fragment/fagmentProTxt"));
+        Assert.Equal("仅限法师使用", Play.Text(Skin + "contain/itemPrefab(Clone)#1/LimitContain/CareerLimit"));
         Assert.StartsWith("error:", player.Run("tap " + Skin + "contain/itemPrefab(Clone)#1/BtnLock"));
         player.Run("tap " + Skin + "contain/itemPrefab(Clone)#1/BtnWay");
-        Assert.Equal("转盘和商店获得碎片", Text("GameApp/UI/tips"));
+        Assert.Equal("转盘和商店获得碎片", Play.Text("GameApp/UI/tips"));
         player.Run("quit");
 
         var saved = JsonConvert.DeserializeObject<WeaponSkinData>(PlayerPrefs.GetString("WeaponSkin"));

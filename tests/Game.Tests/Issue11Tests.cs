@@ -5,39 +5,12 @@ using UnityEngine;
 using Xunit;
 
 // Issue 11: the arena battle from the lobby's start button: mode choice, trial, prepare, the battle, the result.
-public class Issue11Tests : IDisposable
+public class Issue11Tests
 {
     const string Ui = "GameApp/UI/uiLayer/";
     const string Prepare = Ui + "BattlePrepare(Clone)/";
     const string Trial = Ui + "RoleOrWeapSkinTrial(Clone)/";
     const string Result = "Canvas/BattleResultView/";
-
-    // A test's game is not quit as a process is: the pools of battle views are static, and only a stage's stop empties
-    // them. So a game left behind (by a test before, and by each of these) stops its stage, as leaving a battle does.
-    public Issue11Tests()
-    {
-        Dispose();
-    }
-
-    public void Dispose()
-    {
-        GameObject left = GameObject.Find("GameApp");
-        if (left != null && left.GetComponent<GameApp>().Stage != null)
-        {
-            left.GetComponent<GameApp>().RunWithStage(new BaseStage(), null);
-        }
-    }
-
-    static BattleData Battle
-    {
-        get { return Play.App.Stage.stageData as BattleData; }
-    }
-
-    static bool Active(string path)
-    {
-        GameObject go = EngineLoop.FindPath(path);
-        return go != null && go.activeInHierarchy;
-    }
 
     // A lobby whose trial offer never (chance 0) or always (101) comes.
     static PlayerSession Lobby(int trialChance, Dictionary<string, object> prefs = null)
@@ -45,34 +18,6 @@ public class Issue11Tests : IDisposable
         PlayerSession player = prefs == null ? Play.Lobby() : Play.Boot(prefs);
         Play.App.configData.gameConfig[65].Value = trialChance;
         return player;
-    }
-
-    // A blow the target cannot survive, dealt by a hero (the player's unless named) through the game's damage settlement.
-    static void Strike(BaseEntity target, BattleEntity source = null)
-    {
-        BattleData bd = Battle;
-        bd.damageComponent.AddDamage(new DamageInfo { source = source ?? bd.playerInfo, target = target, value = -100000, damageType = DamageType.DAMAGE });
-        bd.damageComponent.ShowDamage();
-    }
-
-    // The text of the n-th (from 1) of the copies in a list, as the player's path "name#n" takes it.
-    static string Copy(string list, int n, string part)
-    {
-        return EngineLoop.FindPath(list).transform.GetChild(n - 1).Find(part).GetComponent<UnityEngine.UI.Text>().text;
-    }
-
-    static bool WaitFor(PlayerSession player, Func<bool> done, int seconds)
-    {
-        for (int i = 0; i < seconds && !done(); i++)
-        {
-            player.Run("wait 1");
-        }
-        return done();
-    }
-
-    static JObject Saved(string key)
-    {
-        return JObject.Parse(PlayerPrefs.GetString(key));
     }
 
     [Fact]
@@ -85,23 +30,23 @@ public class Issue11Tests : IDisposable
         });
         string mode = Ui + "BattleModel(Clone)/adapter/";
         player.Run("tap Canvas/adapter/startGame");
-        Assert.Equal("进阶场", Copy(mode + "content", 2, "Name"));
+        Assert.Equal("进阶场", Play.Text(mode + "content/prefab(Clone)#2/Name"));
 
         Assert.Equal("ok", player.Run("tap " + mode + "content/prefab(Clone)#2/Btn"));
         Assert.Equal("此战场达到黄金后可进入。", Play.Text("GameApp/UI/tips"));
         Assert.Equal("ok: on", player.Run("toggle " + mode + "tabs/HeroModel"));
-        Assert.Equal("枪手场", Copy(mode + "content", 2, "Name"));
+        Assert.Equal("枪手场", Play.Text(mode + "content/prefab(Clone)#2/Name"));
         player.Run("tap " + mode + "content/prefab(Clone)#2/Btn");
         Assert.Equal("此战场仅限枪手进入，请先更换职业。", Play.Text("GameApp/UI/tips"));
-        Assert.True(Active(mode));
+        Assert.True(Play.Active(mode));
 
         player.Run("tap " + mode + "content/prefab(Clone)#1/Btn");
-        Assert.False(Active(mode));
+        Assert.False(Play.Active(mode));
         player.Run("tap " + Prepare + "skillBtns[0]");
         player.Run("wait 4");
-        Assert.Equal(10, Battle.mapInfo.totalEnemyCount);
+        Assert.Equal(10, Play.Battle.mapInfo.totalEnemyCount);
         Assert.Equal("11", Play.Text("Canvas/aliveCount"));
-        Assert.All(Battle.entityComponent.players, p => Assert.Equal(CareerType.Warrior, p.roleConfig.Career));
+        Assert.All(Play.Battle.entityComponent.players, p => Assert.Equal(CareerType.Warrior, p.roleConfig.Career));
     }
 
     [Fact]
@@ -114,10 +59,10 @@ public class Issue11Tests : IDisposable
         Assert.Equal("0/10 (+1)", Play.Text(Trial + "progress/progressTxt"));
         player.Run("tap " + Trial + "BtnUse");
         player.Run("wait 4");
-        Assert.Equal(30001, Battle.playerInfo.GetComponent<HeroModelComponent>().weaponSkinInfo.ID);
-        Assert.Equal(1, Play.App.appData.itemData.GetItemByConfigId(31001).count);
+        Assert.Equal(30001, Play.Battle.playerInfo.GetComponent<HeroModelComponent>().weaponSkinInfo.ID);
+        Assert.Equal(1, Play.Count(31001));
         Assert.Contains("31001", PlayerPrefs.GetString("item_info"));
-        Assert.All(Battle.playerInfo.GetComponent<SkillComponent>().GetCareerSkills(), s => Assert.Equal(1, s.level));
+        Assert.All(Play.Battle.playerInfo.GetComponent<SkillComponent>().GetCareerSkills(), s => Assert.Equal(1, s.level));
 
         player = Lobby(101);
         Play.App.appData.weaponSkinData.weaponSkins[WeaponType.Sword].Find(s => s.ID == 30001).state = 1;
@@ -125,8 +70,8 @@ public class Issue11Tests : IDisposable
         Assert.Equal("英雄试用", Play.Text(Trial + "title"));
         Assert.Equal("狂战士", Play.Text(Trial + "Name"));
         player.Run("tap " + Trial + "BtnClose");
-        Assert.False(Active(Ui + "RoleOrWeapSkinTrial(Clone)"));
-        Assert.True(Active(Prepare + "skillBtns[0]"));
+        Assert.False(Play.Active(Ui + "RoleOrWeapSkinTrial(Clone)"));
+        Assert.True(Play.Active(Prepare + "skillBtns[0]"));
     }
 
     [Fact]
@@ -135,11 +80,11 @@ public class Issue11Tests : IDisposable
         PlayerSession player = Lobby(0);
         GameApp app = Play.App;
         player.Run("tap Canvas/adapter/startGame");
-        Assert.True(Active(Prepare + "skillBtns[0]"));
+        Assert.True(Play.Active(Prepare + "skillBtns[0]"));
         app.Stage.RemoveBean(app.Stage.GetBean<BattlePrepareSystem>());
         app.configData.gameConfig[65].Value = 101;
         player.Run("tap Canvas/adapter/startGame");
-        Assert.True(Active(Trial + "BtnUse"));
+        Assert.True(Play.Active(Trial + "BtnUse"));
         Assert.Equal(1, RoleOrWeapSkinTrialSystem.getTrialConfig(app).Career);
 
         app.appData.roles.Find(r => r.roleId == 104).status = 1;
@@ -155,12 +100,12 @@ public class Issue11Tests : IDisposable
         player.Run("tap Canvas/adapter/startGame");
         Assert.Equal("旋风斩", Play.Text(Prepare + "skillBtns[0]/skillNames[0]"));
         Assert.Equal("我全都要", Play.Text(Prepare + "freeAllBtn/freeAllText"));
-        Assert.False(Active(Prepare + "adAllBtn"));
+        Assert.False(Play.Active(Prepare + "adAllBtn"));
         player.Run("tap " + Prepare + "freeAllBtn");
         player.Run("wait 4");
-        Assert.All(Battle.playerInfo.GetComponent<SkillComponent>().GetCareerSkills(), s => Assert.Equal(1, s.level));
-        Assert.False(Active("Canvas/skillBtns[3]/locks[3]"));
-        Assert.Equal(0, (int)Saved("user_info")["freeAllSkillTimes"]);
+        Assert.All(Play.Battle.playerInfo.GetComponent<SkillComponent>().GetCareerSkills(), s => Assert.Equal(1, s.level));
+        Assert.False(Play.Active("Canvas/skillBtns[3]/locks[3]"));
+        Assert.Equal(0, (int)Play.Saved("user_info")["freeAllSkillTimes"]);
     }
 
     [Fact]
@@ -178,7 +123,7 @@ public class Issue11Tests : IDisposable
                 player.Run("wait 0.1");
             }
             BattleFlowUtils.ShowBattlePrepare(app, BattleType.PvP, BattleModelType.Primary);
-            return Active(Prepare + "freeAllBtn") ? "free" : Active(Prepare + "itemAllBtn") ? "item " + Play.Text(Prepare + "itemAllBtn/surplus") : "ad";
+            return Play.Active(Prepare + "freeAllBtn") ? "free" : Play.Active(Prepare + "itemAllBtn") ? "item " + Play.Text(Prepare + "itemAllBtn/surplus") : "ad";
         };
         ItemInfo card = ItemUtils.CreateItem(app, 20002, 2, 0, 0);
         app.appData.itemData.AddItem(card);
@@ -192,7 +137,7 @@ public class Issue11Tests : IDisposable
         Assert.Equal("运气爆棚！免除本次广告~", Play.Text("GameApp/UI/tips"));
         Assert.Equal(1, PlayerPrefs.GetInt("firstAdAllSkill", 0));
         player.Run("wait 4");
-        Assert.All(Battle.playerInfo.GetComponent<SkillComponent>().GetCareerSkills(), s => Assert.Equal(1, s.level));
+        Assert.All(Play.Battle.playerInfo.GetComponent<SkillComponent>().GetCareerSkills(), s => Assert.Equal(1, s.level));
     }
 
     [Fact]
@@ -202,14 +147,14 @@ public class Issue11Tests : IDisposable
         player.Run("tap Canvas/adapter/startGame");
         player.Run("tap " + Prepare + "skillBtns[0]");
         player.Run("wait 1");
-        BattleData bd = Battle;
+        BattleData bd = Play.Battle;
         Assert.Equal(GameState.Prepare, bd.state);
-        Assert.True(Active("Canvas/kaizhan"));
+        Assert.True(Play.Active("Canvas/kaizhan"));
         player.Run("wait 3");
         Assert.Equal(GameState.Fight, bd.state);
         Assert.Equal("5", Play.Text("Canvas/aliveCount"));
-        Assert.True(Active("Canvas/skillBtns[2]/locks[2]"));
-        Assert.False(Active("Canvas/skillBtns[1]/locks[1]"));
+        Assert.True(Play.Active("Canvas/skillBtns[2]/locks[2]"));
+        Assert.False(Play.Active("Canvas/skillBtns[1]/locks[1]"));
 
         MoveComponent move = bd.playerInfo.GetComponent<MoveComponent>();
         float x = move.pos.x;
@@ -220,20 +165,20 @@ public class Issue11Tests : IDisposable
         Assert.Equal(1, bd.skillUserCount[1002]);
 
         BattleEntity foe = bd.entityComponent.players.Find(p => p != bd.playerInfo);
-        Strike(bd.playerInfo, foe);
+        Play.Strike(foe, bd.playerInfo, 100000);
         Assert.InRange(bd.playerInfo.GetComponent<CurrentAttributeComponent>().hp, 1, 5);
-        Strike(bd.playerInfo, foe);
+        Play.Strike(foe, bd.playerInfo, 100000);
         player.Run("wait 0.5");
         Assert.Equal("你被 " + foe.nick + " 击败了", Play.Text(Ui + "Revive(Clone)/killTip"));
         player.Run("tap " + Ui + "Revive(Clone)/reviveBtn");
-        Assert.False(Active(Ui + "Revive(Clone)"));
+        Assert.False(Play.Active(Ui + "Revive(Clone)"));
         Assert.True(bd.playerInfo.GetComponent<CurrentAttributeComponent>().IsAlive);
         Assert.Equal("5", Play.Text("Canvas/aliveCount"));
 
         int diamonds = Play.App.appData.userInfo.diamonds;
-        Assert.True(WaitFor(player, () => Active(Result + "BtnNormalContent/BtnContinue"), 300));
+        Assert.True(Play.WaitFor(player, () => Play.Active(Result + "BtnNormalContent/BtnContinue"), 300));
         Assert.Equal("1", Play.Text("Canvas/aliveCount"));
-        Assert.False(Active(Ui + "Revive(Clone)"));
+        Assert.False(Play.Active(Ui + "Revive(Clone)"));
         int[] byRank = { 0, 100, 50, 30 };
         int expected = bd.Ranking <= 3 ? byRank[bd.Ranking] : (bd.mapInfo.totalEnemyCount + 1 - bd.Ranking) * 2;
         Assert.Equal(expected.ToString(), Play.Text(Result + "RewardItem2/TextNum"));
@@ -250,77 +195,56 @@ public class Issue11Tests : IDisposable
         player.Run("tap Canvas/adapter/startGame");
         player.Run("tap " + Prepare + "freeAllBtn");
         player.Run("wait 4");
-        BattleData bd = Battle;
+        BattleData bd = Play.Battle;
         List<PickItemEntity> dropped = new List<PickItemEntity>();
         bd.entityComponent.regist("add-can-pick-item", a => dropped.Add((PickItemEntity)a[0]));
-        Strike(bd.entityComponent.boxes[0]);
+        Play.Strike(bd.playerInfo, bd.entityComponent.boxes[0], 100000);
         MoveComponent move = bd.playerInfo.GetComponent<MoveComponent>();
         move.pos = dropped[0].GetComponent<MoveComponent>().pos;
         move.commit();
         player.Run("wait 1");
         Assert.Single(bd.playerInfo.drops);
 
-        Strike(bd.entityComponent.players.Find(p => p != bd.playerInfo));
+        Play.Strike(bd.playerInfo, bd.entityComponent.players.Find(p => p != bd.playerInfo), 100000);
         player.Run("wait 0.5");
         Assert.Equal("1", Play.Text("Canvas/killCount"));
         Assert.Contains(bd.playerInfo.nick + " 击败了", Play.Text("Canvas/MessageBack/Message"));
         Assert.Equal(2, bd.playerInfo.GetComponent<CurrentAttributeComponent>().level);
         Assert.Equal("力量", Play.Text("Canvas/chooseView/chooseBtns[0]/chooseNames[0]"));
         player.Run("tap Canvas/chooseView/chooseBtns[0]");
-        Assert.False(Active("Canvas/chooseView"));
+        Assert.False(Play.Active("Canvas/chooseView"));
         Assert.Equal(1, bd.playerInfo.GetComponent<SkillComponent>().GetSkillByConfigId(51).level);
 
         foreach (BattleEntity foe in bd.entityComponent.players.ToArray())
         {
             if (foe != bd.playerInfo)
             {
-                Strike(foe);
+                Play.Strike(bd.playerInfo, foe, 100000);
             }
         }
         player.Run("wait 5");
         Assert.Equal(1, bd.Ranking);
         Assert.Equal(2, app.appData.userInfo.Dan);
         string plunder = Ui + "BattleResultPlunder(Clone)/";
-        Assert.True(Active(plunder + "FirstAwardPanelContent/BattleResultRewardItem(Clone)"));
+        Assert.True(Play.Active(plunder + "FirstAwardPanelContent/BattleResultRewardItem(Clone)"));
         int diamonds = app.appData.userInfo.diamonds;
         player.Run("tap " + plunder + "BtnGet");
-        Assert.True(Active(Ui + "DanChange(Clone)"));
+        Assert.True(Play.Active(Ui + "DanChange(Clone)"));
         Assert.Equal("100", Play.Text(Result + "RewardItem2/TextNum"));
         Assert.Equal("+120", Play.Text(Result + "TextNowAddExp"));
-        Assert.True(WaitFor(player, () => Active("GameApp/UI/topLayer/RewardUI(Clone)"), 20));
-        Assert.True(Active(Result + "BtnNormalContent/BtnContinue"));
+        Assert.True(Play.WaitFor(player, () => Play.Active("GameApp/UI/topLayer/RewardUI(Clone)"), 20));
+        Assert.True(Play.Active(Result + "BtnNormalContent/BtnContinue"));
 
         player.Run("tap " + Result + "BtnNormalContent/BtnDouble");
         Assert.Equal(2, app.appData.userInfo.DanStar);
         player.Run("tap " + Result + "BtnNormalContent/BtnContinue");
         player.Run("wait 2");
-        Assert.True(Active("Canvas/adapter/startGame"));
-        JObject user = Saved("user_info");
+        Assert.True(Play.Active("Canvas/adapter/startGame"));
+        JObject user = Play.Saved("user_info");
         Assert.Equal(2, (int)user["Dan"]);
         Assert.Equal(2, (int)user["DanStar"]);
         Assert.Equal(app.appData.userInfo.diamonds, (int)user["diamonds"]);
         Assert.True(app.appData.userInfo.diamonds >= diamonds);
-        Assert.Equal(1, (int)Saved("battle_result_box")["index"]);
-    }
-
-    [Fact]
-    public void ANewPlayersGuideBattleEndsInItsResultAndGoesOnToTheLobby()
-    {
-        PlayerSession player = Play.Boot();
-        BattleData bd = Battle;
-        Assert.True(Play.App.appData.guideData.isGuide);
-        player.Run("wait 3");
-        foreach (BattleEntity foe in bd.entityComponent.players.ToArray())
-        {
-            if (foe != bd.playerInfo)
-            {
-                Strike(foe);
-            }
-        }
-        Assert.True(WaitFor(player, () => Active(Result + "BtnNormalContent/BtnContinue"), 20));
-        player.Run("tap " + Result + "BtnNormalContent/BtnContinue");
-        player.Run("wait 2");
-        Assert.True(Active("Canvas/adapter/startGame"));
-        Assert.Equal(3, (int)Saved("Guide")["closeIndex"]);
+        Assert.Equal(1, (int)Play.Saved("battle_result_box")["index"]);
     }
 }

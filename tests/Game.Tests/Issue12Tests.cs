@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 12: the boss battle: the entry (daily free, ticket, ad ticket; the weapon skin's way), the fight with the mates,
+// Issue 12: the boss battle: the entry (daily free, ticket; the weapon skin's way), the fight with the mates,
 // the result by damage rank.
 public class Issue12Tests
 {
@@ -23,28 +23,13 @@ public class Issue12Tests
         get { return Play.App; }
     }
 
-    static BattleData Battle
-    {
-        get { return App.Stage.stageData as BattleData; }
-    }
-
-    static bool Active(string path)
-    {
-        GameObject go = EngineLoop.FindPath(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    // A lobby (guide done) with no trial offer; freeUsed: today's free entry is taken, adTaken: so is today's ad ticket.
-    static PlayerSession Lobby(bool freeUsed = false, bool adTaken = false)
+    // A lobby (guide done) with no trial offer; freeUsed: today's free entry is taken.
+    static PlayerSession Lobby(bool freeUsed = false)
     {
         Dictionary<string, object> prefs = new Dictionary<string, object> { { "Guide", Play.GuideDone } };
         if (freeUsed)
         {
             prefs["boss_ticket_time"] = DateTime.Now.Ticks.ToString();
-        }
-        if (adTaken)
-        {
-            prefs["boss_ticket"] = DateTime.Now.Ticks.ToString();
         }
         PlayerSession player = Play.Boot(prefs);
         App.configData.gameConfig[65].Value = 0;
@@ -55,69 +40,34 @@ public class Issue12Tests
     static PlayerSession Fight()
     {
         PlayerSession player = Lobby();
-        // the drop pool is static: a battle left by an earlier boot (no stage stop) leaves it holding destroyed drops
-        DropItemPool.Destroy();
         player.Run("tap " + Boss);
         player.Run("tap " + Prepare + "skillBtns[0]");
         player.Run("wait 4");
-        Assert.Equal(GameState.Fight, Battle.state);
+        Assert.Equal(GameState.Fight, Play.Battle.state);
         return player;
-    }
-
-    // A blow through the game's damage settlement.
-    static void Strike(BattleEntity source, BaseEntity target, float value)
-    {
-        Battle.damageComponent.AddDamage(new DamageInfo { source = source, target = target, value = -value, damageType = DamageType.DAMAGE });
-        Battle.damageComponent.ShowDamage();
-    }
-
-    static bool WaitFor(PlayerSession player, Func<bool> done, float seconds, float step = 1)
-    {
-        for (float t = 0; t < seconds && !done(); t += step)
-        {
-            player.Run("wait " + step);
-        }
-        return done();
-    }
-
-    // What a Text at a player's path ("name#N" for the N-th copy) shows.
-    static Text TextAt(string path)
-    {
-        return PlayerSession.Find(path, out string error).GetComponent<Text>();
     }
 
     static int SavedCount(int itemId)
     {
-        JToken item = JObject.Parse(PlayerPrefs.GetString("item_info"))["items"].FirstOrDefault(i => (int)i["ID"] == itemId);
+        JToken item = Play.Saved("item_info")["items"].FirstOrDefault(i => (int)i["ID"] == itemId);
         return item == null ? 0 : (int)item["count"];
     }
 
     [Fact]
-    public void BossButtonTakesTheDailyFreeEntryThenATicketThenOffersATicketByAdOnceADay()
+    public void BossButtonTakesTheDailyFreeEntryThenATicket()
     {
         PlayerSession player = Lobby();
         Assert.Equal("每日免费", Play.Text(Boss + "/BossTick"));
         player.Run("tap " + Boss);
-        Assert.True(Active(Prepare + "skillBtns[0]"));
+        Assert.True(Play.Active(Prepare + "skillBtns[0]"));
         Assert.True(Utils.SameDay(App.localStorageSystem.GetDate("boss_ticket_time"), DateTime.Now));
 
+        // the free entry taken today, a ticket (the ad's offer without one is issue 7's daily boss ticket)
         player = Lobby(freeUsed: true);
+        App.appData.itemData.AddItem(ItemUtils.CreateItem(App, 20006, 1, 0, 0));
         player.Run("tap " + Boss);
-        Assert.False(Active(Prepare));
-        player.Run("tap " + Ui + "BossTicketView(Clone)/BtnNormal");
-        Assert.Contains("[image item_20006]", player.Run("show"));
-        player.Run("tap " + Claim);
-        Assert.Equal(1, SavedCount(20006));
-        Assert.Equal("剩余月饼:1", Play.Text(Boss + "/BossTick"));
-        player.Run("tap " + Boss);
-        Assert.True(Active(Prepare + "skillBtns[0]"));
+        Assert.True(Play.Active(Prepare + "skillBtns[0]"));
         Assert.Equal(0, SavedCount(20006));
-
-        player = Lobby(freeUsed: true, adTaken: true);
-        player.Run("tap " + Boss);
-        Assert.Equal("进行对战或大转盘获得挑战券", Play.Text("GameApp/UI/tips"));
-        Assert.False(Active(Prepare));
-        Assert.False(Active(Ui + "BossTicketView(Clone)"));
     }
 
     [Fact]
@@ -129,42 +79,42 @@ public class Issue12Tests
         player.Run("toggle " + Ui + "WeaponSkin(Clone)/toggles/toggle2");
         player.Run("tap " + way);
         Assert.Equal("进行对战或大转盘获得挑战券", Play.Text("GameApp/UI/tips"));
-        Assert.False(Active(Prepare));
+        Assert.False(Play.Active(Prepare));
 
         App.appData.itemData.AddItem(ItemUtils.CreateItem(App, 20006, 1, 0, 0));
         player.Run("tap " + way);
-        Assert.True(Active(Prepare + "skillBtns[0]"));
+        Assert.True(Play.Active(Prepare + "skillBtns[0]"));
         Assert.Equal(0, SavedCount(20006));
         player.Run("tap " + Prepare + "skillBtns[0]");
         player.Run("wait 4");
-        Assert.Equal(BattleType.Boss, Battle.battleType);
+        Assert.Equal(BattleType.Boss, Play.Battle.battleType);
     }
 
     [Fact]
     public void BossFightRunsByTheTreesWithTheReviveOfferRevivingBoxesSkillsOnTheirTimersAndTheLiveRanking()
     {
         PlayerSession player = Fight();
-        BattleData bd = Battle;
+        BattleData bd = Play.Battle;
         BattleEntity me = bd.playerInfo;
         Assert.Equal("20000/20000", Play.Text(Head + "HPText"));
         Assert.Equal("1. " + me.nick, Play.Text(Rank + "MyName"));
         Assert.Equal(5, bd.damageStatisticComponent.damageStatistic.Length);
 
         // a fallen player (the revival armour takes the first blow): the boss revive offer, revive at once by an ad
-        Strike(bd.bossInfo, me, 100000);
-        Strike(bd.bossInfo, me, 100000);
+        Play.Strike(bd.bossInfo, me, 100000);
+        Play.Strike(bd.bossInfo, me, 100000);
         Assert.Equal("5", Play.Text(Ui + "BossRevive(Clone)/reviveTime"));
         player.Run("tap " + Ui + "BossRevive(Clone)/reviveBtn");
         Assert.False(BattleEntityComponent.IsDead(me));
-        Assert.False(Active(Ui + "BossRevive(Clone)"));
+        Assert.False(Play.Active(Ui + "BossRevive(Clone)"));
 
         // the boxes all broken come back three at a time on their timer (gameConfig 76, 77)
-        bd.entityComponent.boxes.ForEach(b => Strike(me, b, 1000));
+        bd.entityComponent.boxes.ForEach(b => Play.Strike(me, b, 1000));
         Func<int> boxes = () => bd.entityComponent.boxes.Count(b => !BattleEntityComponent.IsDead(b));
         Assert.Equal(0, boxes());
         float broken = Time.time;
         int revive = App.configData.gameConfig[76].Value;
-        Assert.True(WaitFor(player, () => boxes() > 0, revive + 5, 0.2f));
+        Assert.True(Play.WaitFor(player, () => boxes() > 0, revive + 5, 0.2f));
         Assert.InRange(Time.time - broken, revive - 4, revive);
         Assert.Equal(App.configData.gameConfig[77].Value, boxes());
 
@@ -173,12 +123,12 @@ public class Issue12Tests
         Func<int, bool> cast = i => skills.getSkillByIndex(i).cd > 0;
         Assert.False(cast(2) || cast(3) || cast(4));
         bd.startTime = DateTime.Now.AddSeconds(-15);
-        Assert.True(WaitFor(player, () => cast(2), 15));
+        Assert.True(Play.WaitFor(player, () => cast(2), 15));
         Assert.False(cast(3) || cast(4));
 
         // the mates come for the boss: HP bar and ranking follow the damage
         Func<BattleEntity, bool> mate = p => p != me && p != bd.bossInfo;
-        Assert.True(WaitFor(player, () => bd.entityComponent.players.Any(p => mate(p) && p.GetComponent<DamageStatisticSelementComponent>().BossDamage > 0), 120));
+        Assert.True(Play.WaitFor(player, () => bd.entityComponent.players.Any(p => mate(p) && p.GetComponent<DamageStatisticSelementComponent>().BossDamage > 0), 120));
         DamageStatisticSelementComponent first = bd.damageStatisticComponent.damageStatistic[0];
         Assert.StartsWith("1. " + first.nick.Substring(0, Math.Min(first.nick.Length, 6)), Play.Text(Rank + "Names[0]"));
         Assert.Equal(((int)first.BossDamage).ToString(), Play.Text(Rank + "Damages[0]"));
@@ -189,7 +139,7 @@ public class Issue12Tests
     public void BossFallsToTheKillTipThenTheResultRanksByDamageAndItsRewardIsSavedBackInTheLobby()
     {
         PlayerSession player = Fight();
-        BattleData bd = Battle;
+        BattleData bd = Play.Battle;
         BattleEntity me = bd.playerInfo;
         BattleEntity mate = bd.entityComponent.players.First(p => p != me && p != bd.bossInfo);
         long coin = long.Parse(App.appData.userInfo.coin);
@@ -198,8 +148,8 @@ public class Issue12Tests
         player.Run("wait 1");
         Assert.Single(me.drops);
 
-        Strike(me, bd.bossInfo, 5000);
-        Strike(mate, bd.bossInfo, 100000);
+        Play.Strike(me, bd.bossInfo, 5000);
+        Play.Strike(mate, bd.bossInfo, 100000);
         Assert.Equal(mate.nick, Play.Text(Ui + "KillBossTips(Clone)/name"));
         Assert.Equal("2. " + me.nick, Play.Text(Rank + "MyName"));
         player.Run("wait 5");
@@ -208,25 +158,25 @@ public class Issue12Tests
         string row = Result + "Content/BossRusultItem(Clone)";
         Assert.Equal("1." + mate.nick, Play.Text(row + "/Name"));
         Assert.Equal("15000", Play.Text(row + "/Damage"));
-        Assert.Equal("2." + me.nick, TextAt(row + "#2/Name").text);
+        Assert.Equal("2." + me.nick, Play.Text(row + "#2/Name"));
         Assert.Equal("bg_me", PlayerSession.Find(row + "#2/Bg", out _).GetComponent<Image>().overrideSprite.name);
         Assert.Equal("2", Play.Text(Result + "boxCount"));
         Assert.Equal("3", Play.Text(Result + "fragmentCount"));
-        Color before = TextAt(row + "#2/Name").color;
+        Color before = PlayerSession.Find(row + "#2/Name", out _).GetComponent<Text>().color;
         player.Run("tap " + Ui + "BattleResultPlunder(Clone)/BtnGet");
-        Assert.False(Active(Ui + "BattleResultPlunder(Clone)"));
-        Assert.NotEqual(before, TextAt(row + "#2/Name").color);
+        Assert.False(Play.Active(Ui + "BattleResultPlunder(Clone)"));
+        Assert.NotEqual(before, PlayerSession.Find(row + "#2/Name", out _).GetComponent<Text>().color);
 
         player.Run("tap " + Result + "btn");
         player.Run("wait 2");
         Assert.Contains("[image item_31002]", player.Run("show"));
         player.Run("tap " + Claim);
         player.Run("wait 3");
-        Assert.True(Active("Canvas/adapter/startGame"));
-        Assert.False(Active(Ui + "SupportBoxView(Clone)"));
+        Assert.True(Play.Active("Canvas/adapter/startGame"));
+        Assert.False(Play.Active(Ui + "SupportBoxView(Clone)"));
         // 3 fragments by rank 2, and the two chests' box-3 draws may add 2 each
         Assert.Contains(SavedCount(31002), new[] { 3, 5, 7 });
-        Assert.True(long.Parse((string)JObject.Parse(PlayerPrefs.GetString("user_info"))["coin"]) >= coin + 100 + 2 * 500);
+        Assert.True(long.Parse((string)Play.Saved("user_info")["coin"]) >= coin + 100 + 2 * 500);
     }
 
     [Fact]

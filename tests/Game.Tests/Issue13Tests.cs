@@ -113,7 +113,7 @@ public class Issue13Tests
             Do(player, "tap " + Gm + "BtnGM", "tap " + Gm + "panel/BtnDiamond", "type " + Gm + "panel/inputEquip 20001,0,0,5",
                 "tap " + Gm + "panel/BtnEquip");
             Assert.Equal("1100", Play.Text("Canvas/adapter/diamondTxt"));
-            Assert.Equal(5, Play.App.appData.itemData.GetItemByConfigId(20001).count);
+            Assert.Equal(5, Play.Count(20001));
             Assert.Contains("\"ID\":20001,\"count\":5", PlayerPrefs.GetString("item_info"));
 
             // All heroes and all skins owned (so no trial is offered before the battle); the skins are saved.

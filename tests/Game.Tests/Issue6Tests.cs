@@ -18,28 +18,6 @@ public class Issue6Tests
     const string Dial = Ui + "DialUI(Clone)/adapter/";
     const string Sign = Ui + "Sign(Clone)/";
 
-    static bool Active(string path)
-    {
-        GameObject go = Find(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    // An object by its path; "name#N" is the N-th (from 1) child so named, as the player reads it.
-    static GameObject Find(string path)
-    {
-        int hash = path.IndexOf('#');
-        if (hash < 0)
-        {
-            return EngineLoop.FindPath(path);
-        }
-        int slash = path.LastIndexOf('/', hash), end = (path + "/").IndexOf('/', hash);
-        string name = path.Substring(slash + 1, hash - slash - 1);
-        int n = int.Parse(path.Substring(hash + 1, end - hash - 1));
-        Transform list = EngineLoop.FindPath(path.Substring(0, slash)).transform;
-        Transform item = Enumerable.Range(0, list.childCount).Select(list.GetChild).Where(c => c.name == name).ElementAt(n - 1);
-        return end >= path.Length ? item.gameObject : item.Find(path.Substring(end + 1))?.gameObject;
-    }
-
     static UserInfo User
     {
         get { return Play.App.appData.userInfo; }
@@ -50,20 +28,9 @@ public class Issue6Tests
         get { return long.Parse(User.coin); }
     }
 
-    static int Count(int itemId)
-    {
-        ItemInfo item = Play.App.appData.itemData.GetItemByConfigId(itemId);
-        return item == null ? 0 : item.count;
-    }
-
     static int Role(int roleId)
     {
         return Play.App.appData.roles.Find(r => r.roleId == roleId).status;
-    }
-
-    static JObject Saved(string key)
-    {
-        return JObject.Parse(PlayerPrefs.GetString(key));
     }
 
     // The number the popup shows on its item with that icon ("1.5K" is 1500).
@@ -92,8 +59,8 @@ public class Issue6Tests
         Assert.Contains("starGrid\n        starImg(Clone) [image lobby_star1]\n        starImg(Clone) [image lobby_star2]\n"
             + "        starImg(Clone) [image lobby_star2]\n", player.Show());
         Assert.Equal("21", Play.Text("Canvas/adapter/rank/rankTxt"));
-        Assert.True(Active("Canvas/adapter/levelReward/lv_red") && Active("Canvas/adapter/sign/sign_red"));
-        Assert.False(Active("Canvas/adapter/dial/dial_red") || Active("Canvas/adapter/hero/hero_red"));
+        Assert.True(Play.Active("Canvas/adapter/levelReward/lv_red") && Play.Active("Canvas/adapter/sign/sign_red"));
+        Assert.False(Play.Active("Canvas/adapter/dial/dial_red") || Play.Active("Canvas/adapter/hero/hero_red"));
 
         // A drag across the hero picture turns the hero model by the drag's width.
         Assert.Equal("ok", player.Run("drag Canvas/adapter/RoleImage Canvas/adapter/hero"));
@@ -125,9 +92,9 @@ public class Issue6Tests
         player.Run(Double);
         Assert.Equal(coin + 2 * coins, Coin);
         Assert.Equal(items + 2, Play.App.appData.itemData.items.Count);
-        Assert.False(Active(Popup));
-        Assert.Equal(User.coin, Saved("user_info")["coin"].ToString());
-        Assert.Equal(items + 2, Saved("item_info")["items"].Count());
+        Assert.False(Play.Active(Popup));
+        Assert.Equal(User.coin, Play.Saved("user_info")["coin"].ToString());
+        Assert.Equal(items + 2, Play.Saved("item_info")["items"].Count());
 
         // A stack item (day 6: a lottery ticket) is added; a chest (the reached dan tier 3) opens first.
         Play.App.appData.signInfo.day = 5;
@@ -136,16 +103,16 @@ public class Issue6Tests
         player.Run("tap Canvas/adapter/sign");
         player.Run("tap " + Sign + "BtnParent/btnSign");
         player.Run(Take);
-        Assert.Equal(1, Count(20001));
+        Assert.Equal(1, Play.Count(20001));
         User.Dan = 3;
         player.Run("tap Canvas/adapter/dan");
         player.Run("tap " + Tiers + "3/BtnReward");
-        Assert.True(Active(Popup + "BoxAniParent"));
+        Assert.True(Play.Active(Popup + "BoxAniParent"));
         Assert.Equal("1001", EngineLoop.FindPath(Popup + "BoxAniParent/BoxIcon").GetComponent<Image>().sprite.name);
-        Assert.False(Active(Popup + "RewardParent"));
+        Assert.False(Play.Active(Popup + "RewardParent"));
         player.Run("wait 1.5");
-        Assert.False(Active(Popup + "BoxAniParent"));
-        Assert.True(Active(Popup + "RewardParent/RewardContent/RewardItem(Clone)"));
+        Assert.False(Play.Active(Popup + "BoxAniParent"));
+        Assert.True(Play.Active(Popup + "RewardParent/RewardContent/RewardItem(Clone)"));
     }
 
     [Fact]
@@ -153,16 +120,16 @@ public class Issue6Tests
     {
         PlayerSession player = Play.Lobby();
         player.Run("tap Canvas/adapter/sign");
-        Assert.True(Active(Sign + "signContent/Day1/SignDay_light"));
+        Assert.True(Play.Active(Sign + "signContent/Day1/SignDay_light"));
         player.Run("tap " + Sign + "BtnParent/btnSign");
         Assert.Equal("20", Play.Text(Popup + "RewardParent/RewardContent/RewardItem(Clone)/TextNum"));
         player.Run(Take);
         Assert.Equal(120, User.diamonds);
-        Assert.Equal(1, (int)Saved("sign_info")["day"]);
+        Assert.Equal(1, (int)Play.Saved("sign_info")["day"]);
         // Claimed today: the button is gone, "received" shows, the day is greyed, and the lobby's red dot is off.
-        Assert.False(Active(Sign + "BtnParent"));
-        Assert.True(Active(Sign + "recevied") && Active(Sign + "signContent/Day1/Black"));
-        Assert.False(Active("Canvas/adapter/sign/sign_red"));
+        Assert.False(Play.Active(Sign + "BtnParent"));
+        Assert.True(Play.Active(Sign + "recevied") && Play.Active(Sign + "signContent/Day1/Black"));
+        Assert.False(Play.Active("Canvas/adapter/sign/sign_red"));
 
         // On a later start after midnight (the claim saved yesterday) day 2 is offered: a hero, by its own button.
         Play.App.appData.signInfo.lastSignTime = DateTime.Now.AddDays(-1).Ticks;
@@ -180,9 +147,9 @@ public class Issue6Tests
         player.Run("tap " + Sign + "btnClose");
         player.Run("tap Canvas/adapter/sign");
         player.Run("tap " + Sign + "BtnParent/btnSign");
-        Assert.False(Active(Ui + "Sign(Clone)"));
+        Assert.False(Play.Active(Ui + "Sign(Clone)"));
         player.Run(Take);
-        Assert.Equal(7, (int)Saved("sign_info")["day"]);
+        Assert.Equal(7, (int)Play.Saved("sign_info")["day"]);
     }
 
     [Fact]
@@ -196,7 +163,7 @@ public class Issue6Tests
             sign.day = 2;
             sign.lastSignTime = signed.Ticks;
             player.Run("tap Canvas/adapter/sign");
-            Assert.Equal(offered, Active(Sign + "BtnParent"));
+            Assert.Equal(offered, Play.Active(Sign + "BtnParent"));
             if (offered)
             {
                 player.Run("tap " + Sign + "BtnParent/btnSign");
@@ -209,7 +176,7 @@ public class Issue6Tests
         sign.lastSignTime = DateTime.Today.AddMinutes(-1).Ticks;
         sign.day = 7;
         sign.commit();
-        Assert.False(Active("Canvas/adapter/sign") || Active("Canvas/adapter/sign2") || Active("Canvas/adapter/signTips"));
+        Assert.False(Play.Active("Canvas/adapter/sign") || Play.Active("Canvas/adapter/sign2") || Play.Active("Canvas/adapter/signTips"));
     }
 
     [Fact]
@@ -220,15 +187,15 @@ public class Issue6Tests
         Play.App.appData.roles.Find(r => r.roleId == 102).status = 2;
         player.Run("tap Canvas/adapter/levelReward");
         // The hero of level 3 is owned: both its rewards count as taken.
-        Assert.True(Active(Rows + "3/free/btn_nomal/free_finish") && Active(Rows + "3/video/btn_video/vedio_finish"));
-        Assert.False(Active(Rows + "3/free/btn_nomal/red_free") || Active(Rows + "3/video/btn_video/red_video"));
+        Assert.True(Play.Active(Rows + "3/free/btn_nomal/free_finish") && Play.Active(Rows + "3/video/btn_video/vedio_finish"));
+        Assert.False(Play.Active(Rows + "3/free/btn_nomal/red_free") || Play.Active(Rows + "3/video/btn_video/red_video"));
         // A reached row shows its red dots, a row above the level its locks.
-        Assert.True(Active(Rows + "2/free/btn_nomal/red_free") && Active(Rows + "2/video/btn_video/red_video"));
-        Assert.True(Active(Rows + "4/free/btn_nomal/free_unlock"));
-        Assert.False(Active(Rows + "4/free/btn_nomal/red_free"));
+        Assert.True(Play.Active(Rows + "2/free/btn_nomal/red_free") && Play.Active(Rows + "2/video/btn_video/red_video"));
+        Assert.True(Play.Active(Rows + "4/free/btn_nomal/free_unlock"));
+        Assert.False(Play.Active(Rows + "4/free/btn_nomal/red_free"));
         // Only the player's own row offers "take all", while a free reward below it is left.
-        Assert.True(Active(Rows + "3/getBtnNode"));
-        Assert.False(Active(Rows + "2/getBtnNode") || Active(Rows + "4/getBtnNode"));
+        Assert.True(Play.Active(Rows + "3/getBtnNode"));
+        Assert.False(Play.Active(Rows + "2/getBtnNode") || Play.Active(Rows + "4/getBtnNode"));
     }
 
     [Fact]
@@ -241,7 +208,7 @@ public class Issue6Tests
 
         // A row above the level takes no claim.
         player.Run("tap " + Rows + "5/free/btn_nomal");
-        Assert.False(data.list[4].state || Active(Popup));
+        Assert.False(data.list[4].state || Play.Active(Popup));
 
         // Free and video (by ad) of level 1: 20 and 50 diamonds.
         player.Run("tap " + Rows + "1/free/btn_nomal");
@@ -249,12 +216,12 @@ public class Issue6Tests
         player.Run("tap " + Rows + "1/video/btn_video");
         player.Run(Take);
         Assert.Equal(170, User.diamonds);
-        Assert.True(Active(Rows + "1/free/btn_nomal/free_finish") && Active(Rows + "1/video/btn_video/vedio_finish"));
+        Assert.True(Play.Active(Rows + "1/free/btn_nomal/free_finish") && Play.Active(Rows + "1/video/btn_video/vedio_finish"));
 
         // Level 3 is a hero: its video reward waits for the free one ("unlock the hero first").
         player.Run("tap " + Rows + "3/video/btn_video");
         Assert.Equal("先解锁英雄", Play.Text("GameApp/UI/tips"));
-        Assert.False(Active(Popup));
+        Assert.False(Play.Active(Popup));
         player.Run("tap " + Rows + "3/free/btn_nomal");
         Assert.Equal("解锁英雄", Play.Text(Popup + "RewardParent/TitleTxt"));
         player.Run(TakeHero);
@@ -269,10 +236,10 @@ public class Issue6Tests
         Assert.True(Shown(player.Show(), "item_666") >= 1000);
         player.Run(Take);
         Assert.True(Coin >= coin + 1000);
-        Assert.False(Active(Rows + "4/getBtnNode"));
-        var saved = Saved("level_reward")["list"].Select(r => (bool)r["state"]).ToArray();
+        Assert.False(Play.Active(Rows + "4/getBtnNode"));
+        var saved = Play.Saved("level_reward")["list"].Select(r => (bool)r["state"]).ToArray();
         Assert.Equal(new[] { true, true, true, true, false }, saved.Take(5));
-        Assert.True((bool)Saved("level_reward")["list"][0]["state2"]);
+        Assert.True((bool)Play.Saved("level_reward")["list"][0]["state2"]);
     }
 
     [Fact]
@@ -281,19 +248,19 @@ public class Issue6Tests
         PlayerSession player = Play.Lobby();
         User.Dan = 2;
         player.Run("tap Canvas/adapter/dan");
-        Assert.True(Active(Tiers + "2/BtnReward/Redpoint"));
-        Assert.True(Active(Tiers + "3/BtnReward/Cover"));
-        Assert.False(Active(Tiers + "11/ProBg"));
+        Assert.True(Play.Active(Tiers + "2/BtnReward/Redpoint"));
+        Assert.True(Play.Active(Tiers + "3/BtnReward/Cover"));
+        Assert.False(Play.Active(Tiers + "11/ProBg"));
 
         player.Run("tap " + Tiers + "3/BtnReward");
-        Assert.False(Active(Popup));
+        Assert.False(Play.Active(Popup));
         player.Run("tap " + Tiers + "2/BtnReward");
         player.Run(Take);
         Assert.Equal(140, User.diamonds);
         Assert.InRange(Coin, 3000, 3010);
-        Assert.True(Active(Tiers + "2/BtnReward/Finished"));
+        Assert.True(Play.Active(Tiers + "2/BtnReward/Finished"));
         player.Run("tap " + Tiers + "2/BtnReward");
-        Assert.False(Active(Popup));
+        Assert.False(Play.Active(Popup));
         Assert.Equal(new[] { false, true, false }, JArray.Parse(PlayerPrefs.GetString("dan_info")).Take(3).Select(t => (bool)t["state"]));
     }
 
@@ -315,12 +282,12 @@ public class Issue6Tests
         Assert.Equal("抽奖券x1", Play.Text(Dial + "tryAgainBtn/playTxt"));
         Assert.Equal("剩余:1", Play.Text(Dial + "lottyCount"));
         Spin(player);
-        Assert.Equal(0, Count(20001));
-        Assert.Equal(0, (int)Saved("item_info")["items"].First(i => (int)i["ID"] == 20001)["count"]);
+        Assert.Equal(0, Play.Count(20001));
+        Assert.Equal(0, (int)Play.Saved("item_info")["items"].First(i => (int)i["ID"] == 20001)["count"]);
 
         // Nothing left: an ad pays, but the very first one is let off.
         Assert.Equal("再来一次", Play.Text(Dial + "tryAgainBtn/playTxt"));
-        Assert.True(Active(Dial + "rate"));
+        Assert.True(Play.Active(Dial + "rate"));
         Spin(player);
         Assert.Equal(1, PlayerPrefs.GetInt("firstAdDial", 0));
         Spin(player);
@@ -335,11 +302,11 @@ public class Issue6Tests
         float angle = EngineLoop.FindPath(Dial + "dial/rollPointer").transform.localEulerAngles.z;
         int slot = (int)Math.Round((360 - angle) / 60) % 6;
         string prize = EngineLoop.FindPath(Dial + "dial/slots[" + slot + "]/itemIcon").GetComponent<Image>().sprite.name;
-        string shown = Active(Popup + "BoxAniParent") ? "BoxIcon [image " + prize + "]" : "ImgIcon [image " + prize + "]";
+        string shown = Play.Active(Popup + "BoxAniParent") ? "BoxIcon [image " + prize + "]" : "ImgIcon [image " + prize + "]";
         Assert.Contains(shown, player.Show());
         player.Run("wait 1.5");
         player.Run(Take);
-        Assert.False(Active(Popup));
+        Assert.False(Play.Active(Popup));
     }
 
     [Fact]
@@ -349,7 +316,7 @@ public class Issue6Tests
         player.Run("quit");
         foreach (bool byAd in new[] { true, false })
         {
-            JObject saved = Saved("user_info");
+            JObject saved = Play.Saved("user_info");
             saved["lastOfflineTime"] = DateTime.Now.AddHours(-2).Ticks;
             PlayerPrefs.SetString("user_info", saved.ToString());
             PlayerPrefs.Save();
@@ -363,10 +330,10 @@ public class Issue6Tests
             player.Run(byAd ? "tap " + popup + "BtnDouble" : "tap " + popup + "BtnNormal");
             int by = byAd ? times : 1;
             Assert.InRange(Coin - coin - offline * by, 0, 10);
-            Assert.False(Active(popup));
+            Assert.False(Play.Active(popup));
             Assert.Equal(0, (long)User.offLineCoin);
             player.Run("quit");
-            Assert.Equal(User.diamonds, (int)Saved("user_info")["diamonds"]);
+            Assert.Equal(User.diamonds, (int)Play.Saved("user_info")["diamonds"]);
         }
         Assert.Equal(100 + 6 * 5 + 6, User.diamonds);
     }
@@ -381,8 +348,8 @@ public class Issue6Tests
         Assert.Equal((107 * 99 * 2 + 1000) / 100, offered);
         player.Run("tap " + Ui + "BuyCoin(Clone)/BtnDouble");
         Assert.InRange(Coin - coin - offered, 0, 10);
-        Assert.False(Active(Ui + "BuyCoin(Clone)"));
-        Assert.Equal(User.coin, Saved("user_info")["coin"].ToString());
+        Assert.False(Play.Active(Ui + "BuyCoin(Clone)"));
+        Assert.Equal(User.coin, Play.Saved("user_info")["coin"].ToString());
 
         player.Run("tap Canvas/adapter/dial");
         player.Run("tap " + Dial + "currenctMediator/addDiamond");
@@ -392,6 +359,6 @@ public class Issue6Tests
         player.Run("tap " + Dial + "currenctMediator/addDiamond");
         player.Run("tap " + Ui + "BuyDiamond(Clone)/BtnDouble");
         Assert.Equal("150", Play.Text(Dial + "currenctMediator/diamondTxt"));
-        Assert.Equal(150, (int)Saved("user_info")["diamonds"]);
+        Assert.Equal(150, (int)Play.Saved("user_info")["diamonds"]);
     }
 }

@@ -11,18 +11,6 @@ public class Issue7Tests
     const string Ui = "GameApp/UI/uiLayer/";
     const string TakeReward = "tap GameApp/UI/topLayer/RewardUI(Clone)/RewardParent/thirdContent/txtBtn";
 
-    static bool Active(string path)
-    {
-        GameObject go = EngineLoop.FindPath(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static int Count(int itemId)
-    {
-        ItemInfo item = Play.App.appData.itemData.GetItemByConfigId(itemId);
-        return item == null ? 0 : item.count;
-    }
-
     static UserInfo SavedUser()
     {
         return JsonConvert.DeserializeObject<UserInfo>(PlayerPrefs.GetString("user_info"));
@@ -40,8 +28,8 @@ public class Issue7Tests
         player.Run(TakeReward);
 
         Assert.Equal(equips + 2, Play.App.appData.itemData.items.Count);
-        Assert.False(Active("Canvas/adapter/newbie"));
-        Assert.False(Active("GameApp/UI/topLayer/RewardUI(Clone)"));
+        Assert.False(Play.Active("Canvas/adapter/newbie"));
+        Assert.False(Play.Active("GameApp/UI/topLayer/RewardUI(Clone)"));
         player.Run("quit");
         Assert.Equal(1, SavedUser().newbieEquipTime);
 
@@ -52,7 +40,7 @@ public class Issue7Tests
         Play.App.appData.userInfo.lastNewbieEquipTime = DateTime.Now.AddDays(-1).Ticks;
         player.Run("quit");
         player.Boot(dir);
-        Assert.True(Active("Canvas/adapter/newbie"));
+        Assert.True(Play.Active("Canvas/adapter/newbie"));
         player.Run("tap Canvas/adapter/newbie");
         Assert.Equal("新手装备礼包7", Play.Text(Ui + "NewbieEquipView(Clone)/Title"));
         player.Run("tap " + Ui + "NewbieEquipView(Clone)/BtnNormal");
@@ -61,7 +49,7 @@ public class Issue7Tests
         player.Run("quit");
         player.Boot(dir);
         Assert.Equal(7, Play.App.appData.userInfo.newbieEquipTime);
-        Assert.False(Active("Canvas/adapter/newbie"));
+        Assert.False(Play.Active("Canvas/adapter/newbie"));
     }
 
     [Fact]
@@ -75,9 +63,9 @@ public class Issue7Tests
         Assert.Contains("ImgIcon [image item_20006]", player.Show());
         player.Run(TakeReward);
 
-        Assert.Equal(1, Count(20006));
+        Assert.Equal(1, Play.Count(20006));
         Assert.Equal("剩余月饼:1", Play.Text("Canvas/adapter/startBossGame/BossTick"));
-        Assert.False(Active(Ui + "BossTicketView(Clone)"));
+        Assert.False(Play.Active(Ui + "BossTicketView(Clone)"));
         player.Run("quit");
         Assert.True(Utils.SameDay(DateTime.Now, new DateTime(long.Parse(PlayerPrefs.GetString("boss_ticket")))));
         Assert.Contains("\"ID\":20006,\"count\":1", PlayerPrefs.GetString("item_info"));
@@ -86,14 +74,14 @@ public class Issue7Tests
         player = Play.Boot(new Dictionary<string, object> { { "Guide", Play.GuideDone }, { "boss_ticket_time", today }, { "boss_ticket", today } });
         player.Run("tap Canvas/adapter/startBossGame");
         Assert.Equal("进行对战或大转盘获得挑战券", Play.Text("GameApp/UI/tips"));
-        Assert.False(Active(Ui + "BossTicketView(Clone)"));
+        Assert.False(Play.Active(Ui + "BossTicketView(Clone)"));
     }
 
     [Fact]
     public void AfterALostBattleTheLobbyOffersAConsolationBoxForAnAd()
     {
         PlayerSession player = Play.Lobby();
-        Assert.False(Active(Ui + "SupportBoxView(Clone)"));
+        Assert.False(Play.Active(Ui + "SupportBoxView(Clone)"));
 
         // What the battle result does when the battle is lost.
         Play.App.RunWithStage(new LobbyStage(), new LobbyStageData { isBattleFailed = true });
@@ -108,7 +96,7 @@ public class Issue7Tests
 
         Assert.Equal(long.Parse(coin) + 500, long.Parse(Play.App.appData.userInfo.coin));
         Assert.Equal(items + 1, Play.App.appData.itemData.items.Count);
-        Assert.False(Active(Ui + "SupportBoxView(Clone)"));
+        Assert.False(Play.Active(Ui + "SupportBoxView(Clone)"));
         player.Run("quit");
         Assert.Equal(Play.App.appData.userInfo.coin, SavedUser().coin);
     }
@@ -119,31 +107,31 @@ public class Issue7Tests
         PlayerSession player = Play.Lobby();
         const string box = Ui + "FlightBox(Clone)/box";
         const string popup = Ui + "FlightBoxReward(Clone)/";
-        Assert.True(Active(box));
+        Assert.True(Play.Active(box));
         player.Run("tap " + box + "/flightBox/BtnBox");
-        Assert.False(Active(box));
+        Assert.False(Play.Active(box));
 
         // Item 1011 first: coins scaled by the merge level, and a rare equipment.
         string coins = Play.Text(popup + "GoldItem/rewards[0]/TextNum");
-        Assert.True(Active(popup + "DiamondItem/rewards[1]/rare"));
+        Assert.True(Play.Active(popup + "DiamondItem/rewards[1]/rare"));
         string coin = Play.App.appData.userInfo.coin;
         int items = Play.App.appData.itemData.items.Count;
         player.Run("tap " + popup + "BtnReceive");
         Assert.Equal(long.Parse(coin) + long.Parse(coins), long.Parse(Play.App.appData.userInfo.coin));
         Assert.Equal(items + 1, Play.App.appData.itemData.items.Count);
-        Assert.False(Active(popup + "BtnReceive"));
+        Assert.False(Play.Active(popup + "BtnReceive"));
         Assert.Equal(1, PlayerPrefs.GetInt("flight_box_time", 0));
         Assert.Equal(Play.App.appData.userInfo.coin, SavedUser().coin);
 
         // Back after its minute; it flies off at the end of its clip and comes again a minute later.
         player.Run("wait 65");
-        Assert.True(Active(box));
+        Assert.True(Play.Active(box));
         player.Run("wait 11");
-        Assert.False(Active(box));
+        Assert.False(Play.Active(box));
         player.Run("wait 61");
-        Assert.True(Active(box));
+        Assert.True(Play.Active(box));
         player.Run("tap " + box + "/flightBox/BtnBox");
-        Assert.False(Active(popup + "DiamondItem/rewards[1]/rare"));
+        Assert.False(Play.Active(popup + "DiamondItem/rewards[1]/rare"));
         Assert.Equal(2, PlayerPrefs.GetInt("flight_box_time", 0));
     }
 
@@ -153,23 +141,23 @@ public class Issue7Tests
         PlayerSession player = Play.Lobby();
         const string page = Ui + "Setting(Clone)/";
         player.Run("tap Canvas/adapter/setting");
-        Assert.False(Active(page + "btnPrivacy"));
-        Assert.False(Active(page + "btnService"));
+        Assert.False(Play.Active(page + "btnPrivacy"));
+        Assert.False(Play.Active(page + "btnService"));
         Assert.Equal("ok: off", player.Run("toggle " + page + "Music"));
         Assert.Equal("ok: off", player.Run("toggle " + page + "Sound"));
-        Assert.True(Active(page + "Music/MusicClose"));
-        Assert.False(Active(page + "Sound/SoundOpen"));
+        Assert.True(Play.Active(page + "Music/MusicClose"));
+        Assert.False(Play.Active(page + "Sound/SoundOpen"));
         Assert.False(Play.App.audioSystem.MusicOn);
         Assert.False(Play.App.audioSystem.SoundOn);
         player.Run("tap " + page + "btnClose");
-        Assert.False(Active(Ui + "Setting(Clone)"));
+        Assert.False(Play.Active(Ui + "Setting(Clone)"));
         player.Run("quit");
         Assert.Equal(0, PlayerPrefs.GetInt("Music", 1));
 
         player.Boot(Application.persistentDataPath);
         player.Run("tap Canvas/adapter/setting");
         Assert.Contains("Music [toggle off]", player.Show());
-        Assert.True(Active(page + "Sound/SoundClose"));
+        Assert.True(Play.Active(page + "Sound/SoundClose"));
         Assert.Equal("ok: on", player.Run("toggle " + page + "Music"));
         Assert.True(Play.App.audioSystem.MusicOn);
     }
@@ -197,8 +185,8 @@ public class Issue7Tests
             player.Run("tap " + Ui + "Service(Clone)/btnCopy");
             Assert.Equal(contact, Play.App.platformSystem.clipboardData);
             player.Run("tap " + Ui + "Service(Clone)/btnClose");
-            Assert.False(Active(Ui + "Service(Clone)"));
-            Assert.True(Active(Ui + "Setting(Clone)"));
+            Assert.False(Play.Active(Ui + "Service(Clone)"));
+            Assert.True(Play.Active(Ui + "Setting(Clone)"));
         }
         finally
         {

@@ -15,18 +15,6 @@ public class Issue9Tests
     const string Rank = "GameApp/UI/uiLayer/RankView(Clone)/adapter/";
     const string TakeReward = "tap GameApp/UI/topLayer/RewardUI(Clone)/RewardParent/thirdContent/txtBtn";
 
-    static bool Active(string path)
-    {
-        GameObject go = EngineLoop.FindPath(path);
-        return go != null && go.activeInHierarchy;
-    }
-
-    static int Count(int itemId)
-    {
-        ItemInfo item = Play.App.appData.itemData.GetItemByConfigId(itemId);
-        return item == null ? 0 : item.count;
-    }
-
     // Taps a button and, for a chest, waits for its opening before taking the reward.
     static void Buy(PlayerSession player, string button)
     {
@@ -63,7 +51,7 @@ public class Issue9Tests
         List<ShopItemInfo> slots = app.appData.shopItemsData.shopItemDatas;
         Buy(player, Shop + "ItemPanel/ShopPrefab(Clone)#1/BtnBuy");
         Buy(player, Shop + "ItemPanel/ShopPrefab(Clone)#2/BtnBuy");
-        Assert.True(Count(slots[0].itemId) > 0);
+        Assert.True(Play.Count(slots[0].itemId) > 0);
         Assert.Equal(new[] { 1, 1, 0, 0 }, slots.Select(s => s.receiveStatus));
 
         // The diamond chest costs 100, then 200; the ad chest counts down to its double roll.
@@ -76,7 +64,7 @@ public class Issue9Tests
 
         // Too few diamonds for the 50-diamond slot: the diamond offer opens and nothing is bought.
         player.Run("tap " + Shop + "ItemPanel/ShopPrefab(Clone)#3/BtnBuy");
-        Assert.True(Active("GameApp/UI/uiLayer/BuyDiamond(Clone)"));
+        Assert.True(Play.Active("GameApp/UI/uiLayer/BuyDiamond(Clone)"));
         Assert.Equal(40, app.appData.userInfo.diamonds);
         Assert.Equal(0, slots[2].receiveStatus);
 
@@ -148,7 +136,7 @@ public class Issue9Tests
     {
         PlayerSession player = Play.Lobby();
         GameApp app = Play.App;
-        Assert.True(Active("Canvas/adapter/task/task_red"));
+        Assert.True(Play.Active("Canvas/adapter/task/task_red"));
 
         // An equipment from the shop's diamond chest advances the equipment task.
         player.Run("tap Canvas/adapter/shop");
@@ -166,9 +154,9 @@ public class Issue9Tests
         // The first chest (40 points) opens through the reward popup; the next one (80) is not reached yet.
         Buy(player, Task + "ActiveContent/ActiveItem(Clone)#1/Btn");
         player.Run("tap " + Task + "ActiveContent/ActiveItem(Clone)#2/Btn");
-        Assert.False(Active("GameApp/UI/topLayer/RewardUI(Clone)"));
+        Assert.False(Play.Active("GameApp/UI/topLayer/RewardUI(Clone)"));
         Assert.Contains("Box [image bx1g]", player.Show());
-        Assert.False(Active("Canvas/adapter/task/task_red"));
+        Assert.False(Play.Active("Canvas/adapter/task/task_red"));
 
         TaskData saved = JsonConvert.DeserializeObject<TaskData>(PlayerPrefs.GetString("task_info"));
         Assert.Equal(40, saved.currentActive);
@@ -228,7 +216,7 @@ public class Issue9Tests
         CareerType career = app.appData.roles.Find(r => r.roleId == app.appData.userInfo.roldId).config.Career;
         player.Run("tap Canvas/adapter/rank");
         Assert.Contains("SelfRankTxt \"无排名\"", player.Show());
-        Assert.False(Active(Rank + "BtnReward"));
+        Assert.False(Play.Active(Rank + "BtnReward"));
         player.Run("tap " + Rank + "btnClose");
 
         // Today's kills put the player first at the next tick of the ladder; the settlement then gives first place.
@@ -246,7 +234,7 @@ public class Issue9Tests
         player.Run("quit");
         player.Boot(Application.persistentDataPath);
         Assert.Equal(100 + first.Nums[0], Play.App.appData.userInfo.diamonds);
-        Assert.Equal(first.Nums[1], Count(first.Rewards[1]));
+        Assert.Equal(first.Nums[1], Play.Count(first.Rewards[1]));
         Assert.Equal(0, Play.App.appData.rankData.rankByType[rank.RankType][career].Find(r => r.config == null).LastRewardId);
     }
 

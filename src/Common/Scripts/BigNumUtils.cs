@@ -24,14 +24,11 @@ public static class BigNumUtils
             return value.ToString();
         }
         string text = (value / scale).ToString();
-        if (digits > 0)
+        BigInteger fraction = value % scale * BigInteger.Pow(10, digits) / scale;
+        string decimals = fraction.ToString().PadLeft(digits, '0').TrimEnd('0');
+        if (decimals.Length > 0)
         {
-            BigInteger fraction = value % scale * BigInteger.Pow(10, digits) / scale;
-            string decimals = fraction.ToString().PadLeft(digits, '0').TrimEnd('0');
-            if (decimals.Length > 0)
-            {
-                text += "." + decimals;
-            }
+            text += "." + decimals;
         }
         return text + Units[unit];
     }

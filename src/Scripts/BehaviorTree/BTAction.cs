@@ -8,13 +8,11 @@ public abstract class BTAction
     private static int uniqueKeySeed = 0;
 
     private readonly int uniqueKey;
-    protected string name;
     protected BTPrecondition precondition;
     protected List<BTAction> children = new List<BTAction>();
 
     public BTAction(string name)
     {
-        this.name = name;
         uniqueKey = ++uniqueKeySeed;
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows a short tip: on the tips view for a few seconds, or in the log when the app has no tips view.
+/// Shows a short tip on the tips view for a few seconds.
 /// </summary>
 public class TipsSystem : UpdateAble
 {
@@ -17,19 +17,11 @@ public class TipsSystem : UpdateAble
     {
         this.tips = tips;
         this.updateSystem = updateSystem;
-        if (tips != null)
-        {
-            tips.gameObject.SetActive(false);
-        }
+        tips.gameObject.SetActive(false);
     }
 
     public void Show(string msg)
     {
-        if (tips == null)
-        {
-            AppLog.Log("tips: " + msg);
-            return;
-        }
         tips.text = msg;
         tips.gameObject.SetActive(true);
         time = SHOW_TIME;

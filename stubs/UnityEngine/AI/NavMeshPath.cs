@@ -12,10 +12,6 @@ namespace UnityEngine.AI
         private Vector3[] m_Corners = new Vector3[0];
         private NavMeshPathStatus m_Status = NavMeshPathStatus.PathInvalid;
 
-        public NavMeshPath()
-        {
-        }
-
         // A copy, as in Unity.
         public Vector3[] corners
         {

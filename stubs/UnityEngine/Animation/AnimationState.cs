@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class AnimationState
     {
-        private readonly List<ClipEvent> events;
+        internal readonly List<ClipEvent> events;
 
         internal AnimationState(string name, float length, List<ClipEvent> events)
         {
@@ -43,7 +43,7 @@ namespace UnityEngine
             {
                 if (e.time >= from && (e.time < to || (ends && e.time <= length)))
                 {
-                    MethodCall.Send(owner, e.method, e.argument);
+                    MethodCall.Send(owner, e.call);
                     if (!enabled || time != to)
                     {
                         return;

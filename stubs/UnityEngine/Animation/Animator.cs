@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine's Animator: its states come from the layout line `states = ...` (same format as Animation's
 // clips, ClipList.cs); SetTrigger(name) or Play(name, ...) starts the state of that name if the layout lists it (else
 // nothing happens), and it runs on the frame loop for its length, calling its events like an Animation's.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Animator : Behaviour
@@ -11,8 +9,6 @@ namespace UnityEngine
         // Built from m_States when first needed; a copy made by Instantiate builds its own.
         private ClipList m_Parsed;
         private AnimationState current;
-        private Dictionary<string, int> integers = new Dictionary<string, int>();
-        private Dictionary<int, float> layerWeights = new Dictionary<int, float>();
 
         public string states
         {
@@ -37,14 +33,13 @@ namespace UnityEngine
         {
         }
 
+        // The layout's states have no transitions or layers, so parameters and weights change nothing.
         public void SetInteger(string name, int value)
         {
-            integers[name] = value;
         }
 
         public void SetLayerWeight(int layerIndex, float weight)
         {
-            layerWeights[layerIndex] = weight;
         }
 
         public void Play(string stateName, int layer, float normalizedTime)

@@ -11,8 +11,8 @@ namespace UnityEngine
     internal sealed class ClipEvent
     {
         public float time;
-        public string method;
-        public string argument;
+        // `Method` or `Method(argument)`, as MethodCall.Send takes it.
+        public string call;
     }
 
     internal sealed class ClipList
@@ -33,12 +33,9 @@ namespace UnityEngine
                 for (int i = 2; i < parts.Length; i++)
                 {
                     int at = parts[i].LastIndexOf('@');
-                    string call = at < 0 ? parts[i] : parts[i].Substring(0, at).Trim();
                     ClipEvent e = new ClipEvent();
                     e.time = at < 0 ? 0f : float.Parse(parts[i].Substring(at + 1), CultureInfo.InvariantCulture);
-                    int open = call.IndexOf('(');
-                    e.method = open < 0 ? call : call.Substring(0, open).Trim();
-                    e.argument = open < 0 ? null : call.Substring(open + 1).TrimEnd(')');
+                    e.call = at < 0 ? parts[i] : parts[i].Substring(0, at).Trim();
                     events.Add(e);
                 }
                 events.Sort((a, b) => a.time.CompareTo(b.time));

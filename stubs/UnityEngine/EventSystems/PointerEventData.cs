@@ -1,19 +1,8 @@
-// Stand-in for UnityEngine.EventSystems' BaseEventData and PointerEventData: the pointer position and movement that handlers read.
+// Stand-in for UnityEngine.EventSystems' PointerEventData: the pointer position and movement that handlers read.
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
-
         public Vector2 position { get; set; }
 
         public Vector2 delta { get; set; }

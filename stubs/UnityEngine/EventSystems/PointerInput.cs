@@ -19,7 +19,7 @@ namespace UnityEngine.EventSystems
             {
                 return false;
             }
-            PointerEventData data = new PointerEventData(null);
+            PointerEventData data = new PointerEventData();
             data.position = target.transform.position;
             Send<IPointerClickHandler>(handler, h => h.OnPointerClick(data));
             return true;
@@ -43,7 +43,7 @@ namespace UnityEngine.EventSystems
             }
             Vector2 start = from.transform.position;
             Vector2 end = to.transform.position;
-            PointerEventData data = new PointerEventData(null);
+            PointerEventData data = new PointerEventData();
             data.position = start;
             Send<IInitializePotentialDragHandler>(dragged, h => h.OnInitializePotentialDrag(data));
             Send<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));

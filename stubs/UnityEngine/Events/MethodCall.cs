@@ -9,11 +9,14 @@ namespace UnityEngine.Events
 {
     internal static class MethodCall
     {
-        // Calls `method` (any access level; no parameter, or one string/int/float/bool parameter that gets `argument`)
-        // on every MonoBehaviour of the first object, from `from` up through its parents, that has such a method.
-        // Returns false when no object on the way has it.
-        public static bool Send(GameObject from, string method, string argument)
+        // Calls `call`, written `Method` or `Method(argument)` (any access level; no parameter, or one string/int/float/bool
+        // parameter that gets the argument), on every MonoBehaviour of the first object, from `from` up through its parents,
+        // that has such a method.
+        public static void Send(GameObject from, string call)
         {
+            int open = call.IndexOf('(');
+            string method = open < 0 ? call : call.Substring(0, open).Trim();
+            string argument = open < 0 ? null : call.Substring(open + 1).TrimEnd(')');
             Transform current = from.transform;
             while (current != null)
             {
@@ -39,12 +42,11 @@ namespace UnityEngine.Events
                 }
                 if (found)
                 {
-                    return true;
+                    return;
                 }
                 current = current.parent;
             }
             Debug.LogWarning("No receiver for '" + method + "' on " + from.name + " or its parents");
-            return false;
         }
 
         private static MethodInfo Find(Type type, string method)

@@ -16,8 +16,5 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public DownloadHandlerBuffer()
-        {
-        }
     }
 }

@@ -3,10 +3,6 @@ namespace UnityEngine.U2D
 {
     public class SpriteAtlas : Object
     {
-        public SpriteAtlas()
-        {
-        }
-
         public Sprite GetSprite(string name)
         {
             Sprite sprite = new Sprite();

@@ -11,13 +11,7 @@ namespace UnityEngine.UI
         {
         }
 
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
         // The calls a prefab wires into On Click in the editor, from the layout line `onClickCalls = Method, Method(arg)`:
         // each names a method that the click calls (before the listeners added by code) on the MonoBehaviours of the
@@ -34,18 +28,10 @@ namespace UnityEngine.UI
             {
                 foreach (string entry in onClickCalls.Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
                 {
-                    int open = entry.IndexOf('(');
-                    if (open < 0)
-                    {
-                        MethodCall.Send(gameObject, entry, null);
-                    }
-                    else
-                    {
-                        MethodCall.Send(gameObject, entry.Substring(0, open).Trim(), entry.Substring(open + 1).TrimEnd(')'));
-                    }
+                    MethodCall.Send(gameObject, entry);
                 }
             }
-            m_OnClick.Invoke();
+            onClick.Invoke();
         }
     }
 }

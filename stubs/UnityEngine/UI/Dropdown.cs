@@ -21,21 +21,15 @@ namespace UnityEngine.UI
             public string text { get; set; }
         }
 
-        private List<OptionData> m_Options = new List<OptionData>();
-        private DropdownEvent m_OnValueChanged = new DropdownEvent();
+        private readonly List<OptionData> m_Options = new List<OptionData>();
         private int m_Value;
 
         public List<OptionData> options
         {
             get { return m_Options; }
-            set { m_Options = value; }
         }
 
-        public DropdownEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public DropdownEvent onValueChanged { get; } = new DropdownEvent();
 
         // The chosen option; kept within the options, unchanged when there are none.
         public int value
@@ -48,7 +42,7 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Value = Math.Clamp(value, 0, m_Options.Count - 1);
-                m_OnValueChanged.Invoke(m_Value);
+                onValueChanged.Invoke(m_Value);
             }
         }
 

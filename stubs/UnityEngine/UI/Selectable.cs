@@ -29,7 +29,6 @@ namespace UnityEngine.UI
         public ColorBlock colors
         {
             get { return m_Colors; }
-            set { m_Colors = value; }
         }
 
         public virtual bool IsInteractable()

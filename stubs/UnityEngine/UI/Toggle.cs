@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI's Toggle: isOn raises onValueChanged when it changes; a click flips it; in a ToggleGroup
-// turning one on turns the others off, and without allowSwitchOff the last one on stays on.
+// turning one on turns the others off, and the last one on stays on (the game never sets allowSwitchOff).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -48,7 +48,7 @@ namespace UnityEngine.UI
                     return;
                 }
                 ToggleGroup g = group;
-                if (!value && g != null && !g.allowSwitchOff && !g.AnyOtherOn(this))
+                if (!value && g != null && !g.AnyOtherOn(this))
                 {
                     return;
                 }

@@ -6,8 +6,6 @@ namespace UnityEngine.UI
 {
     public class ToggleGroup : UIBehaviour
     {
-        public bool allowSwitchOff;
-
         internal bool AnyOtherOn(Toggle toggle)
         {
             foreach (Toggle t in Members())

@@ -96,8 +96,7 @@ public class GetRoleInfoCmd : MsgCmd
     /// </summary>
     private ItemInfo GetStartWeapon(CareerType career)
     {
-        ItemInfo weapon = app.appData.itemData.items.Find(item =>
-            item.config.Type == ItemType.Equip && item.config.EquipType == EquipType.Weapon && ItemInfo.IsCareerWeapon(item, career));
+        ItemInfo weapon = app.appData.itemData.GetEquipByTypeAndCareer(EquipType.Weapon, career).FirstOrDefault();
         if (weapon != null)
         {
             return weapon;

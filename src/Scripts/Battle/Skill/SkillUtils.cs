@@ -209,32 +209,23 @@ public static class SkillUtils
             return true;
         }
 
-        switch (config.SkillType)
+        if (config.SkillType == SkillType.moment)
         {
-            case SkillType.normal:
-                NormalPreCastOrder normalOrder = entity.GetOrder<NormalPreCastOrder>();
-                normalOrder.clear();
-                normalOrder.skill = skill;
-                normalOrder.duration = config.PreCastTime;
-                entity.AddOrder(normalOrder);
-                break;
-            case SkillType.moment:
-                AttributeComponent attributeComponent = entity.GetComponent<AttributeComponent>();
-                skill.setCD(skill.getDefualCD() / (1f + attributeComponent.cdReduceRate.value));
-                skill.commit();
-                InstantOrder instantOrder = entity.GetOrder<InstantOrder>();
-                instantOrder.clear();
-                instantOrder.skill = skill;
-                entity.AddOrder(instantOrder);
-                break;
-            default:
-                PreCastOrder preCastOrder = entity.GetOrder<PreCastOrder>();
-                preCastOrder.clear();
-                preCastOrder.skill = skill;
-                preCastOrder.duration = config.PreCastTime;
-                entity.AddOrder(preCastOrder);
-                break;
+            AttributeComponent attributeComponent = entity.GetComponent<AttributeComponent>();
+            skill.setCD(skill.getDefualCD() / (1f + attributeComponent.cdReduceRate.value));
+            skill.commit();
+            InstantOrder instantOrder = entity.GetOrder<InstantOrder>();
+            instantOrder.clear();
+            instantOrder.skill = skill;
+            entity.AddOrder(instantOrder);
+            return true;
         }
+        //普攻的前摇按攻速缩短(NormalPreCastOrder)
+        PreCastOrder preCastOrder = config.SkillType == SkillType.normal ? entity.GetOrder<NormalPreCastOrder>() : entity.GetOrder<PreCastOrder>();
+        preCastOrder.clear();
+        preCastOrder.skill = skill;
+        preCastOrder.duration = config.PreCastTime;
+        entity.AddOrder(preCastOrder);
         return true;
     }
 

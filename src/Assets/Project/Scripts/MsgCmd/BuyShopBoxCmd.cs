@@ -70,20 +70,7 @@ public class BuyShopBoxCmd : MsgCmd
         rewardData.rewardList = new List<RewardInfo>();
         for (int n = 0; n < times; n++)
         {
-            for (int i = 0; i < boxConfig.Param.Count; i++)
-            {
-                BoxConfig box = Utils.GetItemByWeight(app.configData.boxByBoxIdConfigs[boxConfig.Param[i]].FindAll(b =>
-                    b.LevelRange.Count == 0 || b.LevelRange.IndexOf(app.appData.userInfo.level) >= 0));
-                if (box.ItemId != 0)
-                {
-                    RewardInfo rewardInfo = new RewardInfo();
-                    rewardInfo.ItemId = box.ItemId;
-                    rewardInfo.Count = box.ItemNum;
-                    rewardInfo.Level = box.Level;
-                    rewardInfo.Quality = box.Quality;
-                    rewardData.rewardList.Add(rewardInfo);
-                }
-            }
+            ItemUtils.OpenBox(app, boxConfig, rewardData.rewardList);
         }
         promise.Resolve(rewardData);
         return promise;

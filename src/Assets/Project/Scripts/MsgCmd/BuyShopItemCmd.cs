@@ -1,10 +1,9 @@
 using System.Collections.Generic;
-using System.Numerics;
 using Newtonsoft.Json;
 using RSG;
 
 /// <summary>
-/// 买商店商品格: Send(ShopItemInfo). 已售罄或钱不够时结果为 null, 否则扣钱, 标记售罄, 保存, 结果为要发的 RewardData
+/// 买商店商品格: Send(ShopItemInfo). 已售罄或钻石不够时结果为 null, 否则扣钻石(免费和视频商品不扣; 金币商品 ShopItemMediator 不卖), 标记售罄, 保存, 结果为要发的 RewardData
 /// </summary>
 public class BuyShopItemCmd : MsgCmd
 {
@@ -31,25 +30,14 @@ public class BuyShopItemCmd : MsgCmd
             promise.Resolve(null);
             return promise;
         }
-        switch (shopItemInfo.config.Currency)
+        if (shopItemInfo.config.Currency == CurrencyType.Diamond)
         {
-            case CurrencyType.Diamond:
-                if (userInfo.diamonds < shopItemInfo.config.Price)
-                {
-                    promise.Resolve(null);
-                    return promise;
-                }
-                userInfo.diamonds -= shopItemInfo.config.Price;
-                break;
-            case CurrencyType.Coin:
-                BigInteger coin = BigInteger.Parse(userInfo.coin);
-                if (coin < shopItemInfo.config.Price)
-                {
-                    promise.Resolve(null);
-                    return promise;
-                }
-                userInfo.coin = (coin - shopItemInfo.config.Price).ToString();
-                break;
+            if (userInfo.diamonds < shopItemInfo.config.Price)
+            {
+                promise.Resolve(null);
+                return promise;
+            }
+            userInfo.diamonds -= shopItemInfo.config.Price;
         }
         userInfo.commit();
         new SaveUserInfoCmd(app).Send();

@@ -53,11 +53,7 @@ public class GetConfigCmd : MsgCmd
             config.lotteryConfigs = ById(Load<LotteryConfig>("LotteryConfig"), c => c.ID);
             config.trialConfigs = ById(Load<TrialConfig>("TrialConfig"), c => c.Id);
             config.shopItemConfigs = ById(Load<ShopItemConfig>("ShopItemConfig"), c => c.ID);
-            config.languageConfigs = new Dictionary<string, LanguageConfig>();
-            foreach (LanguageConfig language in Load<LanguageConfig>("LanguageConfig"))
-            {
-                config.languageConfigs.Add(language.ID, language);
-            }
+            config.languageConfigs = ById(Load<LanguageConfig>("LanguageConfig"), c => c.ID);
             config.boxByBoxIdConfigs = new Dictionary<int, List<BoxConfig>>();
             foreach (BoxConfig box in Load<BoxConfig>("BoxConfig"))
             {
@@ -93,9 +89,9 @@ public class GetConfigCmd : MsgCmd
         return JsonConvert.DeserializeObject<List<T>>(textAsset.text, settings);
     }
 
-    private static Dictionary<int, T> ById<T>(List<T> rows, Func<T, int> key)
+    private static Dictionary<TKey, T> ById<T, TKey>(List<T> rows, Func<T, TKey> key)
     {
-        Dictionary<int, T> result = new Dictionary<int, T>();
+        Dictionary<TKey, T> result = new Dictionary<TKey, T>();
         foreach (T row in rows)
         {
             result.Add(key(row), row);

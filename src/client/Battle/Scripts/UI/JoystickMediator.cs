@@ -100,7 +100,7 @@ public class JoystickMediator : BaseMediator, UpdateAble, IBeginDragHandler, IDr
 
     private void Stop()
     {
-        if (statusComponent != null && statusComponent.isMove != 0)
+        if (statusComponent.isMove != 0)
         {
             statusComponent.isMove = 0;
             statusComponent.commit();

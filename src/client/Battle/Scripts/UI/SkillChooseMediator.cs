@@ -82,10 +82,6 @@ public class SkillChooseMediator : BaseMediator
 
     private void OnChoose(int index)
     {
-        if (!chooseView.activeSelf || index >= selectSkills.Count)
-        {
-            return;
-        }
         SkillInfo skill = selectSkills[index];
         selectSkills.Clear();
         chooseView.SetActive(false);

@@ -21,7 +21,7 @@ public class ReviveMediator : BaseMediator
     /// </summary>
     public void SetKillTip(object[] args)
     {
-        string nick = args.Length > 0 ? args[0] as string : null;
+        string nick = (string)args[0];
         killTip.text = string.IsNullOrEmpty(nick) ? "你被淘汰了" : string.Format("你被 {0} 击败了", nick);
     }
 

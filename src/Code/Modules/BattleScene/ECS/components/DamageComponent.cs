@@ -132,10 +132,6 @@ public class DamageComponent : IData, IComp
             return;
         }
         DamageStatisticSelementComponent statistic = attacker.GetComponent<DamageStatisticSelementComponent>();
-        if (statistic == null)
-        {
-            return;
-        }
         statistic.BossDamage += lostHp;
         statistic.commit();
         battleData.damageStatisticComponent.RefreshRank();
@@ -263,33 +259,16 @@ public class DamageComponent : IData, IComp
     }
 
     /// <summary>
-    /// 宝箱被打破: 按宝箱配置的箱子id(Param)各按权重摇一个物品, 散落在宝箱周围
+    /// 宝箱被打破: 开箱(ItemUtils.OpenBox)摇到的物品散落在宝箱周围
     /// </summary>
     private void OnBoxBroken(BoxEntity box)
     {
-        if (box.config == null || box.config.Param == null)
-        {
-            return;
-        }
         Vector3 pos = box.GetComponent<MoveComponent>().pos;
-        for (int i = 0; i < box.config.Param.Count; i++)
+        List<RewardInfo> drops = new List<RewardInfo>();
+        ItemUtils.OpenBox(app, box.config, drops);
+        for (int i = 0; i < drops.Count; i++)
         {
-            List<BoxConfig> boxConfigs;
-            if (!app.configData.boxByBoxIdConfigs.TryGetValue(box.config.Param[i], out boxConfigs))
-            {
-                continue;
-            }
-            boxConfigs = boxConfigs.FindAll(b => b.LevelRange.Count == 0 || b.LevelRange.IndexOf(app.appData.userInfo.level) >= 0);
-            if (boxConfigs.Count == 0)
-            {
-                continue;
-            }
-            BoxConfig drop = Utils.GetItemByWeight(boxConfigs);
-            if (drop == null || drop.ItemId == 0)
-            {
-                continue;
-            }
-            ItemInfo item = ItemUtils.CreateItem(app, drop.ItemId, drop.ItemNum, drop.Level, drop.Quality);
+            ItemInfo item = ItemUtils.CreateItem(app, drops[i].ItemId, (int)drops[i].Count, drops[i].Level, drops[i].Quality);
             battleData.entityComponent.AddCanPickItem(new PickItemEntity(item, Utils.GetRandomPointInRange(pos, 0.5f, 1.5f)));
         }
     }

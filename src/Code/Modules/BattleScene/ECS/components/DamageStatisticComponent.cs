@@ -20,10 +20,6 @@ public class DamageStatisticComponent : IData, IComp
                 continue;
             }
             DamageStatisticSelementComponent statistic = players[i].GetComponent<DamageStatisticSelementComponent>();
-            if (statistic == null)
-            {
-                continue;
-            }
             statistic.nick = players[i].nick;
             list.Add(statistic);
         }

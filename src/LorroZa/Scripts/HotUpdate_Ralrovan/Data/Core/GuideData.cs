@@ -98,7 +98,7 @@ public class GuideData : IData
     {
         get
         {
-            return _closeIndex < BATTLE_GUIDE_END;
+            return isGuide;
         }
     }
 

@@ -35,20 +35,7 @@ public class GetBossRusultCmd : MsgCmd
                 rewardData.boxType = itemConfig.ID;
                 for (int n = 0; n < rankConfig.Nums[i]; n++)
                 {
-                    for (int j = 0; j < itemConfig.Param.Count; j++)
-                    {
-                        BoxConfig box = Utils.GetItemByWeight(app.configData.boxByBoxIdConfigs[itemConfig.Param[j]].FindAll(b =>
-                            b.LevelRange.Count == 0 || b.LevelRange.IndexOf(app.appData.userInfo.level) >= 0));
-                        if (box.ItemId != 0)
-                        {
-                            RewardInfo boxReward = new RewardInfo();
-                            boxReward.ItemId = box.ItemId;
-                            boxReward.Count = box.ItemNum;
-                            boxReward.Level = box.Level;
-                            boxReward.Quality = box.Quality;
-                            rewardData.rewardList.Add(boxReward);
-                        }
-                    }
+                    ItemUtils.OpenBox(app, itemConfig, rewardData.rewardList);
                 }
             }
             else

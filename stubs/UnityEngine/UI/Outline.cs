@@ -1,9 +1,9 @@
-// Stand-in for UnityEngine.UI's Shadow and Outline effects: they hold the effect colour.
+// Stand-in for UnityEngine.UI's Outline effect: it holds the effect colour.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Shadow : UIBehaviour
+    public class Outline : UIBehaviour
     {
         private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
 
@@ -12,9 +12,5 @@ namespace UnityEngine.UI
             get { return m_EffectColor; }
             set { m_EffectColor = value; }
         }
-    }
-
-    public class Outline : Shadow
-    {
     }
 }
