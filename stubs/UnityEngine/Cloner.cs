@@ -9,8 +9,6 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
         // A GameObject: its copy; a component: the matching component on a copy of its GameObject; an asset: a copy of it.
         // With a parent, the copy goes under it keeping the original's local placement; without, it is a root at the original's
         // world position and rotation. The copy gets Awake/OnEnable at once when active, Start before its next Update.
@@ -31,8 +29,6 @@ namespace UnityEngine
             }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             List<GameObject> built = new List<GameObject>();
-            bool wasBuildingAsset = EngineLoop.buildingAsset;
-            EngineLoop.buildingAsset = false;
             GameObject copy;
             try
             {
@@ -57,7 +53,6 @@ namespace UnityEngine
             }
             finally
             {
-                EngineLoop.buildingAsset = wasBuildingAsset;
                 foreach (GameObject go in built)
                 {
                     go.building = false;
@@ -69,7 +64,7 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map, List<GameObject> built)
         {
-            GameObject go = new GameObject(source.name, source.transform is RectTransform);
+            GameObject go = new GameObject(source.name, source.transform is RectTransform, false);
             go.building = true;
             built.Add(go);
             go.SetActiveRaw(source.activeSelf);
@@ -103,22 +98,36 @@ namespace UnityEngine
         // The game's types: their serialized fields (public or [SerializeField]); the stand-ins' own types: all their fields.
         private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
-            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            foreach (FieldInfo field in OwnFields(from))
             {
-                bool standIn = t.Assembly == typeof(Object).Assembly;
-                foreach (FieldInfo field in t.GetFields(AnyInstance))
+                if (!IsStandIn(field) && !IsSerialized(field))
                 {
-                    if (!standIn && !IsSerialized(field))
-                    {
-                        continue;
-                    }
-                    object copied;
-                    if (TryCopy(field.GetValue(from), map, out copied))
-                    {
-                        field.SetValue(to, copied);
-                    }
+                    continue;
+                }
+                object copied;
+                if (TryCopy(field.GetValue(from), map, out copied))
+                {
+                    field.SetValue(to, copied);
                 }
             }
+        }
+
+        // The instance fields the component's own classes declare, below MonoBehaviour/Behaviour/Component.
+        internal static IEnumerable<FieldInfo> OwnFields(Component c)
+        {
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(EngineLoop.AnyInstance))
+                {
+                    yield return field;
+                }
+            }
+        }
+
+        // Declared by a stand-in type (the stubs' own classes), not by the game.
+        internal static bool IsStandIn(FieldInfo field)
+        {
+            return field.DeclaringType.Assembly == typeof(Object).Assembly;
         }
 
         // Public or [SerializeField], not static, not readonly, not [NonSerialized]: what Unity saves in a scene or prefab.
@@ -142,28 +151,18 @@ namespace UnityEngine
                 copied = Map(value, map);
                 return true;
             }
-            Type type = value.GetType();
-            if (value is Array array && array.Rank == 1)
+            Type element = LayoutLoader.ElementType(value.GetType());
+            if (element == null)
             {
-                Array newArray = Array.CreateInstance(type.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++)
-                {
-                    newArray.SetValue(Map(array.GetValue(i), map), i);
-                }
-                copied = newArray;
-                return true;
+                return false;
             }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            List<object> items = new List<object>();
+            foreach (object item in (IList)value)
             {
-                IList newList = (IList)Activator.CreateInstance(type);
-                foreach (object item in (IList)value)
-                {
-                    newList.Add(Map(item, map));
-                }
-                copied = newList;
-                return true;
+                items.Add(Map(item, map));
             }
-            return false;
+            copied = LayoutLoader.MakeCollection(value.GetType(), element, items);
+            return true;
         }
 
         private static object Map(object value, Dictionary<Object, Object> map)

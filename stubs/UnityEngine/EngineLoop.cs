@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 30f;
 
-        private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        internal const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         // Where Resources/ and Scenes/ are looked up; the game's build copies them beside its assembly.
         public static string ContentRoot { get; set; } = AppContext.BaseDirectory;
@@ -32,7 +32,6 @@ namespace UnityEngine
         }
 
         internal static string saveDirectory;
-        internal static bool buildingAsset;
         internal static string activeScene = "";
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
@@ -66,21 +65,8 @@ namespace UnityEngine
         {
             GameAssembly = gameAssembly;
             LoadSceneNow("Startup");
-            Type[] types;
-            try
+            foreach (Type type in LayoutLoader.Types(gameAssembly))
             {
-                types = gameAssembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                types = Array.FindAll(e.Types, t => t != null);
-            }
-            foreach (Type type in types)
-            {
-                if (type.ContainsGenericParameters)
-                {
-                    continue;
-                }
                 foreach (MethodInfo method in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (method.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false) && method.GetParameters().Length == 0)
@@ -169,10 +155,7 @@ namespace UnityEngine
         {
             foreach (GameObject root in roots.ToArray())
             {
-                foreach (GameObject go in Subtree(root))
-                {
-                    MarkDestroyed(go);
-                }
+                MarkDestroyed(root);
             }
             roots.Clear();
             behaviours.Clear();
@@ -182,7 +165,6 @@ namespace UnityEngine
             destroyQueue.Clear();
             sceneLoads.Clear();
             activeScene = "";
-            buildingAsset = false;
             GameAssembly = null;
             Resources.Clear();
             LayoutLoader.ClearCache();
@@ -301,7 +283,7 @@ namespace UnityEngine
         internal static void Refresh(Behaviour b)
         {
             GameObject go = b.gameObject;
-            if (b.destroyed || go is null || go.isAsset || go.building || go.destroyed || go.dying)
+            if (b.destroyed || go.building || go.destroyed || go.dying)
             {
                 return;
             }
@@ -332,7 +314,7 @@ namespace UnityEngine
                 b.enabledState = false;
                 Send(b, "OnDisable");
             }
-            if (!active && b is MonoBehaviour mb && coroutines.Count > 0)
+            if (!active && b is MonoBehaviour mb)
             {
                 StopCoroutines(mb, c => true);
             }
@@ -340,10 +322,6 @@ namespace UnityEngine
 
         internal static void RefreshTree(GameObject root)
         {
-            if (root is null || root.isAsset || root.destroyed)
-            {
-                return;
-            }
             foreach (GameObject go in Subtree(root))
             {
                 foreach (Component c in go.components.ToArray())
@@ -477,10 +455,7 @@ namespace UnityEngine
                 }
                 go.transform.SetParentRaw(null);
                 roots.Remove(go);
-                foreach (GameObject g in tree)
-                {
-                    MarkDestroyed(g);
-                }
+                MarkDestroyed(go);
             }
             else if (obj is Component component)
             {
@@ -518,12 +493,16 @@ namespace UnityEngine
             }
         }
 
-        internal static void MarkDestroyed(GameObject go)
+        // The object and its whole subtree are gone ("null"), without messages.
+        internal static void MarkDestroyed(GameObject root)
         {
-            go.destroyed = true;
-            foreach (Component c in go.components)
+            foreach (GameObject go in Subtree(root))
             {
-                MarkComponentDestroyed(c);
+                go.destroyed = true;
+                foreach (Component c in go.components)
+                {
+                    MarkComponentDestroyed(c);
+                }
             }
         }
 
@@ -615,11 +594,6 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (!Object.IsAlive(co.owner) || !co.owner.gameObject.activeInHierarchy)
-                {
-                    co.done = true;
-                    continue;
-                }
                 object wait = co.waitingFor;
                 if (endOfFrame != wait is WaitForEndOfFrame)
                 {
@@ -679,10 +653,6 @@ namespace UnityEngine
                     continue;
                 }
                 call.finished = true;
-                if (!Object.IsAlive(call.owner))
-                {
-                    continue;
-                }
                 MethodInfo method = FindMethod(call.owner.GetType(), call.methodName);
                 if (method == null)
                 {
@@ -696,13 +666,8 @@ namespace UnityEngine
 
         // ---- Messages ----
 
-        // A parameterless instance method of that name, any access level, on the type or its bases.
-        internal static MethodInfo FindMethod(Type type, string name)
-        {
-            return FindMessage(type, name, null);
-        }
-
-        private static MethodInfo FindMessage(Type type, string name, Type argType)
+        // An instance method of that name (parameterless, or taking one argType), any access level, on the type or its bases.
+        internal static MethodInfo FindMethod(Type type, string name, Type argType = null)
         {
             var key = (type, name, argType);
             MethodInfo method;
@@ -722,7 +687,7 @@ namespace UnityEngine
         // Calls the message method if the behaviour has one.
         internal static void Send(Behaviour b, string message, object arg = null, Type argType = null)
         {
-            MethodInfo method = FindMessage(b.GetType(), message, argType);
+            MethodInfo method = FindMethod(b.GetType(), message, argType);
             if (method != null)
             {
                 Call(method, b, argType == null ? null : new[] { arg });

@@ -21,14 +21,14 @@ namespace UnityEngine
         internal bool dying;
 
         public GameObject(string name)
-            : this(name, false)
+            : this(name, false, false)
         {
         }
 
-        internal GameObject(string name, bool rectTransform)
+        internal GameObject(string name, bool rectTransform, bool asset)
         {
             this.name = name;
-            isAsset = EngineLoop.buildingAsset;
+            isAsset = asset;
             if (!isAsset)
             {
                 EngineLoop.roots.Add(this);
@@ -54,18 +54,10 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get
-            {
-                if (destroyed || dying || isAsset || !m_ActiveSelf)
-                {
-                    return false;
-                }
-                Transform parent = m_Transform.parent;
-                return parent is null || parent.gameObject.activeInHierarchy;
-            }
+            get { return !destroyed && !dying && !isAsset && activeInTree; }
         }
 
-        // Active through its own chain of parents, asset or not (used by the child searches, which also work on prefab assets).
+        // Active through its own chain of parents, asset or not (also used by the child searches, which work on prefab assets).
         internal bool activeInTree
         {
             get

@@ -12,8 +12,6 @@ namespace UnityEngine
 {
     internal static class LayoutLoader
     {
-        private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
         private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 
         private sealed class ValueLine
@@ -37,8 +35,6 @@ namespace UnityEngine
             List<ValueLine> values = new List<ValueLine>();
             List<GameObject> stack = new List<GameObject>();
             string[] lines = File.ReadAllLines(file);
-            bool wasBuildingAsset = EngineLoop.buildingAsset;
-            EngineLoop.buildingAsset = asset;
             try
             {
                 for (int i = 0; i < lines.Length; i++)
@@ -86,7 +82,7 @@ namespace UnityEngine
                     {
                         rect |= componentName == "RectTransform" || componentName == "Canvas";
                     }
-                    GameObject go = new GameObject(text.Substring(0, colon).Trim(), rect);
+                    GameObject go = new GameObject(text.Substring(0, colon).Trim(), rect, asset);
                     go.building = true;
                     built.Add(go);
                     if (parent is null)
@@ -128,7 +124,6 @@ namespace UnityEngine
             }
             finally
             {
-                EngineLoop.buildingAsset = wasBuildingAsset;
                 foreach (GameObject go in built)
                 {
                     go.building = false;
@@ -176,7 +171,7 @@ namespace UnityEngine
             return best;
         }
 
-        private static Type[] Types(Assembly assembly)
+        internal static Type[] Types(Assembly assembly)
         {
             try
             {
@@ -224,8 +219,8 @@ namespace UnityEngine
                 {
                     for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
                     {
-                        FieldInfo field = t.GetField(v.key, AnyInstance);
-                        if (field != null && !field.IsStatic && !field.IsInitOnly && (field.IsPublic || field.IsDefined(typeof(SerializeField), true)))
+                        FieldInfo field = t.GetField(v.key, EngineLoop.AnyInstance);
+                        if (field != null && Cloner.IsSerialized(field))
                         {
                             field.SetValue(c, Parse(field.FieldType, v.value));
                             return;
@@ -259,9 +254,9 @@ namespace UnityEngine
             {
                 return text;
             }
-            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+            Type element = ElementType(type);
+            if (element != null)
             {
-                Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                 char separator = element == typeof(Vector2) || element == typeof(Vector3) || element == typeof(Color) ? ';' : ',';
                 List<object> items = new List<object>();
                 foreach (string part in text.Split(separator))
@@ -333,58 +328,54 @@ namespace UnityEngine
         // (as Unity's deserialization leaves them).
         private static void LinkFields(Component c)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            foreach (FieldInfo field in Cloner.OwnFields(c))
             {
-                bool standIn = t.Assembly == typeof(Object).Assembly;
-                foreach (FieldInfo field in t.GetFields(AnyInstance))
+                if (!Cloner.IsSerialized(field))
                 {
-                    if (!Cloner.IsSerialized(field))
+                    continue;
+                }
+                bool standIn = Cloner.IsStandIn(field);
+                Type type = field.FieldType;
+                object current = field.GetValue(c);
+                if (IsLinkable(type))
+                {
+                    if (Object.IsAlive(current as Object))
                     {
                         continue;
                     }
-                    Type type = field.FieldType;
-                    object current = field.GetValue(c);
-                    if (IsLinkable(type))
+                    field.SetValue(c, FindNamed(c.gameObject, field.Name, type));
+                    continue;
+                }
+                Type element = ElementType(type);
+                if (element != null)
+                {
+                    if (IsLinkable(element) && (current == null || ((ICollection)current).Count == 0))
                     {
-                        if (Object.IsAlive(current as Object))
+                        List<object> items = new List<object>();
+                        for (int i = 0; ; i++)
                         {
-                            continue;
-                        }
-                        field.SetValue(c, FindNamed(c.gameObject, field.Name, type));
-                        continue;
-                    }
-                    bool isList = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
-                    if (type.IsArray || isList)
-                    {
-                        Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                        if (IsLinkable(element) && (current == null || ((ICollection)current).Count == 0))
-                        {
-                            List<object> items = new List<object>();
-                            for (int i = 0; ; i++)
+                            object item = FindNamed(c.gameObject, field.Name + "[" + i + "]", element);
+                            if (item == null)
                             {
-                                object item = FindNamed(c.gameObject, field.Name + "[" + i + "]", element);
-                                if (item == null)
-                                {
-                                    break;
-                                }
-                                items.Add(item);
+                                break;
                             }
-                            if (items.Count > 0 || current == null)
-                            {
-                                field.SetValue(c, MakeCollection(type, element, items));
-                            }
-                            continue;
+                            items.Add(item);
                         }
-                        if (current == null && !standIn && (isList || type.GetArrayRank() == 1))
+                        if (items.Count > 0 || current == null)
                         {
-                            field.SetValue(c, MakeCollection(type, element, new List<object>()));
+                            field.SetValue(c, MakeCollection(type, element, items));
                         }
                         continue;
                     }
-                    if (current == null && !standIn && type == typeof(string))
+                    if (current == null && !standIn)
                     {
-                        field.SetValue(c, "");
+                        field.SetValue(c, MakeCollection(type, element, new List<object>()));
                     }
+                    continue;
+                }
+                if (current == null && !standIn && type == typeof(string))
+                {
+                    field.SetValue(c, "");
                 }
             }
         }
@@ -394,7 +385,21 @@ namespace UnityEngine
             return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
         }
 
-        private static object MakeCollection(Type type, Type element, List<object> items)
+        // The element type of a list or a one-dimensional array; null for any other type.
+        internal static Type ElementType(Type type)
+        {
+            if (type.IsArray && type.GetArrayRank() == 1)
+            {
+                return type.GetElementType();
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return type.GetGenericArguments()[0];
+            }
+            return null;
+        }
+
+        internal static object MakeCollection(Type type, Type element, List<object> items)
         {
             if (type.IsArray)
             {

@@ -135,7 +135,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        private static readonly Dictionary<(int, int), (Collider, Collider)> contacts = new Dictionary<(int, int), (Collider, Collider)>();
+        // The pairs that touched in the last physics step.
+        private static Dictionary<(int, int), (Collider, Collider)> contacts = new Dictionary<(int, int), (Collider, Collider)>();
 
         // The nearest enabled collider of an active object that the ray enters within maxDistance (a ray starting inside a
         // collider does not hit it).
@@ -217,7 +218,7 @@ namespace UnityEngine
             {
                 boxes[i] = colliders[i].bounds;
             }
-            HashSet<(int, int)> touching = new HashSet<(int, int)>();
+            Dictionary<(int, int), (Collider, Collider)> touching = new Dictionary<(int, int), (Collider, Collider)>();
             List<(Collider, Collider, bool)> events = new List<(Collider, Collider, bool)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -230,21 +231,12 @@ namespace UnityEngine
                         continue;
                     }
                     (int, int) key = Key(a, b);
-                    touching.Add(key);
-                    bool entered = !contacts.ContainsKey(key);
-                    contacts[key] = (a, b);
-                    events.Add((a, b, entered));
+                    touching[key] = (a, b);
+                    events.Add((a, b, !contacts.ContainsKey(key)));
                 }
             }
-            List<(Collider, Collider)> exits = new List<(Collider, Collider)>();
-            foreach (KeyValuePair<(int, int), (Collider, Collider)> pair in new List<KeyValuePair<(int, int), (Collider, Collider)>>(contacts))
-            {
-                if (!touching.Contains(pair.Key))
-                {
-                    contacts.Remove(pair.Key);
-                    exits.Add(pair.Value);
-                }
-            }
+            Dictionary<(int, int), (Collider, Collider)> before = contacts;
+            contacts = touching;
             foreach ((Collider a, Collider b, bool entered) in events)
             {
                 bool trigger = a.isTrigger || b.isTrigger;
@@ -258,9 +250,10 @@ namespace UnityEngine
                     SendPair(a, b, "OnCollisionEnter", x => new Collision(x), typeof(Collision));
                 }
             }
-            foreach ((Collider a, Collider b) in exits)
+            foreach (KeyValuePair<(int, int), (Collider, Collider)> pair in before)
             {
-                if (Usable(a) && Usable(b) && (a.isTrigger || b.isTrigger))
+                (Collider a, Collider b) = pair.Value;
+                if (!touching.ContainsKey(pair.Key) && (a.isTrigger || b.isTrigger))
                 {
                     SendPair(a, b, "OnTriggerExit", x => x, typeof(Collider));
                 }

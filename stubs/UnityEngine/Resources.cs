@@ -50,7 +50,7 @@ namespace UnityEngine
                 }
                 asset = new TextAsset(File.ReadAllText(file));
             }
-            else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
+            else if (!type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 asset = (Object)Activator.CreateInstance(type);
             }
@@ -99,10 +99,7 @@ namespace UnityEngine
         {
             foreach (GameObject prefab in prefabs.Values)
             {
-                foreach (GameObject go in EngineLoop.Subtree(prefab))
-                {
-                    EngineLoop.MarkDestroyed(go);
-                }
+                EngineLoop.MarkDestroyed(prefab);
             }
             prefabs.Clear();
             assets.Clear();
