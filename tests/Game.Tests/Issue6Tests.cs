@@ -243,6 +243,22 @@ public class Issue6Tests
     }
 
     [Fact]
+    public void DoublingAllFreeRewardsWithAHeroAmongThemGrantsTheHeroOnceAndTheRestTwice()
+    {
+        PlayerSession player = Play.Lobby();
+        User.level = 4;
+        long coin = Coin;
+        int diamonds = User.diamonds;
+        player.Run("tap Canvas/adapter/levelReward");
+        player.Run("tap " + Rows + "4/getBtnNode/btnOneKey");
+        player.Run(Double);
+        Assert.Equal(1, Role(102));
+        Assert.Equal(coin + 2 * 1500, Coin);
+        Assert.Equal(diamonds + 2 * 20, User.diamonds);
+        Assert.False(Play.Active(Popup));
+    }
+
+    [Fact]
     public void DanRewardsGiveAReachedTierOnceAndRefuseAnUnreachedOne()
     {
         PlayerSession player = Play.Lobby();

@@ -157,11 +157,7 @@ public class RewardMediator : BaseMediator
             {
                 if (app.configData.roleConfig.ContainsKey(item.ItemId))
                 {
-                    int roleId = item.ItemId;
-                    RoleInfo nowRoleInfo = app.appData.roles.Find(info => info.roleId == roleId);
-                    nowRoleInfo.status = rewardData.rewardType == 1 ? 2 : 1;
-                    nowRoleInfo.commit();
-                    new SaveRoleInfoCmd(app).Send();
+                    GetRole(item.ItemId);
                     return;
                 }
                 ItemConfig itemConfig = app.configData.itemConfig[item.ItemId];
@@ -226,6 +222,14 @@ public class RewardMediator : BaseMediator
         });
     }
 
+    private void GetRole(int roleId)
+    {
+        RoleInfo nowRoleInfo = app.appData.roles.Find(info => info.roleId == roleId);
+        nowRoleInfo.status = rewardData.rewardType == 1 ? 2 : 1;
+        nowRoleInfo.commit();
+        new SaveRoleInfoCmd(app).Send();
+    }
+
     private void OnDoubleClick()
     {
         app.cpsSystem.ExtraRequest("100010", "1");
@@ -242,6 +246,11 @@ public class RewardMediator : BaseMediator
                 {
                     if (item.ItemId != 0)
                     {
+                        if (app.configData.roleConfig.ContainsKey(item.ItemId))
+                        {
+                            GetRole(item.ItemId);
+                            return;
+                        }
                         ItemConfig itemConfig = app.configData.itemConfig[item.ItemId];
                         ItemInfo itemInfo = null;
                         switch (itemConfig.Type)
