@@ -9,15 +9,6 @@ public class ThirdLoginCmd : MsgCmd
     {
     }
 
-    public override string GetMain()
-    {
-        return "";
-    }
-
-    public override void Receive(params object[] args)
-    {
-    }
-
     public override IPromise<object> Send(params object[] args)
     {
         Promise<object> promise = new Promise<object>();

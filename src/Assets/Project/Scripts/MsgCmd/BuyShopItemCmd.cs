@@ -11,15 +11,6 @@ public class BuyShopItemCmd : MsgCmd
     {
     }
 
-    public override string GetMain()
-    {
-        return "";
-    }
-
-    public override void Receive(params object[] args)
-    {
-    }
-
     public override IPromise<object> Send(params object[] args)
     {
         Promise<object> promise = new Promise<object>();

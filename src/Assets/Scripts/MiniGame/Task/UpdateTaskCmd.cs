@@ -9,15 +9,6 @@ public class UpdateTaskCmd : MsgCmd
     {
     }
 
-    public override string GetMain()
-    {
-        return "";
-    }
-
-    public override void Receive(params object[] args)
-    {
-    }
-
     public override IPromise<object> Send(params object[] args)
     {
         var promise = new Promise<object>();
