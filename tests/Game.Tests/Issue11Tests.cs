@@ -225,6 +225,7 @@ public class Issue11Tests
         player.Run("wait 5");
         Assert.Equal(1, bd.Ranking);
         Assert.Equal(2, app.appData.userInfo.Dan);
+        Assert.Equal(4, app.appData.rankData.TodayKill[bd.playerInfo.roleConfig.Career]);
         string plunder = Ui + "BattleResultPlunder(Clone)/";
         Assert.True(Play.Active(plunder + "FirstAwardPanelContent/BattleResultRewardItem(Clone)"));
         int diamonds = app.appData.userInfo.diamonds;

@@ -412,11 +412,12 @@ public class BattleResultMediator : BaseMediator
 
     private void UpdateRankData(bool isWin)
     {
+        app.appData.rankData.TodayKill[battleData.playerInfo.roleConfig.Career] += battleData.playerInfo.GetComponent<CurrentAttributeComponent>().killCount;
         if (isWin)
         {
             app.appData.rankData.TodayWin[battleData.playerInfo.roleConfig.Career]++;
-            new SaveRankDataCmd(app).Send();
         }
+        new SaveRankDataCmd(app).Send();
     }
 
     private void AddBoxExp()
