@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -163,6 +164,8 @@ public class Issue11Tests
         player.Run("tap Canvas/skillBtns[1]");
         Assert.Equal("6", Play.Text("Canvas/skillBtns[1]/cdTexts[1]"));
         Assert.Equal(1, bd.skillUserCount[1002]);
+        TaskData tasks = Play.App.appData.taskData;
+        Assert.Equal(1, tasks.GetTaskById(5).progress[0]);
 
         BattleEntity foe = bd.entityComponent.players.Find(p => p != bd.playerInfo);
         Play.Strike(foe, bd.playerInfo, 100000);
@@ -183,6 +186,9 @@ public class Issue11Tests
         int expected = bd.Ranking <= 3 ? byRank[bd.Ranking] : (bd.mapInfo.totalEnemyCount + 1 - bd.Ranking) * 2;
         Assert.Equal(expected.ToString(), Play.Text(Result + "RewardItem2/TextNum"));
         Assert.Equal(diamonds + expected, Play.App.appData.userInfo.diamonds);
+        // The daily tasks count the player's own casts and kills, not the AI heroes'.
+        Assert.Equal(1, tasks.GetTaskById(5).progress[0]);
+        Assert.Equal(bd.playerInfo.GetComponent<CurrentAttributeComponent>().killCount, tasks.GetTaskById(3).progress[0]);
     }
 
     [Fact]
@@ -208,6 +214,7 @@ public class Issue11Tests
         Play.Strike(bd.playerInfo, bd.entityComponent.players.Find(p => p != bd.playerInfo), 100000);
         player.Run("wait 0.5");
         Assert.Equal("1", Play.Text("Canvas/killCount"));
+        Assert.Equal(new[] { 1, 0 }, new[] { 3, 4 }.Select(id => app.appData.taskData.GetTaskById(id).progress[0]));
         Assert.Contains(bd.playerInfo.nick + " 击败了", Play.Text("Canvas/MessageBack/Message"));
         Assert.Equal(2, bd.playerInfo.GetComponent<CurrentAttributeComponent>().level);
         Assert.Equal("力量", Play.Text("Canvas/chooseView/chooseBtns[0]/chooseNames[0]"));
@@ -226,6 +233,8 @@ public class Issue11Tests
         Assert.Equal(1, bd.Ranking);
         Assert.Equal(2, app.appData.userInfo.Dan);
         Assert.Equal(4, app.appData.rankData.TodayKill[bd.playerInfo.roleConfig.Career]);
+        TaskData saved = Newtonsoft.Json.JsonConvert.DeserializeObject<TaskData>(PlayerPrefs.GetString("task_info"));
+        Assert.Equal(new[] { 4, 1 }, new[] { 3, 4 }.Select(id => saved.GetTaskById(id).progress[0]));
         string plunder = Ui + "BattleResultPlunder(Clone)/";
         Assert.True(Play.Active(plunder + "FirstAwardPanelContent/BattleResultRewardItem(Clone)"));
         int diamonds = app.appData.userInfo.diamonds;

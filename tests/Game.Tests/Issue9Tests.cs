@@ -219,10 +219,12 @@ public class Issue9Tests
         Assert.False(Play.Active(Rank + "BtnReward"));
         player.Run("tap " + Rank + "btnClose");
 
-        // Today's kills put the player first at the next tick of the ladder; the settlement then gives first place.
+        // Today's kills put the player first at the next tick of the ladder; a minute after the settlement time
+        // of the day's ladder, it gives first place on that ladder.
         rank.TodayKill[career] = 50;
         rank.LastUpdateTime = DateTime.Now.AddMinutes(-10);
-        rank.RewardTime = DateTime.Now;
+        rank.RankTime = DateTime.Now.AddMinutes(-app.configData.gameConfig[66].Value - 1);
+        rank.RewardTime = rank.RankTime.AddMinutes(app.configData.gameConfig[66].Value);
         player.Run("wait 1");
         player.Run("tap Canvas/adapter/rank");
         Assert.Contains("LastReward [image jiaobiao_no1]", player.Show());

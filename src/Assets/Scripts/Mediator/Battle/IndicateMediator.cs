@@ -46,6 +46,7 @@ public class IndicateMediator : BaseMediator
                 {
                     battleData.skillUserCount.Add(skillInfo.id, 1);
                 }
+                new UpdateTaskCmd(app).Send(TaskConditionType.Daily_Use_Skill_Count, 0, 1);
             }
         }
     }

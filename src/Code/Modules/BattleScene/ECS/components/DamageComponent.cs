@@ -155,6 +155,15 @@ public class DamageComponent : IData, IComp
             killerAttribute.killCount++;
             AddKillExp(killer, killerAttribute);
             killerAttribute.commit();
+            if (killer == battleData.playerInfo)
+            {
+                new UpdateTaskCmd(app).Send(TaskConditionType.Daily_Total_Kill, 0, 1);
+                //连杀: 本局第2次起的击杀(同 BroadcastMediator 的 kill2..kill10)
+                if (killerAttribute.killCount >= 2)
+                {
+                    new UpdateTaskCmd(app).Send(TaskConditionType.Daily_Combo_Kill, 0, 1);
+                }
+            }
         }
         else
         {
