@@ -109,20 +109,6 @@ namespace UnityEngine
             }
         }
 
-        // Steps frames until the condition holds (checked before each frame); false if it still does not after maxFrames.
-        public static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames; i++)
-            {
-                if (condition())
-                {
-                    return true;
-                }
-                Step();
-            }
-            return condition();
-        }
-
         // As Unity on quit: OnApplicationQuit to every behaviour, then PlayerPrefs are written.
         public static void Quit()
         {
@@ -134,18 +120,6 @@ namespace UnityEngine
                 }
             }
             PlayerPrefs.Save();
-        }
-
-        // OnApplicationPause(paused) to every behaviour of the active objects.
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (Behaviour b in behaviours.ToArray())
-            {
-                if (b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
-                {
-                    Send(b, "OnApplicationPause", paused, typeof(bool));
-                }
-            }
         }
 
         // Forgets the whole world without sending any message (objects become "null"), and clears the engine's static state:

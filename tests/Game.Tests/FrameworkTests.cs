@@ -60,7 +60,8 @@ public class FrameworkTests : IDisposable
         Assert.True(UI("transition").activeSelf);
         EngineLoop.Step();
         Assert.True(oldBoard == null);
-        Assert.True(EngineLoop.RunUntil(() => !UI("transition").activeSelf, 300));
+        EngineLoop.RunSeconds(3);
+        Assert.False(UI("transition").activeSelf);
         Assert.NotNull(app.Stage.GetBean<LobbySystem>());
         GameObject supportBox = UI("uiLayer/SupportBoxView(Clone)");
         Assert.NotNull(supportBox);
@@ -73,15 +74,6 @@ public class FrameworkTests : IDisposable
         Assert.Null(app.Stage.GetBean<SupportBoxSystem>());
         EngineLoop.Step();
         Assert.True(supportBox == null);
-
-        // The box opens after its 1.5 s DelayAction, once.
-        Transform content = reward.transform.Find("RewardParent/RewardContent");
-        EngineLoop.RunSeconds(1.6f);
-        Assert.True(content.gameObject.activeInHierarchy);
-        int shown = content.childCount;
-        Assert.True(shown > 0);
-        EngineLoop.RunSeconds(3);
-        Assert.Equal(shown, content.childCount);
     }
 
     [Fact]

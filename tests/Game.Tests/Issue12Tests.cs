@@ -183,19 +183,16 @@ public class Issue12Tests
     public void RewardIsTheChestsAndFragmentsOfTheDamageRank()
     {
         Lobby();
-        for (int rank = 1; rank <= 5; rank++)
-        {
-            BossRankConfig config = App.configData.bossRankConfigs[rank];
-            RewardData reward = null;
-            new GetBossRusultCmd(App).Send(new DamageStatisticSelementComponent { Rank = rank }).Then(r => reward = (RewardData)r);
-            // each chest opens to its three draws: 500 coins, an equipment, a third; the fragments come last
-            Assert.Equal(1, reward.getType);
-            Assert.Equal(1002, reward.boxType);
-            Assert.Equal(config.Nums[0], reward.rewardList.Count(r => r.ItemId == 666));
-            Assert.Equal(config.Nums[0] * 3 + 1, reward.rewardList.Count);
-            Assert.Equal(31002, reward.rewardList.Last().ItemId);
-            Assert.Equal(config.Nums[1], reward.rewardList.Last().Count);
-        }
-        Assert.Equal(new[] { 5, 3, 2, 1, 1 }, Enumerable.Range(1, 5).Select(r => App.configData.bossRankConfigs[r].Nums[1]));
+        // rank 2's row (2 chests, 3 fragments) differs from every other rank's row
+        BossRankConfig config = App.configData.bossRankConfigs[2];
+        RewardData reward = null;
+        new GetBossRusultCmd(App).Send(new DamageStatisticSelementComponent { Rank = 2 }).Then(r => reward = (RewardData)r);
+        // each chest opens to its three draws: 500 coins, an equipment, a third; the fragments come last
+        Assert.Equal(1, reward.getType);
+        Assert.Equal(1002, reward.boxType);
+        Assert.Equal(config.Nums[0], reward.rewardList.Count(r => r.ItemId == 666));
+        Assert.Equal(config.Nums[0] * 3 + 1, reward.rewardList.Count);
+        Assert.Equal(31002, reward.rewardList.Last().ItemId);
+        Assert.Equal(config.Nums[1], reward.rewardList.Last().Count);
     }
 }

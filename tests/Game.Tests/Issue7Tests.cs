@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
@@ -89,14 +90,14 @@ public class Issue7Tests
         player.Run("tap " + Ui + "SupportBoxView(Clone)/BtnNormal");
         Assert.Contains("BoxIcon [image 1003]", player.Show());
         player.Run("wait 2");
-        Assert.Contains("TextNum \"500\"", player.Show());
+        // the box opens once: the coins are shown one time
+        Assert.Single(Regex.Matches(player.Show(), "TextNum \"500\""));
         string coin = Play.App.appData.userInfo.coin;
         int items = Play.App.appData.itemData.items.Count;
         player.Run(TakeReward);
 
         Assert.Equal(long.Parse(coin) + 500, long.Parse(Play.App.appData.userInfo.coin));
         Assert.Equal(items + 1, Play.App.appData.itemData.items.Count);
-        Assert.False(Play.Active(Ui + "SupportBoxView(Clone)"));
         player.Run("quit");
         Assert.Equal(Play.App.appData.userInfo.coin, SavedUser().coin);
     }

@@ -8,7 +8,6 @@ using UnityEngine;
 [Serializable]
 public class SkillInfo : IData, UpdateAble
 {
-    public const string CD_CHANGE = "cd-change";
     public const string SKILL_INTERRUPT = "skill-interrupt";
 
     public int id;
@@ -61,7 +60,6 @@ public class SkillInfo : IData, UpdateAble
     public void setCD(float value)
     {
         cd = Math.Max(0f, value);
-        changeProperty(CD_CHANGE, cd);
     }
 
     public void CDAdd(float value)

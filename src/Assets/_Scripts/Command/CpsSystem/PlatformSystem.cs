@@ -1,8 +1,4 @@
 // Stand-in for the native platform SDK: this is not a real device, so the calls are written to the log.
-using System;
-using System.Security.Cryptography;
-using System.Text;
-using UnityEngine;
 
 public class PlatformSystem
 {
@@ -26,10 +22,6 @@ public class PlatformSystem
     public T NativeCall<T>(string method, params object[] args)
     {
         NativeCall(method, args);
-        if (method == "getDeviceId")
-        {
-            return (T)(object)GetDeviceId();
-        }
         return default(T);
     }
 
@@ -63,12 +55,5 @@ public class PlatformSystem
     public void UpdateNotchHeight()
     {
         Config.NotchHeight = 0;
-    }
-
-    // A stable id of this machine and save folder.
-    private string GetDeviceId()
-    {
-        byte[] hash = SHA256.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "|" + Application.persistentDataPath));
-        return Convert.ToHexString(hash, 0, 8).ToLowerInvariant();
     }
 }
