@@ -116,6 +116,14 @@ public class Issue13Tests
             Assert.Equal(5, Play.Count(20001));
             Assert.Contains("\"ID\":20001,\"count\":5", PlayerPrefs.GetString("item_info"));
 
+            // The AI-career button steps through the careers from a new start's career (the enum's default).
+            GMConfig.AI_Career = default(CareerType);
+            Assert.Equal(new[] { "AI-战士", "AI-法师", "AI-弓手" }, new[] { 1, 2, 3 }.Select(tap =>
+            {
+                player.Run("tap " + Gm + "panel/BtnAICareer");
+                return Play.Text(Gm + "panel/BtnAICareer/Career");
+            }));
+
             // All heroes and all skins owned (so no trial is offered before the battle); the skins are saved.
             Do(player, "tap " + Gm + "panel/BtnRole", "tap " + Gm + "panel/BtnWeaponSkin");
             Assert.All(Play.App.appData.roles, role => Assert.Equal(2, role.status));

@@ -58,6 +58,14 @@ public class Issue6Tests
         Assert.Equal("白银", Play.Text("Canvas/adapter/dan/danTxt"));
         Assert.Contains("starGrid\n        starImg(Clone) [image lobby_star1]\n        starImg(Clone) [image lobby_star2]\n"
             + "        starImg(Clone) [image lobby_star2]\n", player.Show());
+        // The grid holds just the dan's stars after the lobby's first commits and after a dan change.
+        Transform stars = EngineLoop.FindPath("Canvas/adapter/dan/starGrid").transform;
+        player.Run("wait 10");
+        Assert.Equal(3, stars.childCount);
+        User.Dan = 5;
+        User.commit();
+        player.Run("wait 1");
+        Assert.Equal(4, stars.childCount);
         Assert.Equal("21", Play.Text("Canvas/adapter/rank/rankTxt"));
         Assert.True(Play.Active("Canvas/adapter/levelReward/lv_red") && Play.Active("Canvas/adapter/sign/sign_red"));
         Assert.False(Play.Active("Canvas/adapter/dial/dial_red") || Play.Active("Canvas/adapter/hero/hero_red"));

@@ -256,6 +256,10 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 			}
 		);
 		int star = 1;
+		for (int i = 0; i < starGrid.transform.childCount; i++)
+		{
+			Destroy(starGrid.transform.GetChild(i).gameObject);
+		}
 		for(int i = 0; i < currentInfo.config.Star; i++)
 		{
 			Image img = Instantiate(starImg, starGrid.transform);
