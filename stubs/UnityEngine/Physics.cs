@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's physics: box and capsule colliders as world-space axis-aligned boxes (scaled by lossyScale),
-// overlap tests each frame that raise OnTriggerEnter/Stay/Exit and OnCollisionEnter, and ray tests against the boxes.
+// overlap tests each frame that raise OnTriggerEnter/Stay/Exit and OnCollisionEnter (for pairs with a Rigidbody), and ray
+// tests against the boxes.
 using System;
 using System.Collections.Generic;
 
@@ -206,7 +207,8 @@ namespace UnityEngine
             }
         }
 
-        // One physics step: every pair of overlapping colliders (not on the same object or one under the other). When either is
+        // One physics step: every pair of overlapping colliders (not on the same object or one under the other) of which at least
+        // one has a Rigidbody on its object or a parent, as Unity. When either is
         // a trigger: OnTriggerEnter on the first frame, OnTriggerStay after, OnTriggerExit when they part; otherwise
         // OnCollisionEnter on the first frame. Both objects' behaviours get the message with the other collider. A pair that ends
         // because a collider was disabled, deactivated or destroyed raises nothing (as Unity).
@@ -214,9 +216,11 @@ namespace UnityEngine
         {
             List<Collider> colliders = ActiveColliders();
             Bounds[] boxes = new Bounds[colliders.Count];
+            bool[] bodies = new bool[colliders.Count];
             for (int i = 0; i < colliders.Count; i++)
             {
                 boxes[i] = colliders[i].bounds;
+                bodies[i] = HasBody(colliders[i].transform);
             }
             Dictionary<(int, int), (Collider, Collider)> touching = new Dictionary<(int, int), (Collider, Collider)>();
             List<(Collider, Collider, bool)> events = new List<(Collider, Collider, bool)>();
@@ -226,7 +230,7 @@ namespace UnityEngine
                 {
                     Collider a = colliders[i];
                     Collider b = colliders[j];
-                    if (Related(a.transform, b.transform) || !boxes[i].Intersects(boxes[j]))
+                    if (!(bodies[i] || bodies[j]) || Related(a.transform, b.transform) || !boxes[i].Intersects(boxes[j]))
                     {
                         continue;
                     }
@@ -270,6 +274,11 @@ namespace UnityEngine
             int x = a.GetInstanceID();
             int y = b.GetInstanceID();
             return x < y ? (x, y) : (y, x);
+        }
+
+        private static bool HasBody(Transform t)
+        {
+            return !(t is null) && (!(t.gameObject.GetComponent<Rigidbody>() is null) || HasBody(t.parent));
         }
 
         private static bool Related(Transform a, Transform b)

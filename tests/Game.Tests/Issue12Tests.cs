@@ -36,10 +36,11 @@ public class Issue12Tests
         return player;
     }
 
-    // The lobby's boss button, the prepare's first skill, the count-down: the fight is on.
-    static PlayerSession Fight()
+    // The lobby's boss button, the prepare's first skill, the count-down: the fight is on (with the hero given).
+    static PlayerSession Fight(int hero = 101)
     {
         PlayerSession player = Lobby();
+        App.appData.userInfo.roldId = hero;
         player.Run("tap " + Boss);
         player.Run("tap " + Prepare + "skillBtns[0]");
         player.Run("wait 4");
@@ -136,6 +137,23 @@ public class Issue12Tests
     }
 
     [Fact]
+    public void AnArchersShotHitsTheBoxAhead()
+    {
+        PlayerSession player = Fight(102);
+        BattleData bd = Play.Battle;
+        // the archer 3 m east of a box, facing it
+        BoxEntity box = bd.entityComponent.boxes[0];
+        MoveComponent move = bd.playerInfo.GetComponent<MoveComponent>();
+        move.pos = box.GetComponent<MoveComponent>().pos + new Vector3(3, 0, 0);
+        move.forward = move.rotateDirection = new Vector3(-1, 0, 0);
+        move.commit();
+        float hp = box.GetComponent<CurrentAttributeComponent>().hp;
+        player.Run("tap Canvas/skillBtns[0]");
+        player.Run("wait 1");
+        Assert.Equal(hp - 1, box.GetComponent<CurrentAttributeComponent>().hp);
+    }
+
+    [Fact]
     public void BossFallsToTheKillTipThenTheResultRanksByDamageAndItsRewardIsSavedBackInTheLobby()
     {
         PlayerSession player = Fight();
@@ -143,10 +161,18 @@ public class Issue12Tests
         BattleEntity me = bd.playerInfo;
         BattleEntity mate = bd.entityComponent.players.First(p => p != me && p != bd.bossInfo);
         long coin = long.Parse(App.appData.userInfo.coin);
-        // a coin drop at the hero's feet is picked up
-        bd.entityComponent.AddCanPickItem(new PickItemEntity(ItemUtils.CreateItem(App, 666, 100, 0, 0), me.GetComponent<MoveComponent>().pos));
+        // two coin drops lying together beside the hero are both picked up when it steps there
+        MoveComponent move = me.GetComponent<MoveComponent>();
+        Vector3 spot = move.pos + new Vector3(3, 0, 0);
+        for (int i = 0; i < 2; i++)
+        {
+            bd.entityComponent.AddCanPickItem(new PickItemEntity(ItemUtils.CreateItem(App, 666, 100, 0, 0), spot));
+        }
         player.Run("wait 1");
-        Assert.Single(me.drops);
+        move.pos = spot;
+        move.commit();
+        player.Run("wait 1");
+        Assert.Equal(2, me.drops.Count);
 
         Play.Strike(me, bd.bossInfo, 5000);
         Play.Strike(mate, bd.bossInfo, 100000);
@@ -176,7 +202,7 @@ public class Issue12Tests
         Assert.False(Play.Active(Ui + "SupportBoxView(Clone)"));
         // 3 fragments by rank 2, and the two chests' box-3 draws may add 2 each
         Assert.Contains(SavedCount(31002), new[] { 3, 5, 7 });
-        Assert.True(long.Parse((string)Play.Saved("user_info")["coin"]) >= coin + 100 + 2 * 500);
+        Assert.True(long.Parse((string)Play.Saved("user_info")["coin"]) >= coin + 200 + 2 * 500);
     }
 
     [Fact]
