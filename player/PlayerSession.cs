@@ -19,11 +19,16 @@ public class PlayerSession
 
     public bool Quitted { get; private set; }
 
-    // Starts the game afresh; saveDir is the PlayerPrefs folder (null: $GAME_SAVE_DIR, else ./save).
-    public void Boot(string saveDir)
+    // Starts the game afresh; saveDir is the PlayerPrefs folder (null: $GAME_SAVE_DIR, else ./save); seed seeds the random
+    // numbers (null: the engine's fixed seed).
+    public void Boot(string saveDir, int? seed = null)
     {
         Assembly game = typeof(GameApp).Assembly;
         EngineLoop.Reset();
+        if (seed != null)
+        {
+            UnityEngine.Random.InitState(seed.Value);
+        }
         EngineLoop.ContentRoot = Path.GetDirectoryName(game.Location);
         if (saveDir != null)
         {

@@ -3,7 +3,8 @@
 using System;
 
 PlayerSession session = new PlayerSession();
-session.Boot(null);
+// Each start rolls its own random numbers (a seed from the clock, as Unity); GAME_SEED fixes the seed.
+session.Boot(null, int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out int seed) ? seed : (int)DateTime.Now.Ticks);
 string line;
 while (!session.Quitted && (line = Console.ReadLine()) != null)
 {
