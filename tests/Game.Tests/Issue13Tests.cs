@@ -61,6 +61,7 @@ public class Issue13Tests
         // The guide battle's result ends the battle steps; the lobby asks for a weapon, then a merge.
         Assert.Equal("Step4", Do(player, "wait 120", "tap Canvas/BattleResultView/BtnNormalContent/BtnContinue", "wait 5"));
         Assert.Equal(3, SavedGuide().closeIndex);
+        Play.FixRolls();
         Assert.Equal("Step5", Do(player, "tap " + Board + "buyBtn"));
         Assert.Equal("Step6", Do(player, "drag " + Board + "grid/slots[0] " + Board + "grid/slots[1]", "wait 3",
             "tap " + Ui + "NewWeaponReward(Clone)/btnContinue", "wait 2"));

@@ -22,7 +22,16 @@ public static class Play
         }
         PlayerSession session = new PlayerSession();
         session.Boot(dir);
+        FixRolls();
         return session;
+    }
+
+    // The start refreshes the AI's ladder scores once for each 10 minutes since the ladder began (at most 6 times),
+    // and settles the ladder from its settlement hour, each drawing random numbers: so the rolls that the tests
+    // expect begin after the start (and after a first start's guide battle) from one fixed seed, at any hour.
+    public static void FixRolls()
+    {
+        UnityEngine.Random.InitState(7);
     }
 
     // A test's game is not quit as a process is: the pools of battle views are static, and only a stage's stop
