@@ -76,7 +76,7 @@ public abstract class MsgCmd
             byte[] jsonToSend = new System.Text.UTF8Encoding().GetBytes(jsonString);
             webRequest.uploadHandler = new UploadHandlerRaw(jsonToSend);
             webRequest.downloadHandler = new DownloadHandlerBuffer();
-            webRequest.timeout = 10000;
+            webRequest.timeout = 10;
 
             foreach (var i in requestHeader)
             {
@@ -142,7 +142,7 @@ public abstract class MsgCmd
                 webRequest.SetRequestHeader(i.Key, i.Value);
             }
 
-            webRequest.timeout = 10000;
+            webRequest.timeout = 10;
             yield return webRequest.SendWebRequest();
             if (webRequest.isHttpError || webRequest.isNetworkError)
             {

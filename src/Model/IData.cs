@@ -79,7 +79,7 @@ public class IData
             List<RegistData> handlerVec = _propertyChangeHandler[property];
             if (null != handlerVec)
             {
-                for (int i = 0; i < handlerVec.Count; i++)
+                for (int i = handlerVec.Count - 1; i >= 0; i--)
                 {
                     RegistData d = handlerVec[i];
                     if (d.property == property && d.handler == handler)

@@ -29,8 +29,8 @@ public class AudioSystem : MonoBehaviour
 
     private bool musicOn;
     private bool soundOn;
-    private int musicVolume;
-    private int soundVolume;
+    private int musicVolume = -1;
+    private int soundVolume = -1;
 
     public void Init(LocalStorageSystem localStorageSystem)
     {
@@ -146,7 +146,7 @@ public class AudioSystem : MonoBehaviour
 
     public void PlayMusic(string name, bool isLoop = true)
     {
-        AudioClip clip = musicTable[name];
+        musicTable.TryGetValue(name, out AudioClip clip);
         if (clip == null)
         {
             return;
@@ -169,7 +169,7 @@ public class AudioSystem : MonoBehaviour
 
     public void PlaySound(string name)
     {
-        AudioClip clip = soundTable[name];
+        soundTable.TryGetValue(name, out AudioClip clip);
         if (clip == null)
         {
             return;

@@ -14,6 +14,8 @@ namespace RSG
     {
         IPromise Then(Action<PromisedT> onResolved);
 
+        IPromise Then(Func<PromisedT, IPromise> onResolved);
+
         IPromise<PromisedT> Catch(Action<Exception> onRejected);
     }
 }

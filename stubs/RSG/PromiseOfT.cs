@@ -71,6 +71,27 @@ namespace RSG
             return result;
         }
 
+        // Settles as the promise that onResolved returns settles.
+        public IPromise Then(Func<PromisedT, IPromise> onResolved)
+        {
+            Promise result = new Promise();
+            settlement.Await(value =>
+            {
+                IPromise next;
+                try
+                {
+                    next = onResolved(value);
+                }
+                catch (Exception ex)
+                {
+                    result.Reject(ex);
+                    return;
+                }
+                next.Then(result.Resolve).Catch(result.Reject);
+            }, result.Reject);
+            return result;
+        }
+
         public IPromise<PromisedT> Catch(Action<Exception> onRejected)
         {
             Promise<PromisedT> result = new Promise<PromisedT>();

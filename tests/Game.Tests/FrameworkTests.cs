@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -85,6 +89,49 @@ public class FrameworkTests : IDisposable
         int before = empty.time;
         EngineLoop.RunSeconds(10);
         Assert.InRange(empty.time - before, 9, 11);
+    }
+
+    class RetryCmd : MsgCmd
+    {
+        public RetryCmd(GameApp app) : base(app)
+        {
+            CanRetry = true;
+        }
+
+        public override RSG.IPromise<object> Send(params object[] args)
+        {
+            return null;
+        }
+    }
+
+    [Fact]
+    public void APostAndAGetThatGetNoAnswerTimeOutInSecondsIntoTheRetryAlert()
+    {
+        GameApp app = Boot();
+        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        try
+        {
+            string url = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/";
+            app.StartCoroutine(new RetryCmd(app).PostRequest(url, "{}", null));
+            app.StartCoroutine(new RetryCmd(app).GetRequest(url, null));
+            Stopwatch clock = Stopwatch.StartNew();
+            while (!UI("alert").activeSelf && clock.Elapsed.TotalSeconds < 30)
+            {
+                Thread.Sleep(100);
+                EngineLoop.Step();
+            }
+            Assert.Equal("网络好像有点问题，请重试", UI("alert/content").GetComponent<UnityEngine.UI.Text>().text);
+            // Both timed out together: the second alert follows the first one's retry.
+            Thread.Sleep(2000);
+            EngineLoop.Step();
+            Assert.True(PointerInput.Tap(UI("alert/yesBtn")));
+            Assert.True(UI("alert").activeSelf);
+        }
+        finally
+        {
+            silent.Stop();
+        }
     }
 
     [Fact]

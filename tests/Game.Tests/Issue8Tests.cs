@@ -107,6 +107,7 @@ public class Issue8Tests
         player.Run("wait 1");
         string reward = Ui + "NewWeaponReward(Clone)/";
         Assert.Equal("弓 Lv2", Play.Text(reward + "PropName"));
+        Assert.Contains("source [image item_10001]\n          target [image item_10001]", player.Show());
         Assert.Equal("7", Play.Text(reward + "RewardNum"));
         Assert.NotNull(EngineLoop.FindPath("UIWeaponView(Clone)/ModelParent/Arch(Clone)"));
         player.Run("tap " + reward + "btnContinue");
@@ -137,6 +138,19 @@ public class Issue8Tests
         Assert.Equal(new[] { 0, 10002, 0, 10001 }, Ids(SavedMerge())[..4]);
         player.Run("tap " + Board + "deleteBtn");
         Assert.True(EngineLoop.FindPath(Board + "delTips").activeSelf);
+        bool saved = false;
+        new SaveMergeCmd(Play.App).Send().Then(v => saved = true);
+        Assert.True(saved);
+    }
+
+    [Fact]
+    public void AWeaponDroppedOnItsOwnSlotLeavesTheNextDragOutsideTheSlotsWithoutEffect()
+    {
+        PlayerSession player = Start(3, 10001, 10001, 10001);
+        player.Run("drag " + Slot(0) + " " + Slot(0));
+        player.Run("drag " + Slot(1) + " " + Board + "shopBtn");
+        player.Run("wait 1");
+        Assert.Equal(new[] { 10001, 10001 }, Ids(Merge)[..2]);
     }
 
     [Fact]
@@ -261,5 +275,8 @@ public class Issue8Tests
         Assert.Equal(25, merge.GetDiamondPrice(10005, 15, 10));
         merge.ChangeBuyCount(10005);
         Assert.Equal(35, merge.GetDiamondPrice(10005, 15, 10));
+        // The 300th buy: 1.07^300 is far past an int's range of whole percents.
+        merge.ItemBuyCount[10001] = 299;
+        Assert.Equal(65334066823, (long)merge.GetCurrentPrice(10001, "100"));
     }
 }

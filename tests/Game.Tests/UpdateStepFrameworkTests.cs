@@ -105,4 +105,18 @@ public class UpdateStepFrameworkTests
         Assert.Null(sequence.current);
         Assert.Equal(new[] { "first start" }, log);
     }
+
+    [Fact]
+    public void AnActionAddedBehindARunningOneDoesNotStepIt()
+    {
+        var log = new List<string>();
+        var sequence = new InterruptSequenceQueue();
+        var first = new Step { log = log, name = "first", duration = 1 };
+        sequence.addAction(first);
+        sequence.frameUpdate(0.5f);
+        float left = first.duration;
+        sequence.addAction(new Step { log = log, name = "second", duration = 1 });
+        Assert.Equal(left, first.duration);
+        Assert.Same(first, sequence.current);
+    }
 }

@@ -35,7 +35,10 @@ public class InterruptSequenceQueue : UpdateAble
     public virtual void addAction(InterruptAction action)
     {
         actionList.Add(action);
-        frameUpdate(Time.deltaTime);
+        if (current == null || current.isComplete || current.isInterrupt)
+        {
+            frameUpdate(Time.deltaTime);
+        }
     }
 
     public void clean()

@@ -28,6 +28,7 @@ public class SaveMergeCmd : MsgCmd
     {
         Promise<object> promise = new Promise<object>(); 
         app.localStorageSystem.SetString("merge_info", JsonConvert.SerializeObject(app.appData.mergeData));
+        promise.Resolve(null);
         return promise;
     }
 

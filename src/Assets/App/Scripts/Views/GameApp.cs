@@ -87,7 +87,7 @@ public class GameApp : BaseApp
                 loadDataActions.Add(new GetWeaponSkinDataCmd(this).Send());
                 loadDataActions.Add(new GetBattleResultBoxDataCmd(this).Send());
 
-                Promise<object>.All(loadDataActions).Then((e) =>
+                return Promise<object>.All(loadDataActions).Then((e) =>
                 {
 
                     adSystem.preLoadAd(2);

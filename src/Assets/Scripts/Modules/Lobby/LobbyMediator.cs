@@ -478,7 +478,7 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 		if(app.appData.guideData.isInStep(10))
 		{
 			app.appData.guideData.closeIndex = 10;
-			new SaveGuideDataCmd(app);
+			new SaveGuideDataCmd(app).Send();
 			app.appData.guideData.commit();
 			app.cpsSystem.EventRequest("23","1");
 		}

@@ -63,7 +63,7 @@ public class MergeData : IData
     public int GetBuyMaxId()
     {
         //计算可以购买物品的id
-        var id = Utils.CountRoundRandom(UnlockId - 3 > 10001 ? UnlockId - 3 : UnlockId, UnlockId - 1);
+        var id = Utils.CountRoundRandom(UnlockId - 3 > 10001 ? UnlockId - 3 : 10001, UnlockId - 1);
         if (UnlockId <= 10003)
         {
             id = Utils.CountRoundRandom(10001, UnlockId);
@@ -87,7 +87,7 @@ public class MergeData : IData
         BigInteger basePrice = BigInteger.Parse(price);
         var ratio = Math.Pow(1.07f, count) * 100;
 
-        BigInteger newPrice = basePrice * Convert.ToInt32(ratio) / 100;
+        BigInteger newPrice = basePrice * new BigInteger(Math.Round(ratio)) / 100;
         return newPrice;
     }
 

@@ -83,8 +83,8 @@ public class NewWeaponRewardMediator : BaseMediator
         PropName.text = weapon.Name;
         RewardNum.text = weapon.RewardDiamond.ToString();
 
-        source.sprite = app.assetSystem.LoadItemIconAsset(_target.propItemInfo.config.Icon);
-        target.sprite = app.assetSystem.LoadItemIconAsset(_target.propItemInfo.config.Icon);
+        source.sprite = app.assetSystem.LoadItemIconAsset(app.configData.itemConfig[_target.propItemInfo.PropId - 1].Icon);
+        target.sprite = app.assetSystem.LoadItemIconAsset(app.configData.itemConfig[_target.propItemInfo.PropId - 1].Icon);
         
         mergeNode.SetActive(true);
         lightArmature.RemoveEventListener(EventObject.COMPLETE, OnLightAnimationEventHandler);

@@ -64,8 +64,11 @@ public class GMMediator : BaseMediator
 
         BtnGold.onClick.AddListener(() =>
         {
-            app.appData.userInfo.coin = (BigInteger.Parse(app.appData.userInfo.coin) + BigInteger.Parse(inputGold.text)).ToString();
-            app.appData.userInfo.commit();
+            if (!string.IsNullOrEmpty(inputGold.text))
+            {
+                app.appData.userInfo.coin = (BigInteger.Parse(app.appData.userInfo.coin) + BigInteger.Parse(inputGold.text)).ToString();
+                app.appData.userInfo.commit();
+            }
         });
 
         BtnEquip.onClick.AddListener(() =>

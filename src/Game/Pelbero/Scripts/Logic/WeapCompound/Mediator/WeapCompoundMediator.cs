@@ -5,6 +5,7 @@ using RSG;
 using UnityEngine.UI;
 using DragonBones;
 using System.Numerics;
+using Vector3 = UnityEngine.Vector3;
 
 public class WeapCompoundMediator : BaseMediator, UpdateAble
 {
@@ -190,6 +191,8 @@ public class WeapCompoundMediator : BaseMediator, UpdateAble
         }
         if (endSlot == null || selectSlot == endSlot || selectSlot.slotInfo.propItemInfo.config.ID >= 10035 || app.appData.mergeData.isInNewWeaponShow)
         {
+            selectSlot = null;
+            endSlot = null;
             return;
         }
         stopGuide();
