@@ -333,6 +333,17 @@ public class Issue6Tests
         Assert.False(Play.Active(Popup));
     }
 
+    // Starts the quit game again as if it had been left two hours ago: the path of the offline earnings popup.
+    static string BackTwoHoursLater(PlayerSession player)
+    {
+        JObject saved = Play.Saved("user_info");
+        saved["lastOfflineTime"] = DateTime.Now.AddHours(-2).Ticks;
+        PlayerPrefs.SetString("user_info", saved.ToString());
+        PlayerPrefs.Save();
+        player.Boot(Application.persistentDataPath);
+        return Ui + "OfflineEarings(Clone)/";
+    }
+
     [Fact]
     public void OfflineEarningsPayAtTheRunningMultiplierByAdOrOnce()
     {
@@ -340,12 +351,7 @@ public class Issue6Tests
         player.Run("quit");
         foreach (bool byAd in new[] { true, false })
         {
-            JObject saved = Play.Saved("user_info");
-            saved["lastOfflineTime"] = DateTime.Now.AddHours(-2).Ticks;
-            PlayerPrefs.SetString("user_info", saved.ToString());
-            PlayerPrefs.Save();
-            player.Boot(Application.persistentDataPath);
-            string popup = Ui + "OfflineEarings(Clone)/";
+            string popup = BackTwoHoursLater(player);
             long offline = (long)User.offLineCoin, coin = Coin;
             Assert.Equal(1020, offline);
             Assert.Equal("6", Play.Text(popup + "DiamondItem/DiamondTxt"));
@@ -360,6 +366,22 @@ public class Issue6Tests
             Assert.Equal(User.diamonds, (int)Play.Saved("user_info")["diamonds"]);
         }
         Assert.Equal(100 + 6 * 5 + 6, User.diamonds);
+    }
+
+    [Fact]
+    public void OfflineEarningsCountDownAgainWhenTheAdIsNotGiven()
+    {
+        PlayerSession player = Play.Lobby();
+        player.Run("quit");
+        string popup = BackTwoHoursLater(player);
+        AdInfo ad = Play.App.adSystem.adConfigInfo;
+        ad.IsShowPlayRewardedVideoAd = false;
+        ad.IsCallBackTrue = false;
+        player.Run("tap " + popup + "BtnDouble");
+        player.Run("wait 8");
+        Assert.Equal("2", EngineLoop.FindPath(popup + "effect/Time").GetComponent<Image>().sprite.name);
+        Assert.Equal("ok", player.Run("tap " + popup + "BtnNormal"));
+        Assert.Equal(0, (long)User.offLineCoin);
     }
 
     [Fact]

@@ -241,6 +241,33 @@ public class Issue9Tests
     }
 
     [Fact]
+    public void ASwitchOfCareerShowsThatCareersOwnPlaceAndFragmentRewards()
+    {
+        PlayerSession player = Play.Lobby();
+        GameApp app = Play.App;
+        RankData rank = app.appData.rankData;
+        // A new player's hero is a warrior (toggle1): first among warriors at the ladder's next tick, and the third
+        // place's reward, which the player took at the last settlement, is diamonds alone.
+        rank.TodayKill[CareerType.Warrior] = 50;
+        rank.LastUpdateTime = DateTime.Now.AddMinutes(-10);
+        player.Run("wait 1");
+        RankRewardConfig third = app.configData.rankRewardConfigs.Find(r => r.Type == rank.RankType && r.Career == CareerType.Warrior && r.Rank == 3);
+        third.Rewards = new List<int> { 888 };
+        rank.rankByType[rank.RankType][CareerType.Warrior].Find(r => r.config == null).LastRewardId = third.ID;
+        RankInfo archer = rank.rankByType[rank.RankType][CareerType.Archer].Find(r => r.config == null);
+        archer.LastRewardId = app.configData.rankRewardConfigs.Find(r => r.Type == rank.RankType && r.Career == CareerType.Archer && r.Rank == 2).ID;
+        player.Run("tap Canvas/adapter/rank");
+        Assert.False(Play.Active(Rank + "self/SelfRankTxt"));
+        Assert.False(Play.Active(Rank + "self/SelfReward/FragmentIcon"));
+        Assert.False(Play.Active(Rank + "content/RankItem(Clone)#3/Reward/Icon"));
+
+        player.Run("toggle " + Rank + "toggles/toggle2");
+        Assert.Equal(archer.Rank > 20 ? "无排名" : archer.Rank.ToString(), Play.Text(Rank + "self/SelfRankTxt"));
+        Assert.True(Play.Active(Rank + "self/SelfReward/FragmentIcon/SelfFragmentIcon"));
+        Assert.True(Play.Active(Rank + "content/RankItem(Clone)#3/Reward/Icon/FragmentIcon"));
+    }
+
+    [Fact]
     public void TheLadderClimbsOnItsTimerSettlesItsRewardsAndTurnsOverAfterADay()
     {
         Play.Lobby();

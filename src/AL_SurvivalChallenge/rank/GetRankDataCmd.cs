@@ -64,7 +64,7 @@ public class GetRankDataCmd : MsgCmd
             foreach (CareerType careerType in Enum.GetValues(typeof(CareerType))) {
                 var infolist = new List<RankInfo>();
                 rankDataByCareerType.Add(careerType, infolist);
-                var rankConfigs = app.configData.rankAIConfigs.FindAll(cfg => {return cfg.Type == app.appData.rankData.RankType;});
+                var rankConfigs = app.configData.rankAIConfigs.FindAll(cfg => {return cfg.Type == rankType;});
                 string[] randomNames = RandomString.getRandomNames(20);
                 for(int i = 0; i < 20; i++) {
                     var config = Utils.GetItemByWeight<RankAIConfig>(rankConfigs);

@@ -84,9 +84,9 @@ public class RefreshRankCmd : MsgCmd, UpdateAble
                         rankInfos[i].commit();
                     }
                 }
-                new SaveRankDataCmd(app).Send();
             }
             app.appData.rankData.LastUpdateTime = app.appData.rankData.LastUpdateTime + TimeSpan.FromSeconds(intervalSeconds * lastTimes);
+            new SaveRankDataCmd(app).Send();
             AppLog.Log("本次刷新时间 : " + app.appData.rankData.LastUpdateTime);
         }
 

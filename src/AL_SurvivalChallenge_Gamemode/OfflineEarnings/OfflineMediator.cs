@@ -89,7 +89,9 @@ public class OfflineMediator : BaseMediator, UpdateAble {
                 app.appData.userInfo.offLineCoin = new BigInteger(0);
                 app.appData.userInfo.commit();
                 stage.RemoveBean(this.system);
-            } 
+            } else {
+                app.updateSystem.regist(this);
+            }
         });
     }
     

@@ -34,6 +34,10 @@ public class GetDanRewardDataCmd : MsgCmd
                 DanRewardInfo data = app.appData.danRewardData.list[i];
                 data.config = app.configData.danConfigs[data.id];
             }
+            for (int i = app.appData.danRewardData.list.Count + 1; i <= app.configData.danConfigs.Count; i++)
+            {
+                app.appData.danRewardData.list.Add(new DanRewardInfo { id = i, config = app.configData.danConfigs[i] });
+            }
         }
         else
         {

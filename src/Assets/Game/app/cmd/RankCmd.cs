@@ -39,7 +39,7 @@ public class ResetRankDataCmd : MsgCmd
             foreach (CareerType careerType in Enum.GetValues(typeof(CareerType)))
             {
                 var aiList =
-                    app.configData.rankAIConfigs.FindAll(cfg => cfg.Type == app.appData.rankData.RankType);
+                    app.configData.rankAIConfigs.FindAll(cfg => cfg.Type == rankType);
                 var names = RandomString.getRandomNames(20);
                 var RankInfos = rankByType[careerType];
                 var index = 0;

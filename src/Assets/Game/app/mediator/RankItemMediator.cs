@@ -75,6 +75,9 @@ public class RankItemMediator : BaseMediator
                 Fragment.text = rewardConfig.Nums[1].ToString();
                 FragmentQuality.sprite = app.assetSystem.LoadItemQualityBgAsset(itemConfig.Quality);
                 FragmentIcon.sprite = app.assetSystem.LoadItemIconAsset(itemConfig.Icon);
+                FragmentQuality.gameObject.SetActive(true);
+                FragmentIcon.gameObject.SetActive(true);
+                Icon.gameObject.SetActive(true);
             }
             else
             {

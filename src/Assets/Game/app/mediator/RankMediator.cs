@@ -158,6 +158,7 @@ public class RankMediator : BaseMediator
         else
         {
             SelfRankIcon.gameObject.SetActive(false);
+            SelfRankTxt.gameObject.SetActive(true);
             if (currentRankInfo.Rank > 20)
             {
                 SelfRankTxt.text = "无排名";
@@ -201,6 +202,9 @@ public class RankMediator : BaseMediator
                 SelfFragment.text = rewardConfig.Nums[1].ToString();
                 SelfFragmentQuality.sprite = app.assetSystem.LoadItemQualityBgAsset(itemConfig.Quality);
                 SelfFragmentIcon.sprite = app.assetSystem.LoadItemIconAsset(itemConfig.Icon);
+                SelfFragmentQuality.gameObject.SetActive(true);
+                SelfFragmentIcon.gameObject.SetActive(true);
+                FragmentIcon.gameObject.SetActive(true);
             }
             else
             {

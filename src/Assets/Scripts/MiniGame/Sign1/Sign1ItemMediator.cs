@@ -85,7 +85,7 @@ public class Sign1ItemMediator : BaseMediator
             icon_free.sprite = app.assetSystem.LoadRoleIconAsset(roleConfig.Icon);
             roleConfig = app.configData.roleConfig[data.config.VedioRewards[0]];
             icon_video.sprite = app.assetSystem.LoadRoleIconAsset(roleConfig.Icon);
-            num_free.text = roleConfig.Name;
+            num_free.text = app.configData.roleConfig[data.config.Items[0]].Name;
             num_video.text = roleConfig.Name;
             isShowLock(true);
         }

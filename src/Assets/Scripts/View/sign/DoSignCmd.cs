@@ -43,7 +43,7 @@ public class DoSignCmd : MsgCmd
                 RewardInfo info = new RewardInfo();
                 info.Count = signConfig.Nums[i];
                 info.ItemId = signConfig.Items[i];
-                if (itemConfig.Type == ItemType.Chest)
+                if (app.configData.itemConfig[info.ItemId].Type == ItemType.Chest)
                 {
                     data.getType = GetRewardType.Bag;
                     data.boxType = 0;

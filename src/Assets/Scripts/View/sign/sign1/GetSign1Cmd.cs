@@ -39,9 +39,6 @@ public class GetSign1Cmd : MsgCmd
                 }
             }
 
-            app.appData.sign1Data.lastSignTime = (DateTime.Now - TimeSpan.FromDays(1)).Ticks;
-            app.appData.sign1Data.signDay = 2;
-
             List<SignConfig> configs = FindSignGroup(app.appData.sign1Data.group);
             for (int i = 0; i < configs.Count; i++)
             {
