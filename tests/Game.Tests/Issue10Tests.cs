@@ -247,6 +247,19 @@ public class Issue10Tests
     }
 
     [Fact]
+    public void ASavedSkinThatTheSkinTableNoLongerHasIsDroppedAndTheOthersLoad()
+    {
+        var prefs = Save();
+        prefs["WeaponSkin"] = "{\"weaponSkins\":{\"Sword\":[{\"ID\":30009,\"state\":2},{\"ID\":30001,\"state\":1}]}}";
+        PlayerSession player = Play.Boot(prefs);
+        player.Run("tap Canvas/adapter/weaponSkin");
+        Assert.Equal("烈焰之剑", Play.Text(Skin + "contain/itemPrefab(Clone)#2/Name"));
+        List<WeaponSkinInfo> swords = Play.App.appData.weaponSkinData.weaponSkins[WeaponType.Sword];
+        Assert.Equal(new[] { 30001 }, swords.ConvertAll(s => s.ID));
+        Assert.Equal(1, swords[0].state);
+    }
+
+    [Fact]
     public void ASkinIsNewOnlyWhileLockedWithEnoughFragmentsAndOnlyAUsedSkinDressesTheWeapon()
     {
         Play.Boot(Save());

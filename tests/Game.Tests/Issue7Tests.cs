@@ -137,6 +137,19 @@ public class Issue7Tests
     }
 
     [Fact]
+    public void AHeroThatTheFlyingBoxRollsIsGivenForTheAd()
+    {
+        PlayerSession player = Play.Lobby();
+        const string popup = Ui + "FlightBoxReward(Clone)/";
+        Play.App.configData.boxByBoxIdConfigs[5] = new List<BoxConfig> { new BoxConfig { BoxID = 5, LevelRange = new List<int>(), ItemId = 102, ItemNum = 1, Weight = 1 } };
+        player.Run("tap " + Ui + "FlightBox(Clone)/box/flightBox/BtnBox");
+        Assert.Contains("ImgBg [image " + Play.App.configData.roleConfig[102].Icon, player.Show());
+        player.Run("tap " + popup + "BtnReceive");
+        Assert.Equal(2, Play.App.appData.roles.Find(r => r.roleId == 102).status);
+        Assert.Equal(2, JsonConvert.DeserializeObject<List<RoleInfo>>(PlayerPrefs.GetString("role_info")).Find(r => r.roleId == 102).status);
+    }
+
+    [Fact]
     public void MusicAndSoundTogglesTakeEffectAndAreKept()
     {
         PlayerSession player = Play.Lobby();

@@ -200,6 +200,13 @@ public class FlightBoxRewardMediator : BaseMediator
                                 break;
                         }
                     }
+                    else if (app.configData.roleConfig.ContainsKey(rewardsInfos[i].ItemId))
+                    {
+                        RoleInfo roleInfo = app.appData.roles.Find(info => info.roleId == rewardsInfos[i].ItemId);
+                        roleInfo.status = Mathf.Max(roleInfo.status, 2);
+                        roleInfo.commit();
+                        new SaveRoleInfoCmd(app).Send();
+                    }
 
 
 

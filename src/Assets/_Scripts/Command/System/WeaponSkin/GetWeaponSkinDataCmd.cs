@@ -36,6 +36,7 @@ public class GetWeaponSkinDataCmd : MsgCmd
             app.appData.weaponSkinData.commit();
             foreach (KeyValuePair<WeaponType, List<WeaponSkinInfo>> list in app.appData.weaponSkinData.weaponSkins)
             {
+                list.Value.RemoveAll(skin => !app.configData.skinConfigs.ContainsKey(skin.ID));
                 for (int i = 0; i < list.Value.Count; i++)
                 {
                     list.Value[i].config = app.configData.skinConfigs[list.Value[i].ID];
