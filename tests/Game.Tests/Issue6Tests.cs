@@ -267,6 +267,21 @@ public class Issue6Tests
     }
 
     [Fact]
+    public void TakingAllFreeRewardsOpensAChestAsManyTimesAsItsRowGives()
+    {
+        PlayerSession player = Play.Lobby();
+        User.level = 4;
+        Play.App.appData.levelRewardData.list[3].config.LevelRewardNums[0] = 2;
+        long coin = Coin;
+        int items = Play.App.appData.itemData.items.Count;
+        player.Run("tap Canvas/adapter/levelReward");
+        player.Run("tap " + Rows + "4/getBtnNode/btnOneKey");
+        player.Run(Take);
+        Assert.Equal(coin + 1000 + 2 * 500, Coin);
+        Assert.Equal(items + 2, Play.App.appData.itemData.items.Count);
+    }
+
+    [Fact]
     public void DanRewardsGiveAReachedTierOnceAndRefuseAnUnreachedOne()
     {
         PlayerSession player = Play.Lobby();

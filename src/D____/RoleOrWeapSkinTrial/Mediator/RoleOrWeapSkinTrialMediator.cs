@@ -97,7 +97,7 @@ public class RoleOrWeapSkinTrialMediator : BaseMediator
         {
             progressSlider.maxValue = _roleInfo.config.ConditionValue;
             progressSlider.value = _roleInfo.fragment;
-            progressTxt.text = $"{ _roleInfo.config.ConditionValue }/{ _roleInfo.fragment } (+1)";
+            progressTxt.text = $"{ _roleInfo.fragment }/{ _roleInfo.config.ConditionValue } (+1)";
             progress.SetActive(true);
         }
         else

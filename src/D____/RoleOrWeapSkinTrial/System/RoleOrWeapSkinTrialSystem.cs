@@ -73,7 +73,7 @@ public class RoleOrWeapSkinTrialSystem : BaseSystem
         }
 
         int ran = UnityEngine.Random.Range(1, 101);//随机计算试用的概率
-        return ran < app.configData.gameConfig[65].Value;
+        return ran <= app.configData.gameConfig[65].Value;
     }
 
     #endregion

@@ -135,7 +135,10 @@ public class ChestItemMediator : BaseMediator, UpdateAble
 					this.app.cpsSystem.ExtraRequest("12203", "1");
 					new BuyShopBoxCmd(base.app).Send(this.shopBoxInfo).Then(delegate(object v)
 					{
-                        this.stage.AddSystem(new RewardSystem((RewardData)v));
+                        if (v != null)
+                        {
+                            this.stage.AddSystem(new RewardSystem((RewardData)v));
+                        }
 					});
                     showDescTxt();
                 }

@@ -86,6 +86,11 @@ public class FreeItemMediator : BaseMediator
             Price.text = "已售罄";
             Ad.SetActive(false);
         }
+        else
+        {
+            Price.text = shopFreeInfo.id % 2 == 0 ? "领取" : "免费";
+            Ad.SetActive(shopFreeInfo.id % 2 == 0);
+        }
     }
 
     private void OnBuyClick()
@@ -118,7 +123,7 @@ public class FreeItemMediator : BaseMediator
             {
                 new BuyFreeItemCmd(base.app).Send(shopFreeInfo).Then(delegate (object result)
                 {
-                    this.app.cpsSystem.EventRequest((1221 + this.shopFreeInfo.id).ToString(), "1");
+                    this.app.cpsSystem.EventRequest((12210 + this.shopFreeInfo.id).ToString(), "1");
                     if (shopFreeInfo.id == 1)
                     {
                         this.app.appData.userInfo.ShowDiamondEffect(transform.position);

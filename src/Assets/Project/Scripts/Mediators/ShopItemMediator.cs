@@ -53,6 +53,7 @@ public class ShopItemMediator : BaseMediator
             this.Price.text = "售罄";
             this.RedPoint.gameObject.SetActive(false);
             Diamond.transform.gameObject.SetActive(false);
+            Ad.transform.gameObject.SetActive(false);
         }
         else
         {

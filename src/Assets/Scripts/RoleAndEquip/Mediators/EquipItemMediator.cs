@@ -73,6 +73,10 @@ public class EquipItemMediator : BaseMediator
             {
                 lvTxt.text = itemInfo.level.ToString()+ "级";
             }
+            else
+            {
+                lvTxt.text = "";
+            }
             use.SetActive(itemInfo.state);
             EquipInfo minFightingCapacityItem=app.appData.roles.Find(r=>r.roleId== app.appData.userInfo.roldId).GetMaxFightByType(itemInfo.config.EquipType);
             bool isUpgrade = false;

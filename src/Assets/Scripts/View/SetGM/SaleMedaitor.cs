@@ -135,7 +135,7 @@ public class SaleMedaitor : BaseMediator
         equipInfos = app.appData.itemData.items.FindAll(
             delegate (ItemInfo item) { return item.config.EquipType <= ItemEquipType.Ring && item.config.EquipType > ItemEquipType.Weapon && !item.state; });
         equipInfos.Sort(delegate (ItemInfo a, ItemInfo b) { return b.quality - a.quality; });
-        equipInfos.Sort(delegate (ItemInfo a, ItemInfo b) { return b.level - a.level; });
+        equipInfos.Sort(delegate (ItemInfo a, ItemInfo b) { return b.level != a.level ? b.level - a.level : b.quality - a.quality; });
     }
 
     /// <summary>

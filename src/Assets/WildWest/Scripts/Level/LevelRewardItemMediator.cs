@@ -253,7 +253,7 @@ public class LevelRewardItemMediator : BaseMediator
 			
 			lockTxt.gameObject.SetActive(true);
 
-			num_free.text = roleConfig.Name;
+			num_free.text = app.configData.roleConfig[data.config.LevelReward[0]].Name;
 
 			num_video.text = roleConfig.Name;
 		
@@ -633,7 +633,7 @@ public class LevelRewardItemMediator : BaseMediator
 						if (levelRewardInfo.config.LevelReward[i] == 1001 ||
 						    levelRewardInfo.config.LevelReward[i] == 1002)
 						{
-							for (int j = 0; j < levelRewardInfo.config.LevelRewardNums.Count; j++)
+							for (int j = 0; j < levelRewardInfo.config.LevelRewardNums[i]; j++)
 							{
 								ItemConfig itemConfig =
 									app.configData.itemConfig[levelRewardInfo.config.LevelReward[i]];

@@ -195,6 +195,7 @@ public class WeaponSkinItemMediator : BaseMediator
             if (skillInfos.Count == 0)
             {
                 defaultAttribute.SetActive(true);
+                RefreshAttribute(skillInfos);
                 return;
             }
             defaultAttribute.SetActive(false);

@@ -68,6 +68,8 @@ public class WearEquipItemMediator : BaseMediator
             Quality.gameObject.SetActive(true);
             if (equipInfo.itemInfo.config != null && equipInfo.itemInfo.config.EquipType != EquipType.Weapon && equipInfo.itemInfo.level>0)
                 lvTxt.text = equipInfo.itemInfo.level+"级";
+            else
+                lvTxt.text = "";
             Icon.sprite = app.assetSystem.LoadItemIconAsset(equipInfo.itemInfo.config.Icon);
             Icon.SetNativeSize();
             if (equipInfo.itemInfo.quality > 0)
