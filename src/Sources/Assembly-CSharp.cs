@@ -174,7 +174,7 @@ public class ArrowMediator : BaseMediator
 
 	public override IPromise DoStart()
 	{
-		base.DoStart().Then(delegate
+		return base.DoStart().Then(delegate
 		{
 			for (int i = 0; i < battleData.entityComponent.players.Count; i++)
 			{
@@ -184,7 +184,6 @@ public class ArrowMediator : BaseMediator
 		{
 			AppLog.Log(e);
 		});
-		return base.DoStart();
 	}
 
 	public override IPromise DoStop()

@@ -47,6 +47,15 @@ namespace DG.Tweening
             }
             return t;
         }
+
+        // Ends the tween where it is, without its callbacks (complete is not used here).
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t != null)
+            {
+                t.active = false;
+            }
+        }
     }
 
     public static class ShortcutExtensions

@@ -21,6 +21,17 @@ public class Issue11Tests
         return player;
     }
 
+    // The arena battle on, its skills all taken free, from that lobby (set first: what the lobby changes before).
+    static PlayerSession Arena(Action setFirst = null)
+    {
+        PlayerSession player = Lobby(0);
+        setFirst?.Invoke();
+        player.Run("tap Canvas/adapter/startGame");
+        player.Run("tap " + Prepare + "freeAllBtn");
+        player.Run("wait 4");
+        return player;
+    }
+
     [Fact]
     public void ModeChoiceLocksByDanAndCareerThenFillsTheChosenArena()
     {
@@ -256,5 +267,60 @@ public class Issue11Tests
         Assert.Equal(app.appData.userInfo.diamonds, (int)user["diamonds"]);
         Assert.True(app.appData.userInfo.diamonds >= diamonds);
         Assert.Equal(1, (int)Play.Saved("battle_result_box")["index"]);
+    }
+
+    [Fact]
+    public void AStunPutOnAndTakenOffAgainAndAgainLeavesTwoStunsTwoEffects()
+    {
+        BuffConfig stun = null;
+        PlayerSession player = Arena(() =>
+        {
+            stun = Play.App.configData.buffConfigs[4];
+            stun.Fx = "Battle/Prefabs/SpecialEffects/xuanyun";
+        });
+        BattleEntity me = Play.Battle.playerInfo;
+        BuffComponent buffs = me.GetComponent<BuffComponent>();
+        Func<BuffInfo> add = () =>
+        {
+            BuffInfo buff = new BuffInfo { config = stun, source = me, target = me, time = 100 };
+            buffs.AddBuff(buff);
+            buffs.commit();
+            return buff;
+        };
+        for (int i = 0; i < 40; i++)
+        {
+            buffs.RemoveBuff(add());
+            buffs.commit();
+        }
+        add();
+        add();
+        Assert.Equal(2, player.Run("show").Split('\n').Count(line => line.Trim() == "xuanyun(Clone)"));
+    }
+
+    [Fact]
+    public void FragmentsPickedUpInTheBattleReachTheBagFromThePlunder()
+    {
+        PlayerSession player = Arena();
+        BattleData bd = Play.Battle;
+        MoveComponent move = bd.playerInfo.GetComponent<MoveComponent>();
+        Vector3 spot = move.pos + new Vector3(3, 0, 0);
+        bd.entityComponent.AddCanPickItem(new PickItemEntity(ItemUtils.CreateItem(Play.App, 31002, 2, 0, 0), spot));
+        player.Run("wait 1");
+        move.pos = spot;
+        move.commit();
+        player.Run("wait 1");
+        Assert.Single(bd.playerInfo.drops);
+
+        foreach (BattleEntity foe in bd.entityComponent.players.ToArray())
+        {
+            if (foe != bd.playerInfo)
+            {
+                Play.Strike(bd.playerInfo, foe, 100000);
+            }
+        }
+        player.Run("wait 5");
+        player.Run("tap " + Ui + "BattleResultPlunder(Clone)/BtnGet");
+        Assert.Equal(2, Play.Count(31002));
+        Assert.Contains(Play.Saved("item_info")["items"], i => (int)i["ID"] == 31002 && (int)i["count"] == 2);
     }
 }

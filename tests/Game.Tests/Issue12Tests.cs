@@ -131,9 +131,35 @@ public class Issue12Tests
         Func<BattleEntity, bool> mate = p => p != me && p != bd.bossInfo;
         Assert.True(Play.WaitFor(player, () => bd.entityComponent.players.Any(p => mate(p) && p.GetComponent<DamageStatisticSelementComponent>().BossDamage > 0), 120));
         DamageStatisticSelementComponent first = bd.damageStatisticComponent.damageStatistic[0];
-        Assert.StartsWith("1. " + first.nick.Substring(0, Math.Min(first.nick.Length, 6)), Play.Text(Rank + "Names[0]"));
+        Assert.StartsWith("1. " + first.nick.Substring(0, Math.Min(first.nick.Length, 5)), Play.Text(Rank + "Names[0]"));
         Assert.Equal(((int)first.BossDamage).ToString(), Play.Text(Rank + "Damages[0]"));
         Assert.Equal(Mathf.CeilToInt(bd.bossInfo.GetComponent<CurrentAttributeComponent>().hp) + "/20000", Play.Text(Head + "HPText"));
+    }
+
+    [Fact]
+    public void ABoxRevivedBeforeItSinksStaysUpAndABrokenBoxStaysDown()
+    {
+        PlayerSession player = Fight();
+        BattleData bd = Play.Battle;
+        BoxEntity box = bd.entityComponent.boxes[0];
+        MoveComponent move = box.GetComponent<MoveComponent>();
+        // broken, then revived before it sinks (2 s): it stays up
+        Play.Strike(bd.playerInfo, box, 1000);
+        player.Run("wait 1");
+        box.revive();
+        box.commit();
+        player.Run("wait 4");
+        Assert.Equal(0, move.pos.y);
+        // broken again while it rises from under the ground: it rises no more
+        Play.Strike(bd.playerInfo, box, 1000);
+        player.Run("wait 3.5");
+        box.revive();
+        box.commit();
+        player.Run("wait 0.5");
+        Play.Strike(bd.playerInfo, box, 1000);
+        float y = move.pos.y;
+        player.Run("wait 1");
+        Assert.True(move.pos.y <= y);
     }
 
     [Fact]

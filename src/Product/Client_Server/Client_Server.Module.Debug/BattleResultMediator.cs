@@ -524,7 +524,7 @@ public class BattleResultMediator : BaseMediator
     {
         addExp -= exp;
         var expConfig = app.configData.playerExpConfigs[app.appData.userInfo.level];
-        if (app.appData.userInfo.exp + exp > expConfig.Exp)
+        while (app.appData.userInfo.exp + exp > expConfig.Exp)
         {
             app.appData.userInfo.level++;
             app.cpsSystem.EventRequest(400 + app.appData.userInfo.level + "", "1");
@@ -534,12 +534,10 @@ public class BattleResultMediator : BaseMediator
             }
             TextNowLevel.text = app.appData.userInfo.level + "";
             app.appData.userInfo.exp = app.appData.userInfo.exp + exp - expConfig.Exp;
+            exp = 0;
             expConfig = app.configData.playerExpConfigs[app.appData.userInfo.level];
         }
-        else
-        {
-            app.appData.userInfo.exp += exp;
-        }
+        app.appData.userInfo.exp += exp;
         DoSaveUserInfo();
         ExpSlider.value = app.appData.userInfo.exp * 1.0f / expConfig.Exp;
     }

@@ -29,6 +29,7 @@ public class FightMessageMediator : BaseMediator
     public override IPromise DoStop()
     {
         battleData.messageComponent.unregist("show-message", ShowMessage);
+        messageTween.Kill();
         return base.DoStop();
     }
 

@@ -4,10 +4,12 @@ using UnityEngine;
 public class HeroPool
 {
     private static Dictionary<string, List<Animator>> pool = new Dictionary<string, List<Animator>> ();
+    private static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject> ();
     private static Transform initParent;
 
     public static void Init (string name, GameObject gameObject, Transform parentTrans, int num)
     {
+        prefabs [name] = gameObject;
         initParent = parentTrans;
         for (int i = 0; i < num; i++) {
             CreateItem (name, gameObject);
@@ -23,6 +25,9 @@ public class HeroPool
     public static Animator Get (string name, Transform parent)
     {
         IfNullAddList (name);
+        if (pool [name].Count <= 0) {
+            CreateItem (name, prefabs [name]);
+        }
         Animator item = pool [name] [0];
         pool [name].RemoveAt (0);
         item.transform.SetParent (parent);

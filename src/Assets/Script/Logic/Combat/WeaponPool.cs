@@ -4,10 +4,12 @@ using UnityEngine;
 public class WeaponPool
 {
     private static Dictionary<string, List<Transform>> pool = new Dictionary<string, List<Transform>>();
+    private static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
     private static Transform initParent;
 
     public static void Init(string name, GameObject gameObject, Transform parentTrans, int num)
     {
+        prefabs[name] = gameObject;
         initParent = parentTrans;
         for (int i = 0; i < num; i++)
         {
@@ -24,6 +26,10 @@ public class WeaponPool
     public static Transform Get(string name, Transform parent)
     {
         IfNullAddList(name);
+        if (pool[name].Count <= 0)
+        {
+            CreateItem(name, prefabs[name]);
+        }
         Transform item = pool[name][0];
         pool[name].RemoveAt(0);
         item.transform.SetParent(parent);

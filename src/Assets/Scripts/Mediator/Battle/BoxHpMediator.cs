@@ -31,6 +31,8 @@ public class BoxHpMediator : BaseMediator
     public override RSG.IPromise DoStop()
     {
         BoxHpPool.Destroy();
+        battleData.entityComponent.unregist("add-box", OnAddBox);
+        battleData.entityComponent.unregist("remove-player", OnRemoveBox);
         return base.DoStop();
     }
 

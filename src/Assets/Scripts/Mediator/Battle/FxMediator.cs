@@ -229,6 +229,7 @@ public class FxMediator : BaseMediator
                 if (fxs[i].buff==buffInfo)
                 {
                     FxPool.Release(buffInfo.config.Fx, fxs[i]);
+                    fxs.RemoveAt(i--);
                 }
             }
         }

@@ -24,7 +24,7 @@ public class HpMediator : BaseMediator
     public Transform HpTextRoot;
     public override RSG.IPromise DoStart()
     {
-        base.DoStart()
+        return base.DoStart()
                 .Then(() =>
                 {
                     for (int i = 0; i < battleData.entityComponent.players.Count; i++)
@@ -34,7 +34,6 @@ public class HpMediator : BaseMediator
                     }
                 })
                 .Catch((e)=> {AppLog.Log(e); });
-        return base.DoStart();
     }
 
     public override RSG.IPromise DoStop()

@@ -31,6 +31,7 @@ public class HpTextItemMediator : WorldElement
         {
             moveComponent.unregist("pos-change", OnPosChange);
             currentAttributeComponent.unregist("hp-change", OnHpCgange);
+            currentAttributeComponent.unregist("level-change", OnLevelChange);
         }
         _roleEntity = null;
         gameObject.SetActive(false);

@@ -1,4 +1,4 @@
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
@@ -128,7 +128,7 @@ public class BattleResultPlunderMediator : BaseMediator
             switch (type)
             {
                 case ItemType.Fragment:
-                    continue;
+                    break;
                 case ItemType.Diamond:
                     app.appData.userInfo.diamonds += v.count;
                     continue;

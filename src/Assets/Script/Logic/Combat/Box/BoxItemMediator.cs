@@ -10,6 +10,7 @@ public class BoxItemMediator : BaseMediator
     public AudioSource audioSource;
 
     private BattleData battleData;
+    private IEnumerator moveRoutine;
 
     public override IPromise DoInit()
     {
@@ -87,9 +88,12 @@ public class BoxItemMediator : BaseMediator
     {
         boxAnimator.SetTrigger("close");
         transform.GetComponent<BoxCollider>().enabled = true;
-        app.StopCoroutine(up());
-        app.StopCoroutine(drop());
-        app.StartCoroutine(up());
+        if (moveRoutine != null)
+        {
+            app.StopCoroutine(moveRoutine);
+        }
+        moveRoutine = up();
+        app.StartCoroutine(moveRoutine);
     }
 
     private void OnPositionChange(object[] obj)
@@ -109,9 +113,12 @@ public class BoxItemMediator : BaseMediator
         {
             boxAnimator.SetTrigger("open");
             transform.GetComponent<BoxCollider>().enabled = false;
-            app.StopCoroutine(up());
-            app.StopCoroutine(drop());
-            app.StartCoroutine(drop());
+            if (moveRoutine != null)
+            {
+                app.StopCoroutine(moveRoutine);
+            }
+            moveRoutine = drop();
+            app.StartCoroutine(moveRoutine);
         }
     }
 

@@ -66,7 +66,7 @@ public class BossRank : BaseMediator
             if (i < damageStatisticLength)
             {
                 string nick = damageStatisticComponent.damageStatistic[i].nick;
-                nick = nick.Length > maxNameLength ? nick.Substring(0, 6) : nick;
+                nick = nick.Length > maxNameLength ? nick.Substring(0, maxNameLength) : nick;
                 Names[i].text = string.Format("{0}. {1}", damageStatisticComponent.damageStatistic[i].Rank, nick);
                 Damages[i].text = ((int)damageStatisticComponent.damageStatistic[i].BossDamage).ToString();
 

@@ -61,7 +61,7 @@ public class BossRusultItemMediator : BaseMediator, ExposureAction
         Bg.overrideSprite = isMine ? bgMe : bgOther;
 
         var maxNameLength = 5;
-        var nick = damageStatisticSelement.nick.Length > maxNameLength ? damageStatisticSelement.nick.Substring(0, 6) : damageStatisticSelement.nick;
+        var nick = damageStatisticSelement.nick.Length > maxNameLength ? damageStatisticSelement.nick.Substring(0, maxNameLength) : damageStatisticSelement.nick;
 
         Name.text = string.Format("{0}.{1}", damageStatisticSelement.Rank, nick);
         Name.color = isMine ? myColor : otherColor;

@@ -50,7 +50,7 @@ public class TextExposureAction : BaseMediator, ExposureAction
             yield return new WaitForSeconds(0.035f);
         }
 
-        for (int i = 255; i >= 0; i -= 50)
+        for (int i = 255; i >= 0; i -= 51)
         {
             var n = i / 255f;
             addColor.r = n;
