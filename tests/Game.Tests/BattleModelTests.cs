@@ -279,6 +279,26 @@ public class BattleModelTests
     }
 
     [Fact]
+    public void AiComboLongerThanItsSkillChainUsesTheSkillsThereAre()
+    {
+        foreach (BattleType type in new[] { BattleType.PvP, BattleType.Boss })
+        {
+            Start(type);
+            BattleEntity foe = foes.Find(f => f != bd.bossInfo && f.roleConfig.Career != CareerType.Archer);
+            foes.ForEach(f => f.behaviorTree = f == foe ? f.behaviorTree : null);
+            // mostly a combo of three steps, where no skill has a next step
+            foe.aIConfig.ComboRate = new List<float> { 0, 100, 100, 100 };
+            // the mates of a boss battle fight the boss when no box is left
+            bd.entityComponent.boxes.ForEach(b => Cur(b).hp = 0);
+            BattleEntity target = type == BattleType.Boss ? bd.bossInfo : me;
+            Pos(foe).pos = Pos(target).pos + new Vector3(0, 0, 1);
+            float hp = Cur(target).hp;
+            Run(10);
+            Assert.True(Cur(target).hp < hp);
+        }
+    }
+
+    [Fact]
     public void KillRaisesDeathKillCountMvpAndRanking()
     {
         Start(BattleType.PvP);

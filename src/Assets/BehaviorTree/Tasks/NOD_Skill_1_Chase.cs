@@ -88,7 +88,7 @@ public class NOD_Skill_1_Chase : ChaseBase {
             }
             context.attackingTime = 0;
             for(int i = 0; i < comboTime; i++) {
-                if (i > 0) {
+                if (i > 0 && skill != null) {
                     skill = context.player.GetComponent<SkillComponent>().GetSkillById(skill.skillConfig.NextStepId);
                 }
                 if (skill != null) {

@@ -504,7 +504,7 @@ namespace Game
                 thisData.attackingTime = 0;
                 for (int i = 0; i < comboNum; i++)
                 {
-                    if (i > 0)
+                    if (i > 0 && skill != null)
                     {
                         skill = thisData.player.GetComponent<SkillComponent>().GetSkillById(skill.skillConfig.NextStepId);
                     }
