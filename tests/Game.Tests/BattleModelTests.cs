@@ -259,6 +259,14 @@ public class BattleModelTests
         Assert.Single(bd.bulletComponent.bullets);
         me.InterruptSkill(shot);
         Assert.Empty(bd.bulletComponent.bullets);
+
+        // a faster attack flies faster, as far as the skill's range (seen last a frame's step short of it)
+        Run(3);
+        Attr(me).attackSpeed.buffValue = Attr(me).attackSpeed.value;
+        Assert.True(Cast(me, shot));
+        float flown = 0;
+        Run(1.5f, () => bd.bulletComponent.bullets.ForEach(b => flown = Vector3.Distance(me.GetComponent<HeroModelComponent>().bulletPos, Pos(b).pos)));
+        Assert.InRange(flown, shot.skillConfig.Range - 1.5f, shot.skillConfig.Range);
     }
 
     [Fact]

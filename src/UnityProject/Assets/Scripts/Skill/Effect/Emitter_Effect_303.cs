@@ -23,6 +23,7 @@ public class Emitter_Effect_303 : BaseEffect
         entityMoveCom.forward = getDirection(source, skill);
         if (skill.skillConfig.SkillType == SkillType.normal) {
             entityMoveCom.forward *= bulletEntity.config.Speed * sourceAttribute.attackSpeedValue;
+            bulletEntity.time /= sourceAttribute.attackSpeedValue;
         } else {
             entityMoveCom.forward *= bulletEntity.config.Speed;
         }
