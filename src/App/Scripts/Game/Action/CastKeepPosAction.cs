@@ -14,7 +14,7 @@ public class CastKeepPosAction : InterruptAction
         if (target.time > 0)
         {
             target.time -= delta;
-            if(target.time<0){
+            if(target.time<=0){
                 removeCast();
             }
         }

@@ -25,7 +25,7 @@ public class CastFollowMoveAction : InterruptDurationUpdateAction
             target.time -= delta;
             this.moveComponent.pos =this.sourceMovecomponent.pos ;
             this.moveComponent.commit();
-            if (target.time < 0)
+            if (target.time <= 0)
             {
                 removeCast();
                 isComplete = true;

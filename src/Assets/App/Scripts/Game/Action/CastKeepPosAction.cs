@@ -17,7 +17,7 @@ public class CastKeepPosAction<TEntity, TComponent> : InterruptAction
         if (target.time > 0)
         {
             target.time -= delta;
-            if (target.time < 0)
+            if (target.time <= 0)
             {
                 removeCast();
             }

@@ -33,7 +33,7 @@ public class CastTraceMoveAction : InterruptDurationUpdateAction
             //移动
             moveComponent.pos = moveComponent.pos + moveComponent.forward * Time.deltaTime;
             moveComponent.commit();
-            if (source.time < 0) {
+            if (source.time <= 0) {
                 removeCast();
                 isComplete = true;
             }
