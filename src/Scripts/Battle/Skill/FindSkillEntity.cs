@@ -111,6 +111,7 @@ public class FindEntity
 
             Vector3 fowards = Quaternion.AngleAxis(angles[i], Vector3.up) * moveComponent.forward;
             RaycastHit[] hits = Physics.RaycastAll(moveComponent.pos, fowards, skill.skillConfig.Range);
+            Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
             int lenth = hits.Length;
             bool findResult = false;
             for (int j = 0; j < lenth; j++)

@@ -40,6 +40,7 @@ public class SafeAreaEntity : BaseEntity
         nick = skill.skillConfig.Name;
         minRadius = skill.skillConfig.Range;
         hitTimer = HitInterval;
+        AddComponent(entityComponent);
         AddComponent(new SkillComponent());
         AddComponent(new CampElementComponent());
         //伤害公式读取来源的属性

@@ -132,6 +132,7 @@ public class BuffComponent : IData,IComp,UpdateAble
 
     private void ExecuteBuff(BuffInfo buff)
     {
+        buffTargets.Clear();
         FindEntitys(buff);
 
         buffTargets.ForEach((target) => {

@@ -44,7 +44,9 @@ public class Damage_Effect:BaseEffect
 			} else if (skillInfo.skillConfig.SkillType == SkillType.normal) {
 				float attributeAdd = sourceAttribute.damageAdd.value + targetAttribute.damageReduce.value;
 				damageInfo.value = addValue * (1 + attributeAdd);
-				CalcCareerFactor(source as BattleEntity, target as BattleEntity, damageInfo);
+				if(source is BattleEntity) {
+					CalcCareerFactor(source as BattleEntity, target as BattleEntity, damageInfo);
+				}
 				CalcCritical(sourceAttribute, damageInfo);
 				CalcThorns(targetDamage, targetAttribute, source, target, damageInfo);
 				CalcLifeSteal(targetDamage, sourceAttribute, source, target, damageInfo);
