@@ -126,6 +126,10 @@ public class RoleItemMediator : BaseMediator
 
     void FindRayEntity()
     {
+        if (moveComponent == null)
+        {
+            return;
+        }
         Vector3 startOffset = moveComponent.pos + moveComponent.forward *10;
         for (int i = 0; i < angles.Length; i++) {
             var dir = Quaternion.AngleAxis(angles[i], Vector3.up) * moveComponent.forward;

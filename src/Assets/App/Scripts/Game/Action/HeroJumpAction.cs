@@ -29,7 +29,7 @@ public class HeroJumpAction : InterruptDurationUpdateAction
         }
         float mSpeed = speedChange * Time.deltaTime;
         speed -= mSpeed;
-        Vector3 pos = moveComponent.pos + Vector3.up * mSpeed * speed;
+        Vector3 pos = moveComponent.pos + Vector3.up * speed * Time.deltaTime;
         moveComponent.pos = pos;
         moveComponent.commit();
     }
