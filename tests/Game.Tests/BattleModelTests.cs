@@ -259,6 +259,14 @@ public class BattleModelTests
         Assert.Single(bd.bulletComponent.bullets);
         me.InterruptSkill(shot);
         Assert.Empty(bd.bulletComponent.bullets);
+
+        // a faster attack flies faster, as far as the skill's range (seen last a frame's step short of it)
+        Run(3);
+        Attr(me).attackSpeed.buffValue = Attr(me).attackSpeed.value;
+        Assert.True(Cast(me, shot));
+        float flown = 0;
+        Run(1.5f, () => bd.bulletComponent.bullets.ForEach(b => flown = Vector3.Distance(me.GetComponent<HeroModelComponent>().bulletPos, Pos(b).pos)));
+        Assert.InRange(flown, shot.skillConfig.Range - 1.5f, shot.skillConfig.Range);
     }
 
     [Fact]
@@ -276,6 +284,26 @@ public class BattleModelTests
         Assert.Same(me, foe.workingData.target);
         Assert.True(closest < 8);
         Assert.True(Cur(me).hp < hp);
+    }
+
+    [Fact]
+    public void AiComboLongerThanItsSkillChainUsesTheSkillsThereAre()
+    {
+        foreach (BattleType type in new[] { BattleType.PvP, BattleType.Boss })
+        {
+            Start(type);
+            BattleEntity foe = foes.Find(f => f != bd.bossInfo && f.roleConfig.Career != CareerType.Archer);
+            foes.ForEach(f => f.behaviorTree = f == foe ? f.behaviorTree : null);
+            // mostly a combo of three steps, where no skill has a next step
+            foe.aIConfig.ComboRate = new List<float> { 0, 100, 100, 100 };
+            // the mates of a boss battle fight the boss when no box is left
+            bd.entityComponent.boxes.ForEach(b => Cur(b).hp = 0);
+            BattleEntity target = type == BattleType.Boss ? bd.bossInfo : me;
+            Pos(foe).pos = Pos(target).pos + new Vector3(0, 0, 1);
+            float hp = Cur(target).hp;
+            Run(10);
+            Assert.True(Cur(target).hp < hp);
+        }
     }
 
     [Fact]
