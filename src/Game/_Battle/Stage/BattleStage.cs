@@ -57,7 +57,7 @@ public class BattleStage: BaseStage
 
 
         //为了shader预热能多播放一些特效，这里会设置多一点的时间
-        if (battleData.battleLoadingData.time < 3.0f)
+        if (battleData.battleLoadingData.time < 2.5f)
         {
             battleData.battleLoadingData.time = 2.5f;
         }

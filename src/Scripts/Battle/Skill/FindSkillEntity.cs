@@ -190,6 +190,7 @@ public class FindEntity
         BattleEntityComponent sourceBattleEntityComponent = source.GetComponent<BattleEntityComponent>();
         MoveComponent sourceMoveComponent = source.GetComponent<MoveComponent>();
         float range = skill.skillConfig.Range * (hitIndex + 1);
+        lastFrontSectorInfo.SetData(sourceMoveComponent.pos, skill.skillConfig.Range * hitIndex, sourceMoveComponent.forward, skill.skillConfig.Angle+skill.skillConfig.LvUpRange*(skill.level-1));
         nowFrontSectorInfo.SetData(sourceMoveComponent.pos, range, sourceMoveComponent.forward, skill.skillConfig.Angle+skill.skillConfig.LvUpRange*(skill.level-1));
         Func<MoveComponent, bool> isInRangeFunc = targetMoveComponent =>
           {
