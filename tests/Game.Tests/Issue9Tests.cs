@@ -246,14 +246,13 @@ public class Issue9Tests
         PlayerSession player = Play.Lobby();
         GameApp app = Play.App;
         RankData rank = app.appData.rankData;
-        // A new player's hero is a warrior (toggle1): first among warriors at the ladder's next tick, and the third
-        // place's reward, which the player took at the last settlement, is diamonds alone.
-        rank.TodayKill[CareerType.Warrior] = 50;
-        rank.LastUpdateTime = DateTime.Now.AddMinutes(-10);
-        player.Run("wait 1");
+        // A new player's hero is a warrior (toggle1): first among warriors, and the third place's reward, which the
+        // player took at the last settlement, is diamonds alone.
+        RankInfo warrior = rank.rankByType[rank.RankType][CareerType.Warrior].Find(r => r.config == null);
+        warrior.Rank = 1;
         RankRewardConfig third = app.configData.rankRewardConfigs.Find(r => r.Type == rank.RankType && r.Career == CareerType.Warrior && r.Rank == 3);
         third.Rewards = new List<int> { 888 };
-        rank.rankByType[rank.RankType][CareerType.Warrior].Find(r => r.config == null).LastRewardId = third.ID;
+        warrior.LastRewardId = third.ID;
         RankInfo archer = rank.rankByType[rank.RankType][CareerType.Archer].Find(r => r.config == null);
         archer.LastRewardId = app.configData.rankRewardConfigs.Find(r => r.Type == rank.RankType && r.Career == CareerType.Archer && r.Rank == 2).ID;
         player.Run("tap Canvas/adapter/rank");
