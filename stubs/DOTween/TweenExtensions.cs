@@ -48,8 +48,8 @@ namespace DG.Tweening
             return t;
         }
 
-        // Ends the tween where it is, without its callbacks (complete is not used here).
-        public static void Kill(this Tween t, bool complete = false)
+        // Ends the tween where it is, without its callbacks.
+        public static void Kill(this Tween t)
         {
             if (t != null)
             {

@@ -75,20 +75,7 @@ namespace RSG
         public IPromise Then(Func<PromisedT, IPromise> onResolved)
         {
             Promise result = new Promise();
-            settlement.Await(value =>
-            {
-                IPromise next;
-                try
-                {
-                    next = onResolved(value);
-                }
-                catch (Exception ex)
-                {
-                    result.Reject(ex);
-                    return;
-                }
-                next.Then(result.Resolve).Catch(result.Reject);
-            }, result.Reject);
+            Then(value => { onResolved(value).Then(result.Resolve).Catch(result.Reject); }).Catch(result.Reject);
             return result;
         }
 
