@@ -138,7 +138,7 @@ public class GMMediator : BaseMediator
             {
                 var ca = bd.playerInfo.GetComponent<CurrentAttributeComponent>();
                 ca.exp += 5000;
-                ul(bd, ca);
+                LevelUp(bd, ca);
                 bd.playerInfo.GetComponent<CurrentAttributeComponent>().commit();
             }
         });
@@ -245,7 +245,7 @@ public class GMMediator : BaseMediator
         return base.DoStop();
     }
 
-    private void ul(BattleData battleData, CurrentAttributeComponent sourceAttribute)
+    private void LevelUp(BattleData battleData, CurrentAttributeComponent sourceAttribute)
     {
         if (sourceAttribute.exp >= sourceAttribute.maxExp)
         {
@@ -258,7 +258,7 @@ public class GMMediator : BaseMediator
             new GetSelectSkillsCmd(app).Send(battleData.playerInfo);
             if (sourceAttribute.exp >= sourceAttribute.maxExp)
             {
-                ul(battleData, sourceAttribute);
+                LevelUp(battleData, sourceAttribute);
             }
         }
     }
