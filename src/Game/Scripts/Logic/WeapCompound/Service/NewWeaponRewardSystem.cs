@@ -17,9 +17,9 @@ public class NewWeaponRewardSystem : BaseSystem
         AddSystemData(slotInfo);
         GameObject prefab = app.assetSystem.LoadGameObject("WeapCompound/Prefabs/NewWeaponReward");
         var go = UnityEngine.Object.Instantiate(prefab);
-        NewWeaponRewardMediator medittor = go.GetComponent<NewWeaponRewardMediator>();
+        NewWeaponRewardMediator mediator = go.GetComponent<NewWeaponRewardMediator>();
         app.layerSystem.addToUILayer(go.GetComponent<RectTransform>());
-        AddMediator(medittor);
+        AddMediator(mediator);
         return base.DoInit();
     }
 

@@ -17,9 +17,9 @@ public class VideoBoxRewardSystem : BaseSystem
         AddSystemData(slotInfo);
         GameObject prefab = app.assetSystem.LoadGameObject("WeapCompound/Prefabs/VideoBoxReward");
         var go = UnityEngine.Object.Instantiate(prefab);
-        VideoBoxRewardMediator medittor = go.GetComponent<VideoBoxRewardMediator>();
+        VideoBoxRewardMediator mediator = go.GetComponent<VideoBoxRewardMediator>();
         app.layerSystem.addToUILayer(go.GetComponent<RectTransform>());
-        AddMediator(medittor);
+        AddMediator(mediator);
         return base.DoInit();
     }
 
