@@ -34,9 +34,9 @@ public class UIStepBase : BaseMediator
         {
             ScreenAdapter.BottomAdapter(GetComponent<RectTransform>(), -Config.BannerHeight);
         }
-        app.appData.guideData.regist("show-guide", showGuide);
-        app.appData.guideData.regist("close-guide", close);
-        app.appData.guideData.regist("close-all", closeSelf);
+        app.appData.guideData.regist(GuideData.SHOW_GUIDE, showGuide);
+        app.appData.guideData.regist(GuideData.CLOSE_GUIDE, close);
+        app.appData.guideData.regist(GuideData.CLOSE_ALL, closeSelf);
         if (jump != null)
         {
             app.touchSystem.Regist(jump, jumpAll);
@@ -51,9 +51,9 @@ public class UIStepBase : BaseMediator
 
     public override IPromise DoStop()
     {
-        app.appData.guideData.unregist("show-guide", showGuide);
-        app.appData.guideData.unregist("close-guide", close);
-        app.appData.guideData.unregist("close-all", closeSelf);
+        app.appData.guideData.unregist(GuideData.SHOW_GUIDE, showGuide);
+        app.appData.guideData.unregist(GuideData.CLOSE_GUIDE, close);
+        app.appData.guideData.unregist(GuideData.CLOSE_ALL, closeSelf);
         return base.DoStop();
     }
 

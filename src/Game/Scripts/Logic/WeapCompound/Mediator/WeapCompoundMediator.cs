@@ -30,7 +30,7 @@ public class WeapCompoundMediator : BaseMediator, UpdateAble
         app.touchSystem.Regist(buyBtn, buyBtnClick);
         app.touchSystem.Regist(deleteBtn, deleteBtnClick);
         app.touchSystem.Regist(shopBtn, shopBtnClick);
-        app.appData.mergeData.regist("buy-count-change", OnBuyCountChange);
+        app.appData.mergeData.regist(MergeData.BUY_Count_CHANGE, OnBuyCountChange);
         app.appData.userInfo.regist(UserInfo.COIND_CHANGE, OnCoinCountChange);
 
 
@@ -63,7 +63,7 @@ public class WeapCompoundMediator : BaseMediator, UpdateAble
     {
         CancelInvoke();
         app.appData.userInfo.unregist(UserInfo.COIND_CHANGE, OnCoinCountChange);
-        app.appData.mergeData.unregist("buy-count-change", OnBuyCountChange);
+        app.appData.mergeData.unregist(MergeData.BUY_Count_CHANGE, OnBuyCountChange);
         app.updateSystem.unregist(this);
         Destroy(gameObject);
 
