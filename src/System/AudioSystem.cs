@@ -185,7 +185,7 @@ public class AudioSystem : MonoBehaviour
 
     public void PlayClickSound()
     {
-        PlaySound("click");
+        PlaySound(SoundDefine.SFX_UI_Click);
     }
 
 }

@@ -92,7 +92,7 @@ public class NewWeaponRewardMediator : BaseMediator
 
         mergeAnim.Play();
         Invoke(nameof(OnAnimationComplete),0.1f);
-        app.audioSystem.PlaySound("reward");
+        app.audioSystem.PlaySound(SoundDefine.SFX_Reward);
 
     }
 

@@ -209,7 +209,7 @@ public class WeapCompoundMediator : BaseMediator, UpdateAble
                 app.appData.guideData.commit();
                 app.cpsSystem.EventRequest("17", "1");
             }
-            app.audioSystem.PlaySound("merge");
+            app.audioSystem.PlaySound(SoundDefine.SFX_Merge);
             MergeEffectMediator mergeEffectMediator = Instantiate(EffectPrefab).GetComponent<MergeEffectMediator>();
             mergeEffectMediator.transform.SetParent(EffectNode);
             mergeEffectMediator.transform.localScale = new Vector3(1, 1, 1);
