@@ -20,7 +20,7 @@ public class LevelRewardInfo : IData
             if (_state != value)
             {
                 _state = value;
-                this.changeProperty(STATE_CHANGE, Array.Empty<object>());
+                changeProperty(STATE_CHANGE);
             }
         }
     }
@@ -36,7 +36,7 @@ public class LevelRewardInfo : IData
             if (_state2 != value)
             {
                 _state2 = value;
-                this.changeProperty(STATE_CHANGE, Array.Empty<object>());
+                changeProperty(STATE_CHANGE);
             }
         }
     }
