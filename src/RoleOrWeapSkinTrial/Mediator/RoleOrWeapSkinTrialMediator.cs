@@ -162,7 +162,7 @@ public class RoleOrWeapSkinTrialMediator : BaseMediator
             if (tempAttribute.show && tempAttribute.value != 0 && tempAttribute.icon != 5 && tempAttribute.icon != 7)
             {
                 var go = Instantiate(preAttrItem, attributeContent.transform);
-                go.GetComponent<TrialAttrItemMeditor>().SetAttribute(tempAttribute.type, tempAttribute.name, tempAttribute.value);
+                go.GetComponent<TrialAttrItemMediator>().SetAttribute(tempAttribute.type, tempAttribute.name, tempAttribute.value);
             }
         }
     }
@@ -180,7 +180,7 @@ public class RoleOrWeapSkinTrialMediator : BaseMediator
             if (tempAttribute.show && tempAttribute.value != 0 && tempAttribute.icon != 5 && tempAttribute.icon != 7)
             {
                 var go = Instantiate(preAttrItem, attributeContent.transform);
-                go.GetComponent<TrialAttrItemMeditor>().SetAttribute(tempAttribute.type, tempAttribute.name, tempAttribute.value);
+                go.GetComponent<TrialAttrItemMediator>().SetAttribute(tempAttribute.type, tempAttribute.name, tempAttribute.value);
             }
         }
     }

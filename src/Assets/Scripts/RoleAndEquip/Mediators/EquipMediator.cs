@@ -16,8 +16,8 @@ public class EquipMediator : BaseMediator
     [SerializeField]
     List<GameObject> redPoints;
 
-    List<EquipAttrItemMeditor> attributes = new List<EquipAttrItemMeditor>();
-    List<EquipAttrItemMeditor> usedAttributes = new List<EquipAttrItemMeditor>();
+    List<EquipAttrItemMediator> attributes = new List<EquipAttrItemMediator>();
+    List<EquipAttrItemMediator> usedAttributes = new List<EquipAttrItemMediator>();
 
     RectTransform equipAtrRectTra;
     EquipType _equipType = EquipType.Weapon;
@@ -120,7 +120,7 @@ public class EquipMediator : BaseMediator
         for (int i = 0; i < 16; i++)
         {
             GameObject aObj = GameObject.Instantiate(attributePrefab, attributeContent.transform);
-            EquipAttrItemMeditor data = aObj.GetComponent<EquipAttrItemMeditor>();
+            EquipAttrItemMediator data = aObj.GetComponent<EquipAttrItemMediator>();
             aObj.SetActive(false);
             attributes.Add(data);
         }
@@ -202,7 +202,7 @@ public class EquipMediator : BaseMediator
     {
         for (int i = 0; i < usedAttributes.Count; i++)
         {
-            EquipAttrItemMeditor attributItem = usedAttributes[i];
+            EquipAttrItemMediator attributItem = usedAttributes[i];
             if (isShowAttribute)
             {
                 attributItem.gameObject.SetActive(true);
@@ -253,7 +253,7 @@ public class EquipMediator : BaseMediator
         }
         if (usedAttributes.Count <= 2)
         {
-            EquipAttrItemMeditor attributItem = attributes[3];
+            EquipAttrItemMediator attributItem = attributes[3];
             attributItem.SetAttribute(-1, "", 0);
             usedAttributes.Add(attributItem);
             attributItem = attributes[4];

@@ -22,7 +22,7 @@ public class SaleMedaitor : BaseMediator
     private List<string> level_TextContent = new List<string>();
     private List<ItemInfo> equipInfos = new List<ItemInfo>();
     private List<ItemInfo> showInfos = new List<ItemInfo>();
-    private List<SaleEquipItemMeditor> saleList = new List<SaleEquipItemMeditor>();
+    private List<SaleEquipItemMediator> saleList = new List<SaleEquipItemMediator>();
     private int _level;
     private int _quality;
 
@@ -65,7 +65,7 @@ public class SaleMedaitor : BaseMediator
     {
         for (int i = 0; i < equipInfos.Count; i++)
         {
-            SaleEquipItemMeditor item = Instantiate(EquipItem, EquipContent.transform).GetComponent<SaleEquipItemMeditor>();
+            SaleEquipItemMediator item = Instantiate(EquipItem, EquipContent.transform).GetComponent<SaleEquipItemMediator>();
             system.AddMediator(item);
             saleList.Add(item);
         }
@@ -146,7 +146,7 @@ public class SaleMedaitor : BaseMediator
         roleAndEquipData.selectedList.Clear();
         for (int i = 0; i < saleList.Count; i++)
         {
-            SaleEquipItemMeditor item = saleList[i];
+            SaleEquipItemMediator item = saleList[i];
             if (i < showInfos.Count)
             {
                 item.gameObject.SetActive(true);

@@ -93,7 +93,7 @@ public class EquipDesMediator : BaseMediator
             var att = attCom.attributes[i];
             if (att.value != 0 && att.show)
             {
-                var item = Instantiate(attributePrefab, attributeContent.transform).GetComponent<EquipAttrItemMeditor>();
+                var item = Instantiate(attributePrefab, attributeContent.transform).GetComponent<EquipAttrItemMediator>();
                 system.AddMediator(item);
                 item.SetAttribute(att.type, att.name, att.value);
             }

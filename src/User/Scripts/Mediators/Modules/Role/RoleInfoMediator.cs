@@ -251,7 +251,7 @@ public class RoleInfoMediator : BaseMediator
 
             if(attribute.show && attribute.value != 0 && attribute.icon!=5 && attribute.icon != 7)
             {
-                Instantiate(attributePrefab, roleAttributeContent).GetComponent<AttributeItemMeditor>().SetAttribute(attribute.type, attribute.name, attribute.value);
+                Instantiate(attributePrefab, roleAttributeContent).GetComponent<AttributeItemMediator>().SetAttribute(attribute.type, attribute.name, attribute.value);
             }
         }
     }

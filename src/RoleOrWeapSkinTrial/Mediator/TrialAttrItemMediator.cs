@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TrialAttrItemMeditor : BaseMediator
+public class TrialAttrItemMediator : BaseMediator
 {
     [SerializeField]
     private Text attrTxt;

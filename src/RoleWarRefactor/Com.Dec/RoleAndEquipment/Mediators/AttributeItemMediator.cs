@@ -7,7 +7,7 @@ using Spine.Unity;
 using Spine;
 using AnimationState = Spine.AnimationState;
 
-public class AttributeItemMeditor : BaseMediator
+public class AttributeItemMediator : BaseMediator
 {
     [SerializeField]
     private Text num;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class SaleEquipItemMeditor : BaseMediator
+public class SaleEquipItemMediator : BaseMediator
 {
     public Button btnEquip;
     public Image Icon;

@@ -7,7 +7,7 @@ using Spine.Unity;
 using Spine;
 using AnimationState = Spine.AnimationState;
 
-public class EquipAttrItemMeditor : BaseMediator
+public class EquipAttrItemMediator : BaseMediator
 {
     [SerializeField]
     private Text num;
