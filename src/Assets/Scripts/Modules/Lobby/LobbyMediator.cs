@@ -598,7 +598,7 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 	void OnWeaponSKinClick()
 	{
 		app.cpsSystem.EventRequest("70001","1");
-		WeapinSkinSystemData data = new WeapinSkinSystemData();
+		WeaponSkinSystemData data = new WeaponSkinSystemData();
 		RoleInfo roleInfo = app.appData.roles.Find(
 			delegate (RoleInfo r)
 			{

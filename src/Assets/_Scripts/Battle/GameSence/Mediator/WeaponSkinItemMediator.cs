@@ -44,12 +44,12 @@ public class WeaponSkinItemMediator : BaseMediator
     private Text CareerLimit;
     [SerializeField]
     private List<Text> attributes;
-    private WeapinSkinSystemData skinSystemData;
+    private WeaponSkinSystemData skinSystemData;
     private WeaponSkinInfo skinInfo;
 
     public override IPromise DoInit()
     {
-        skinSystemData = systemData as WeapinSkinSystemData;
+        skinSystemData = systemData as WeaponSkinSystemData;
 
         app.touchSystem.Regist(BtnUse, OnBtnUseClick);
         app.touchSystem.Regist(BtnLock, OnBtnLockClick);

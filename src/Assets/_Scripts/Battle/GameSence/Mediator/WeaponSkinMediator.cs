@@ -22,13 +22,13 @@ public class WeaponSkinMediator : BaseMediator
     private Transform contain;
     [SerializeField]
     private GameObject itemPrefab;
-    private WeapinSkinSystemData skinSystemData;
+    private WeaponSkinSystemData skinSystemData;
     private List<WeaponSkinItemMediator> mediators = new List<WeaponSkinItemMediator>();
     private WeaponType selected;
 
     public override RSG.IPromise DoInit()
     {
-        skinSystemData = systemData as WeapinSkinSystemData;
+        skinSystemData = systemData as WeaponSkinSystemData;
         toggle1.onValueChanged.AddListener((bool v) =>
         {
             if (v)

@@ -1,4 +1,4 @@
-public class WeapinSkinSystemData : IData
+public class WeaponSkinSystemData : IData
 {
     public WeaponType defaultWeaponType;
     public WeaponSkinInfo defaultSkin;
