@@ -22,7 +22,7 @@ public class AttributeItemMediator : BaseMediator
                 else
                     num.text = name + "  " + value;
                 break;
-            case 2:
+            case (int)AttributeType.CRIT_DAMAGE:
                 num.text = name + "  " + (value*100).ToString("#0.0")+"%";
                 break;
         }

@@ -187,7 +187,7 @@ public class RoleInfoMediator : BaseMediator
         {
             BtnAd.gameObject.SetActive(false);
             Txt_Ad.text = "";
-            if (role.config.UnlockCondition.Contains(5))
+            if (role.config.UnlockCondition.Contains((int)RoleStatusType.Tiral))
             {
                 Txt_Lock_State.text = "";
                 Txt_Lock_Desc.text = "";
