@@ -145,7 +145,7 @@ public class FreeItemMediator : BaseMediator
         levelId = levelId >= 1 ? levelId : 1;
         ItemConfig itemConfig = app.configData.itemConfig[10000 + levelId];
         return ((((app.appData.mergeData.GetCurrentPrice(itemConfig.ID, itemConfig.Gold) *
-                  (100 - app.appData.mergeData.MergeLevel)) * 2) + (BigInteger)1000) / (BigInteger)100);
+                  (100 - app.appData.mergeData.MergeLevel)) * 2) + 1000) / 100);
          
     }
 }

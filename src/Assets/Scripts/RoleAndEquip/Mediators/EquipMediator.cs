@@ -166,7 +166,7 @@ public class EquipMediator : BaseMediator
                 system.RemoveBean(child.GetComponent<EquipItemMediator>());
             }
             List<ItemInfo> equipList = app.appData.itemData.GetEquipByTypeAndCareer(_equipType, currentRole.config.Career);
-            equipList.Sort((ItemInfo a, ItemInfo b) => { return (int)(a.quality - b.quality); });
+            equipList.Sort((ItemInfo a, ItemInfo b) => { return a.quality - b.quality; });
             for (int i = 0; i < equipList.Count; i++)
             {
                 var item = equipList[i];

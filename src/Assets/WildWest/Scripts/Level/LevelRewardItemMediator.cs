@@ -501,7 +501,7 @@ public class LevelRewardItemMediator : BaseMediator
 			}
 
 			string lvl = userLevel < 10 ? "0" + userLevel : userLevel.ToString();
-			app.cpsSystem.EventRequest("71" + lvl.ToString(), "1");
+			app.cpsSystem.EventRequest("71" + lvl, "1");
 		}
 		else
 		{
@@ -537,7 +537,7 @@ public class LevelRewardItemMediator : BaseMediator
 			}
 
 			string lvl = userLevel < 10 ? "0" + userLevel : userLevel.ToString();
-			app.cpsSystem.EventRequest("72" + lvl.ToString(), "1");
+			app.cpsSystem.EventRequest("72" + lvl, "1");
 		}
 
 		SaveLevelRewardCmd cmd = new SaveLevelRewardCmd(app);
@@ -675,7 +675,7 @@ public class LevelRewardItemMediator : BaseMediator
 						}
 
 						string lvl = userLevel < 10 ? "0" + userLevel : userLevel.ToString();
-						app.cpsSystem.EventRequest("71" + lvl.ToString(), "1");
+						app.cpsSystem.EventRequest("71" + lvl, "1");
 					}
 				}
 
