@@ -150,20 +150,20 @@ public class ChestItemMediator : BaseMediator, UpdateAble
         if (this.shopBoxInfo.config.Pos == 4)
             return;
         Desc.SetActive(true);
-        string decsText;
+        string descText;
         if (this.app.appData.shopBoxesData.ShopBox2AwardCount <= 1)
         {
             DescTxt1.SetActive(false);
             DescTxt2.SetActive(true);
-            decsText = "";
+            descText = "";
         }
         else
         {
             DescTxt1.SetActive(true);
             DescTxt2.SetActive(false);
-            decsText =  this.app.appData.shopBoxesData.ShopBox2AwardCount.ToString();
+            descText =  this.app.appData.shopBoxesData.ShopBox2AwardCount.ToString();
         }
-        DescTxt.text = decsText;
+        DescTxt.text = descText;
     }
 
 	private void OnHelpClick()

@@ -29,30 +29,30 @@ public class TreasureShopMediator : BaseMediator, UpdateAble
         {
             GameObject obj = Instantiate(ShopPrefab, ItemPanel.transform);
             obj.SetActive(true);
-            ShopItemMediator item1Mediator = obj.GetComponent<ShopItemMediator>();
-            system.AddMediator(item1Mediator);
-            ShopList.Add(item1Mediator);
+            ShopItemMediator itemMediator = obj.GetComponent<ShopItemMediator>();
+            system.AddMediator(itemMediator);
+            ShopList.Add(itemMediator);
             shopItemInfo = app.appData.shopItemsData.shopItemDatas
                 .Find(shopItem => shopItem.config.Pos == i);
-            item1Mediator.SetData(shopItemInfo);
+            itemMediator.SetData(shopItemInfo);
         }
         for (int i = 0; i < 2; i++)
         {
             GameObject obj = Instantiate(ChasePrefab, TreasureChestPanel.transform);
             obj.SetActive(true);
-            ChestItemMediator item1Mediator = obj.GetComponent<ChestItemMediator>();
-            system.AddMediator(item1Mediator);
-            item1Mediator.SetData(app.appData.shopBoxesData.list[i]);
+            ChestItemMediator itemMediator = obj.GetComponent<ChestItemMediator>();
+            system.AddMediator(itemMediator);
+            itemMediator.SetData(app.appData.shopBoxesData.list[i]);
         }
         for (int i = 0; i < 4; i++)
         {
             GameObject obj = Instantiate(FreePrefab, FreePanel.transform);
             obj.SetActive(true);
-            FreeItemMediator item1Mediator = obj.GetComponent<FreeItemMediator>();
-            system.AddMediator(item1Mediator);
-            item1Mediator.SetData(app.appData.shopFreeData.list[i]);
+            FreeItemMediator itemMediator = obj.GetComponent<FreeItemMediator>();
+            system.AddMediator(itemMediator);
+            itemMediator.SetData(app.appData.shopFreeData.list[i]);
             if (i % 2 == 1)
-                item1Mediator.showTip();
+                itemMediator.showTip();
         }
         this.app.touchSystem.Regist(this.BtnClose, new Action(this.OnCloseClick));
         this.app.touchSystem.Regist(this.BtnRefresh, new Action(this.OnRefreshClick));
@@ -110,10 +110,10 @@ public class TreasureShopMediator : BaseMediator, UpdateAble
         ShopItemInfo shopItemInfo = new ShopItemInfo();
         for (int i = 0; i < ShopList.Count; i++)
         {
-            ShopItemMediator item1Mediator = ShopList[i];
+            ShopItemMediator itemMediator = ShopList[i];
             shopItemInfo = app.appData.shopItemsData.shopItemDatas
                 .Find(shopItem => (shopItem.config.Pos == i));
-            item1Mediator.SetData(shopItemInfo);
+            itemMediator.SetData(shopItemInfo);
         }
     }
     

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 
 public class RefreshShopBoxesCmd : MsgCmd, UpdateAble
 {
-    private readonly Dictionary<ShopItemConfig, int> oneShopBoxDefines = new Dictionary<ShopItemConfig, int>();
+    private readonly Dictionary<ShopItemConfig, int> shopBoxWeights = new Dictionary<ShopItemConfig, int>();
 
     public RefreshShopBoxesCmd(GameApp _app) : base(_app)
     {
@@ -21,15 +21,15 @@ public class RefreshShopBoxesCmd : MsgCmd, UpdateAble
 
     public override IPromise<object> Send(params object[] args)
     {
-        oneShopBoxDefines.Clear();
+        shopBoxWeights.Clear();
         foreach (KeyValuePair<int, ShopItemConfig> pair in app.appData.shopBoxesData.shopItemConfigs)
         {
             if (pair.Value.Pos == 4)
             {
-                oneShopBoxDefines.Add(pair.Value, pair.Value.Weight);
+                shopBoxWeights.Add(pair.Value, pair.Value.Weight);
             }
         }
-        ShopItemConfig config = Utils.CalcWeightSection(oneShopBoxDefines);
+        ShopItemConfig config = Utils.CalcWeightSection(shopBoxWeights);
         ShopBoxInfo shopBoxInfo = app.appData.shopBoxesData.list[0];
         shopBoxInfo.id = config.ID;
         shopBoxInfo.config = config;

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 
 public class RefreshShopItemsCmd : MsgCmd, UpdateAble
 {
-    private readonly Dictionary<ShopItemConfig, int> oneShopSpellDefines = new Dictionary<ShopItemConfig, int>();
+    private readonly Dictionary<ShopItemConfig, int> shopItemWeights = new Dictionary<ShopItemConfig, int>();
 
     public RefreshShopItemsCmd(GameApp _app) : base(_app)
     {
@@ -26,15 +26,15 @@ public class RefreshShopItemsCmd : MsgCmd, UpdateAble
         for (int i = 0; i < app.appData.shopItemsData.shopItemDatas.Count; i++)
         {
             ShopItemInfo shopItemInfo = app.appData.shopItemsData.shopItemDatas[i];
-            oneShopSpellDefines.Clear();
+            shopItemWeights.Clear();
             foreach (KeyValuePair<int, ShopItemConfig> pair in app.configData.shopItemConfigs)
             {
                 if (pair.Value.Pos == shopItemInfo.config.Pos)
                 {
-                    oneShopSpellDefines.Add(pair.Value, pair.Value.Weight);
+                    shopItemWeights.Add(pair.Value, pair.Value.Weight);
                 }
             }
-            ShopItemConfig config = Utils.CalcWeightSection(oneShopSpellDefines);
+            ShopItemConfig config = Utils.CalcWeightSection(shopItemWeights);
             List<BoxConfig> bagItems = app.configData.boxByBoxIdConfigs[config.ItemID];
             bagItems = bagItems.FindAll(box =>
                 box.LevelRange.Count == 0 || box.LevelRange.IndexOf(app.appData.userInfo.level) >= 0);
