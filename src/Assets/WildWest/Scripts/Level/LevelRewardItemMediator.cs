@@ -207,7 +207,7 @@ public class LevelRewardItemMediator : BaseMediator
 	{
 		line.SetActive(data.ID <= app.appData.userInfo.level);
 		
-		getBtnNode.SetActive(data.ID == app.appData.userInfo.level && CheckReawardSate());
+		getBtnNode.SetActive(data.ID == app.appData.userInfo.level && CheckRewardState());
 		
 		//图标图标
 		if (data.ID <= app.appData.userInfo.level)
@@ -452,12 +452,12 @@ public class LevelRewardItemMediator : BaseMediator
 			case 2:
 			case 3:
 			case 6:
-				GetitemReward(index);
+				GetItemReward(index);
 				break;
 		}
 	}
 	
-	private void GetitemReward(int index)
+	private void GetItemReward(int index)
 	{
 		List<RewardInfo> list = new List<RewardInfo>();
 		
@@ -704,7 +704,7 @@ public class LevelRewardItemMediator : BaseMediator
 		
 	}
 	
-	private bool CheckReawardSate()
+	private bool CheckRewardState()
 	{
 		int count = app.appData.levelRewardData.list.Count;
 				
