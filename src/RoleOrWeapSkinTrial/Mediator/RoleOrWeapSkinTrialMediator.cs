@@ -82,11 +82,11 @@ public class RoleOrWeapSkinTrialMediator : BaseMediator
     /// <summary>
     /// 初始化角色信息
     /// </summary>
-    /// <param name="trailConfig"></param>
-    private void updateRoleInfo(TrialConfig trailConfig)
+    /// <param name="trialConfig"></param>
+    private void updateRoleInfo(TrialConfig trialConfig)
     {
         title.text = "英雄试用";
-        _roleInfo = app.appData.roles.Find(r => r.roleId == trailConfig.Id);
+        _roleInfo = app.appData.roles.Find(r => r.roleId == trialConfig.Id);
         Icon.sprite = app.assetSystem.LoadRoleIconAsset(_roleInfo.config.Icon);
         Name.text = _roleInfo.config.Name;
         descTxt.text = _roleInfo.config.Desc;
@@ -111,11 +111,11 @@ public class RoleOrWeapSkinTrialMediator : BaseMediator
     /// <summary>
     /// 初始化武器信息
     /// </summary>
-    /// <param name="trailConfig"></param>
-    private void updateWeaponInfo(TrialConfig trailConfig)
+    /// <param name="trialConfig"></param>
+    private void updateWeaponInfo(TrialConfig trialConfig)
     {
         title.text = "武器皮肤试用";
-        var skinConfig = app.configData.skinConfigs[trailConfig.Id];
+        var skinConfig = app.configData.skinConfigs[trialConfig.Id];
         Icon.sprite = app.assetSystem.LoadItemIconAsset(skinConfig.Icon);
         int count = 0;
         ItemInfo itemInfo = app.appData.itemData.GetItemByConfigId(skinConfig.PartId);

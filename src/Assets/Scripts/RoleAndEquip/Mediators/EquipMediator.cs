@@ -202,20 +202,20 @@ public class EquipMediator : BaseMediator
     {
         for (int i = 0; i < usedAttributes.Count; i++)
         {
-            EquipAttrItemMediator attributItem = usedAttributes[i];
+            EquipAttrItemMediator attributeItem = usedAttributes[i];
             if (isShowAttribute)
             {
-                attributItem.gameObject.SetActive(true);
+                attributeItem.gameObject.SetActive(true);
             }
             else
             {
                 if (i >= 4)
                 {
-                    attributItem.gameObject.SetActive(false);
+                    attributeItem.gameObject.SetActive(false);
                 }
                 else
                 {
-                    attributItem.gameObject.SetActive(true);
+                    attributeItem.gameObject.SetActive(true);
                 }
             }
         }
@@ -253,12 +253,12 @@ public class EquipMediator : BaseMediator
         }
         if (usedAttributes.Count <= 2)
         {
-            EquipAttrItemMediator attributItem = attributes[3];
-            attributItem.SetAttribute(-1, "", 0);
-            usedAttributes.Add(attributItem);
-            attributItem = attributes[4];
-            attributItem.SetAttribute(-1, "", 0);
-            usedAttributes.Add(attributItem);
+            EquipAttrItemMediator attributeItem = attributes[3];
+            attributeItem.SetAttribute(-1, "", 0);
+            usedAttributes.Add(attributeItem);
+            attributeItem = attributes[4];
+            attributeItem.SetAttribute(-1, "", 0);
+            usedAttributes.Add(attributeItem);
         }
 
         for (int i=0;i< attributes.Count;i++)
