@@ -46,8 +46,7 @@ public class GetWeaponSkinDataCmd : MsgCmd
         }
         else
         {
-            Dictionary<WeaponType, List<WeaponSkinInfo>> dict = app.appData.weaponSkinData.weaponSkins;
-            createWeaponSkins(dict);
+            createWeaponSkins(app.appData.weaponSkinData.weaponSkins);
             new SaveWeaponSkinDataCmd(app).Send();
         }
         AppLog.Log.Invoke("武器皮肤数据");
