@@ -12,15 +12,15 @@ public class UIRoleMediator : BaseMediator
     Transform weapon;
     RoleInfo currentSelect;
     EquipInfo currentWeapon;
-    UIRoleData uIRoleData;
+    UIRoleData uiRoleData;
     public override IPromise DoInit()
     {
-        uIRoleData = systemData as UIRoleData;
+        uiRoleData = systemData as UIRoleData;
         app.appData.userInfo.regist(UserInfo.SELECT_ROLE_CHANGE, RefreshHeroModel);
-        uIRoleData.regist(UIRoleData.MOTION_CHANGE, OnMotionChange);
-        uIRoleData.regist(UIRoleData.ANGLE_CHANGE, OnAngleChange);
-        uIRoleData.regist(UIRoleData.CREATE_CAI_DAI, CreatCaiDai);
-        uIRoleData.regist(UIRoleData.CHANGE_WEAPON_SKIN, ChangeWeaponSkin);
+        uiRoleData.regist(UIRoleData.MOTION_CHANGE, OnMotionChange);
+        uiRoleData.regist(UIRoleData.ANGLE_CHANGE, OnAngleChange);
+        uiRoleData.regist(UIRoleData.CREATE_CAI_DAI, CreateCaiDai);
+        uiRoleData.regist(UIRoleData.CHANGE_WEAPON_SKIN, ChangeWeaponSkin);
         return base.DoInit();
     }
 
@@ -36,21 +36,21 @@ public class UIRoleMediator : BaseMediator
         CancelInvoke();
         app.appData.userInfo.unregist(UserInfo.SELECT_ROLE_CHANGE, RefreshHeroModel);
         currentWeapon.unregist("EQUIP_CHANGE", RefreshWeaponModel);
-        uIRoleData.unregist(UIRoleData.MOTION_CHANGE, OnMotionChange);
-        uIRoleData.unregist(UIRoleData.ANGLE_CHANGE, OnAngleChange);
-        uIRoleData.unregist(UIRoleData.CREATE_CAI_DAI, CreatCaiDai);
-        uIRoleData.unregist(UIRoleData.CHANGE_WEAPON_SKIN, ChangeWeaponSkin);
+        uiRoleData.unregist(UIRoleData.MOTION_CHANGE, OnMotionChange);
+        uiRoleData.unregist(UIRoleData.ANGLE_CHANGE, OnAngleChange);
+        uiRoleData.unregist(UIRoleData.CREATE_CAI_DAI, CreateCaiDai);
+        uiRoleData.unregist(UIRoleData.CHANGE_WEAPON_SKIN, ChangeWeaponSkin);
         return base.DoStop();
     }
 
-    void CreatCaiDai(object[] obj)
+    void CreateCaiDai(object[] obj)
     {
   GameObject caidai= UnityEngine.Object.Instantiate(app.assetSystem.LoadGameObject("Battle/Prefabs/chaidai"), ModelParent);
         caidai.transform.position = transform.position + new Vector3(0, 2.76f, 0);
     }
     void OnAngleChange(object[] obj)
     {
-        hero.transform.localEulerAngles = uIRoleData.localEulerAngles;
+        hero.transform.localEulerAngles = uiRoleData.localEulerAngles;
     }
     void OnMotionChange(object[] args)
     {
@@ -59,7 +59,7 @@ public class UIRoleMediator : BaseMediator
 
     void setMotion()
     {
-        hero.SetTrigger(uIRoleData.motion.ToString());
+        hero.SetTrigger(uiRoleData.motion.ToString());
     }
 
     void RefreshHeroModel
@@ -87,7 +87,7 @@ public class UIRoleMediator : BaseMediator
         hero = UnityEngine.Object.Instantiate(app.assetSystem.LoadGameObject(currentSelect.config.Res)).GetComponent<Animator>();
         hero.transform.SetParent(ModelParent);
         hero.transform.localPosition = Vector3.zero;
-        hero.transform.localEulerAngles = uIRoleData.localEulerAngles;
+        hero.transform.localEulerAngles = uiRoleData.localEulerAngles;
         hero.transform.localScale = Vector3.one;
         currentWeapon = currentSelect.equipInfos[0];
         currentWeapon.regist("EQUIP_CHANGE", RefreshWeaponModel);
@@ -125,8 +125,8 @@ public class UIRoleMediator : BaseMediator
         weapon.transform.localScale = Vector3.one;
         hero.SetInteger("WeaponType", (int)currentWeapon.itemInfo.config.WeaponType);
         hero.SetTrigger(MotionState.Victory.ToString());
-        uIRoleData.localEulerAngles = new Vector3(0, 0, 0);
-        uIRoleData.commit();
+        uiRoleData.localEulerAngles = new Vector3(0, 0, 0);
+        uiRoleData.commit();
     }
 
 
@@ -145,7 +145,7 @@ public class UIRoleMediator : BaseMediator
         weapon.transform.localPosition = Vector3.zero;
         weapon.transform.localEulerAngles = Vector3.zero;
         weapon.transform.localScale = Vector3.one;
-        uIRoleData.commit();
+        uiRoleData.commit();
     }
 
     [ContextMenu("testUser")]

@@ -109,8 +109,8 @@ public class RoleAndEquipMediator : BaseMediator,IDragHandler
 
     public void OnDrag(PointerEventData eventData)
     {
-        UIRoleData uIRoleData = stage.GetBean<UIRoleSystem>().systemData as UIRoleData;
-        uIRoleData.localEulerAngles += new Vector3(0, -eventData.delta.x, 0);
-        uIRoleData.commit();
+        UIRoleData uiRoleData = stage.GetBean<UIRoleSystem>().systemData as UIRoleData;
+        uiRoleData.localEulerAngles += new Vector3(0, -eventData.delta.x, 0);
+        uiRoleData.commit();
     }
 }
