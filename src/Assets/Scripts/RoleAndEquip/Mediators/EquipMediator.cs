@@ -16,8 +16,8 @@ public class EquipMediator : BaseMediator
     [SerializeField]
     List<GameObject> redPoints;
 
-    List<EquipAttrItemMeditor> attributes = new List<EquipAttrItemMeditor>();
-    List<EquipAttrItemMeditor> usedAttributes = new List<EquipAttrItemMeditor>();
+    List<EquipAttrItemMediator> attributes = new List<EquipAttrItemMediator>();
+    List<EquipAttrItemMediator> usedAttributes = new List<EquipAttrItemMediator>();
 
     RectTransform equipAtrRectTra;
     EquipType _equipType = EquipType.Weapon;
@@ -120,7 +120,7 @@ public class EquipMediator : BaseMediator
         for (int i = 0; i < 16; i++)
         {
             GameObject aObj = GameObject.Instantiate(attributePrefab, attributeContent.transform);
-            EquipAttrItemMeditor data = aObj.GetComponent<EquipAttrItemMeditor>();
+            EquipAttrItemMediator data = aObj.GetComponent<EquipAttrItemMediator>();
             aObj.SetActive(false);
             attributes.Add(data);
         }
@@ -166,7 +166,7 @@ public class EquipMediator : BaseMediator
                 system.RemoveBean(child.GetComponent<EquipItemMediator>());
             }
             List<ItemInfo> equipList = app.appData.itemData.GetEquipByTypeAndCareer(_equipType, currentRole.config.Career);
-            equipList.Sort((ItemInfo a, ItemInfo b) => { return (int)(a.quality - b.quality); });
+            equipList.Sort((ItemInfo a, ItemInfo b) => { return a.quality - b.quality; });
             for (int i = 0; i < equipList.Count; i++)
             {
                 var item = equipList[i];
@@ -202,20 +202,20 @@ public class EquipMediator : BaseMediator
     {
         for (int i = 0; i < usedAttributes.Count; i++)
         {
-            EquipAttrItemMeditor attributItem = usedAttributes[i];
+            EquipAttrItemMediator attributeItem = usedAttributes[i];
             if (isShowAttribute)
             {
-                attributItem.gameObject.SetActive(true);
+                attributeItem.gameObject.SetActive(true);
             }
             else
             {
                 if (i >= 4)
                 {
-                    attributItem.gameObject.SetActive(false);
+                    attributeItem.gameObject.SetActive(false);
                 }
                 else
                 {
-                    attributItem.gameObject.SetActive(true);
+                    attributeItem.gameObject.SetActive(true);
                 }
             }
         }
@@ -253,12 +253,12 @@ public class EquipMediator : BaseMediator
         }
         if (usedAttributes.Count <= 2)
         {
-            EquipAttrItemMeditor attributItem = attributes[3];
-            attributItem.SetAttribute(-1, "", 0);
-            usedAttributes.Add(attributItem);
-            attributItem = attributes[4];
-            attributItem.SetAttribute(-1, "", 0);
-            usedAttributes.Add(attributItem);
+            EquipAttrItemMediator attributeItem = attributes[3];
+            attributeItem.SetAttribute(-1, "", 0);
+            usedAttributes.Add(attributeItem);
+            attributeItem = attributes[4];
+            attributeItem.SetAttribute(-1, "", 0);
+            usedAttributes.Add(attributeItem);
         }
 
         for (int i=0;i< attributes.Count;i++)

@@ -207,7 +207,7 @@ public class LevelRewardItemMediator : BaseMediator
 	{
 		line.SetActive(data.ID <= app.appData.userInfo.level);
 		
-		getBtnNode.SetActive(data.ID == app.appData.userInfo.level && CheckReawardSate());
+		getBtnNode.SetActive(data.ID == app.appData.userInfo.level && CheckRewardState());
 		
 		//图标图标
 		if (data.ID <= app.appData.userInfo.level)
@@ -452,12 +452,12 @@ public class LevelRewardItemMediator : BaseMediator
 			case 2:
 			case 3:
 			case 6:
-				GetitemReward(index);
+				GetItemReward(index);
 				break;
 		}
 	}
 	
-	private void GetitemReward(int index)
+	private void GetItemReward(int index)
 	{
 		List<RewardInfo> list = new List<RewardInfo>();
 		
@@ -501,7 +501,7 @@ public class LevelRewardItemMediator : BaseMediator
 			}
 
 			string lvl = userLevel < 10 ? "0" + userLevel : userLevel.ToString();
-			app.cpsSystem.EventRequest("71" + lvl.ToString(), "1");
+			app.cpsSystem.EventRequest("71" + lvl, "1");
 		}
 		else
 		{
@@ -537,7 +537,7 @@ public class LevelRewardItemMediator : BaseMediator
 			}
 
 			string lvl = userLevel < 10 ? "0" + userLevel : userLevel.ToString();
-			app.cpsSystem.EventRequest("72" + lvl.ToString(), "1");
+			app.cpsSystem.EventRequest("72" + lvl, "1");
 		}
 
 		SaveLevelRewardCmd cmd = new SaveLevelRewardCmd(app);
@@ -675,7 +675,7 @@ public class LevelRewardItemMediator : BaseMediator
 						}
 
 						string lvl = userLevel < 10 ? "0" + userLevel : userLevel.ToString();
-						app.cpsSystem.EventRequest("71" + lvl.ToString(), "1");
+						app.cpsSystem.EventRequest("71" + lvl, "1");
 					}
 				}
 
@@ -704,7 +704,7 @@ public class LevelRewardItemMediator : BaseMediator
 		
 	}
 	
-	private bool CheckReawardSate()
+	private bool CheckRewardState()
 	{
 		int count = app.appData.levelRewardData.list.Count;
 				

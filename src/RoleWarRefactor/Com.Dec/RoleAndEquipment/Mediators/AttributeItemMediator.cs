@@ -7,7 +7,7 @@ using Spine.Unity;
 using Spine;
 using AnimationState = Spine.AnimationState;
 
-public class AttributeItemMeditor : BaseMediator
+public class AttributeItemMediator : BaseMediator
 {
     [SerializeField]
     private Text num;
@@ -22,7 +22,7 @@ public class AttributeItemMeditor : BaseMediator
                 else
                     num.text = name + "  " + value;
                 break;
-            case 2:
+            case (int)AttributeType.CRIT_DAMAGE:
                 num.text = name + "  " + (value*100).ToString("#0.0")+"%";
                 break;
         }

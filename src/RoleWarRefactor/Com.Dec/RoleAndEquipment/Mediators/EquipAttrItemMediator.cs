@@ -7,7 +7,7 @@ using Spine.Unity;
 using Spine;
 using AnimationState = Spine.AnimationState;
 
-public class EquipAttrItemMeditor : BaseMediator
+public class EquipAttrItemMediator : BaseMediator
 {
     [SerializeField]
     private Text num;
@@ -24,7 +24,7 @@ public class EquipAttrItemMeditor : BaseMediator
                 else
                     num.text = name + ":  " + value;
                 break;
-            case 2:
+            case (int)AttributeType.CRIT_DAMAGE:
                 num.text = name + ":  " + (value*100).ToString("#0.0")+"%";
                 break;
         }

@@ -1,5 +1,0 @@
-// BaseFloatAttribute.type 2 is a rate shown as a percentage (EquipAttrItemMeditor: case 2).
-public enum AttributeType
-{
-    CRIT_DAMAGE = 2
-}
