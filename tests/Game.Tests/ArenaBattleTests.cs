@@ -5,8 +5,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 11: the arena battle from the lobby's start button: mode choice, trial, prepare, the battle, the result.
-public class Issue11Tests
+// The arena battle from the lobby's start button: mode choice, trial, prepare, the battle, the result.
+public class ArenaBattleTests
 {
     const string Ui = "GameApp/UI/uiLayer/";
     const string Prepare = Ui + "BattlePrepare(Clone)/";

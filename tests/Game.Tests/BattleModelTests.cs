@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The battle model (issue 3): a battle built by BattleLoadingSystem's own methods on a config-loaded app,
+// The battle model: a battle built by BattleLoadingSystem's own methods on a config-loaded app,
 // stepped by BattleSystem.frameUpdate through the app's update system, as in the game.
 public class BattleModelTests
 {

@@ -6,9 +6,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 12: the boss battle: the entry (daily free, ticket; the weapon skin's way), the fight with the mates,
+// The boss battle: the entry (daily free, ticket; the weapon skin's way), the fight with the mates,
 // the result by damage rank.
-public class Issue12Tests
+public class BossBattleTests
 {
     const string Ui = "GameApp/UI/uiLayer/";
     const string Boss = "Canvas/adapter/startBossGame";
@@ -63,7 +63,7 @@ public class Issue12Tests
         Assert.True(Play.Active(Prepare + "skillBtns[0]"));
         Assert.True(Utils.SameDay(App.localStorageSystem.GetDate("boss_ticket_time"), DateTime.Now));
 
-        // the free entry taken today, a ticket (the ad's offer without one is issue 7's daily boss ticket)
+        // the free entry taken today, a ticket (the ad's offer without one is the lobby's daily boss ticket)
         player = Lobby(freeUsed: true);
         App.appData.itemData.AddItem(ItemUtils.CreateItem(App, 20006, 1, 0, 0));
         player.Run("tap " + Boss);

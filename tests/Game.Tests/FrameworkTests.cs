@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-// Issue 4: the app framework as the game drives it (stage/system/mediator lifecycle, update loop, saves, config).
+// The app framework as the game drives it (stage/system/mediator lifecycle, update loop, saves, config).
 public class FrameworkTests : IDisposable
 {
     private static readonly string Built = Path.GetDirectoryName(typeof(GameApp).Assembly.Location);

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The tutorial (guide steps from the guide battle through the lobby to the shop, and its skip) and the GM panel.
-public class Issue13Tests
+public class GuideAndGmPanelTests
 {
     const string Ui = "GameApp/UI/uiLayer/";
     const string Board = Ui + "WeaponCompoundView(Clone)/Adapter/";

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Heroes, equipment and weapon skins, from the lobby.
-public class Issue10Tests
+public class HeroEquipmentAndSkinTests
 {
     const string Ui = "GameApp/UI/uiLayer/";
     const string Hero = Ui + "RoleAndEquipView(Clone)/adapter/roleMediator/";

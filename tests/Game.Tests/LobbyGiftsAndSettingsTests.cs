@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 // Lobby gifts and settings: the newbie pack, the boss ticket, the consolation box, the flying box, the settings page.
-public class Issue7Tests
+public class LobbyGiftsAndSettingsTests
 {
     const string Ui = "GameApp/UI/uiLayer/";
     const string TakeReward = "tap GameApp/UI/topLayer/RewardUI(Clone)/RewardParent/thirdContent/txtBtn";

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6, the lobby jobs: hub, reward popup, sign-in, level and dan rewards, dial, offline earnings, coins/diamonds by ad.
-public class Issue6Tests
+// The lobby: hub, reward popup, sign-in, level and dan rewards, dial, offline earnings, coins/diamonds by ad.
+public class LobbyTests
 {
     const string Ui = "GameApp/UI/uiLayer/";
     const string Popup = "GameApp/UI/topLayer/RewardUI(Clone)/";

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // The merge board: buy, merge, move, sell, crates and video boxes, slot unlock, idle income, the weapon shop.
-public class Issue8Tests
+public class MergeBoardTests
 {
     const string Ui = "GameApp/UI/uiLayer/";
     const string Board = Ui + "WeaponCompoundView(Clone)/Adapter/";

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 // The treasure shop, the daily tasks with their activity chests, and the leaderboard.
-public class Issue9Tests
+public class ShopTasksAndLeaderboardTests
 {
     const string Shop = "GameApp/UI/uiLayer/TreasureShopUI(Clone)/adapter/";
     const string Task = "GameApp/UI/uiLayer/TaskView(Clone)/adapter/";
