@@ -30,9 +30,9 @@ public class GetRankDataCmd : MsgCmd
                 var rankDataByCareerType = app.appData.rankData.rankByType[rankType];
                 foreach (CareerType careerType in Enum.GetValues(typeof(CareerType))) {
                     var rankInfos = rankDataByCareerType[careerType];
-                    for(int i = 0; i < 21; i++) {
-                        var rankConfig = rankInfos[i];
-                        rankConfig.config = app.configData.rankAIConfigs.Find(cfg => {return cfg.ID == rankConfig.AIConfigID;});
+                    for(int i = 0; i < RankData.RANK_NUMBER; i++) {
+                        var rankInfo = rankInfos[i];
+                        rankInfo.config = app.configData.rankAIConfigs.Find(cfg => {return cfg.ID == rankInfo.AIConfigID;});
                     }
                 }
             }
@@ -71,8 +71,8 @@ public class GetRankDataCmd : MsgCmd
                     var info = new RankInfo();
                     info.AIConfigID = config.ID;
                     info.config = config;
-                    var tmp = app.appData.userInfo.Dan - 2 <= 0 ? 1 : app.appData.userInfo.Dan - 2;
-                    info.Dan = Utils.CountRoundRandom(tmp, app.appData.userInfo.Dan + 2);
+                    var minDan = app.appData.userInfo.Dan - 2 <= 0 ? 1 : app.appData.userInfo.Dan - 2;
+                    info.Dan = Utils.CountRoundRandom(minDan, app.appData.userInfo.Dan + 2);
                     info.InitParam = Utils.GetRandomInList(info.config.InitParam);
                     info.WinCount = info.InitParam;
                     info.KillCount = info.InitParam;

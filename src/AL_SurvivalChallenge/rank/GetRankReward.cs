@@ -21,13 +21,13 @@ public class GetRankRewardCmd : MsgCmd
     public override IPromise<object> Send(params object[] args)
     {
         var promise = new Promise<object>();
-        var rankData = args[0] as RankInfo;
+        var rankInfo = args[0] as RankInfo;
         RankRewardConfig conf = null;
-        if (rankData.LastRewardId != 0) {
-            conf = app.configData.rankRewardConfigs.Find(cfg => {return cfg.ID == rankData.LastRewardId;});
-            rankData.LastRewardId = 0;
-            rankData.RewardState = 1;
-            rankData.commit();
+        if (rankInfo.LastRewardId != 0) {
+            conf = app.configData.rankRewardConfigs.Find(cfg => {return cfg.ID == rankInfo.LastRewardId;});
+            rankInfo.LastRewardId = 0;
+            rankInfo.RewardState = 1;
+            rankInfo.commit();
         }
 
         for(int i = 0; i < conf.Rewards.Count; i++) {
@@ -57,11 +57,11 @@ public class GetRankRewardCmd : MsgCmd
             case CareerType.Warrior:
             {
                 app.cpsSystem.EventRequest("80002", "1");
-                if (rankData.Rank <= 3) {
+                if (rankInfo.Rank <= 3) {
                     app.cpsSystem.EventRequest("80005","1");
-                } else if (rankData.Rank <= 10) {
+                } else if (rankInfo.Rank <= 10) {
                     app.cpsSystem.EventRequest("80006","1");
-                } else if (rankData.Rank <= 15) {
+                } else if (rankInfo.Rank <= 15) {
                     app.cpsSystem.EventRequest("80007","1");
                 }
                 break;
@@ -70,11 +70,11 @@ public class GetRankRewardCmd : MsgCmd
             {
                 app.cpsSystem.EventRequest("80004", "1");
 
-                if (rankData.Rank <= 3) {
+                if (rankInfo.Rank <= 3) {
                     app.cpsSystem.EventRequest("80008","1");
-                } else if (rankData.Rank <= 10) {
+                } else if (rankInfo.Rank <= 10) {
                     app.cpsSystem.EventRequest("80009","1");
-                } else if (rankData.Rank <= 15) {
+                } else if (rankInfo.Rank <= 15) {
                     app.cpsSystem.EventRequest("80010","1");
                 }
                 break;
@@ -82,11 +82,11 @@ public class GetRankRewardCmd : MsgCmd
             case CareerType.Wizard:
             {
                 app.cpsSystem.EventRequest("80003", "1");
-                if (rankData.Rank <= 3) {
+                if (rankInfo.Rank <= 3) {
                     app.cpsSystem.EventRequest("80011","1");
-                } else if (rankData.Rank <= 10) {
+                } else if (rankInfo.Rank <= 10) {
                     app.cpsSystem.EventRequest("80012","1");
-                } else if (rankData.Rank <= 15) {
+                } else if (rankInfo.Rank <= 15) {
                     app.cpsSystem.EventRequest("80013","1");
                 }
                 break;

@@ -52,21 +52,21 @@ public class RefreshRankCmd : MsgCmd, UpdateAble
                 var rankDataByCareerType = app.appData.rankData.rankByType[rankType];
                 foreach (CareerType careerType in Enum.GetValues(typeof(CareerType))) {
                     var rankInfos = rankDataByCareerType[careerType];
-                    RankInfo rankConfig = null;
+                    RankInfo rankInfo = null;
                     for(int i = 0; i < rankInfos.Count; i++) {
-                        rankConfig = rankInfos[i];
-                        if (rankConfig.config != null) {
+                        rankInfo = rankInfos[i];
+                        if (rankInfo.config != null) {
                             for(int j = 0; j < refreshTimes; j++) {
-                                if (rankConfig.config != null) {
-                                    rankConfig.WinCount += Utils.GetRandomInList<int>(rankConfig.config.UpRange);
-                                    rankConfig.KillCount += Utils.GetRandomInList<int>(rankConfig.config.UpRange);
+                                if (rankInfo.config != null) {
+                                    rankInfo.WinCount += Utils.GetRandomInList<int>(rankInfo.config.UpRange);
+                                    rankInfo.KillCount += Utils.GetRandomInList<int>(rankInfo.config.UpRange);
                                 }
                             }
                         } else {
                             if (refreshTimes > 0) {
-                                rankConfig.KillCount = app.appData.rankData.TodayKill[careerType];
-                                rankConfig.WinCount = app.appData.rankData.TodayWin[careerType];
-                                rankConfig.Dan = app.appData.userInfo.Dan;
+                                rankInfo.KillCount = app.appData.rankData.TodayKill[careerType];
+                                rankInfo.WinCount = app.appData.rankData.TodayWin[careerType];
+                                rankInfo.Dan = app.appData.userInfo.Dan;
                             }
                         }
                     }
