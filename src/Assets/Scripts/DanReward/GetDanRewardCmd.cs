@@ -49,14 +49,14 @@ public class GetDanRewardCmd : MsgCmd
                 for (int j = 0; j < itemConfig.Param.Count; j++)
                 {
                     RewardInfo rewardInfo = new RewardInfo();
-                    BoxConfig itemconfig = Utils.GetItemByWeight(app.configData.boxByBoxIdConfigs[itemConfig.Param[j]].FindAll(box =>
+                    BoxConfig boxConfig = Utils.GetItemByWeight(app.configData.boxByBoxIdConfigs[itemConfig.Param[j]].FindAll(box =>
                      box.LevelRange.Count == 0 || box.LevelRange.IndexOf(app.appData.userInfo.level) >= 0));
-                    if (itemconfig.ItemId != 0)
+                    if (boxConfig.ItemId != 0)
                     {
-                        rewardInfo.ItemId = itemconfig.ItemId;
-                        rewardInfo.Count = itemconfig.ItemNum;
-                        rewardInfo.Level = itemconfig.Level;
-                        rewardInfo.Quality = itemconfig.Quality;
+                        rewardInfo.ItemId = boxConfig.ItemId;
+                        rewardInfo.Count = boxConfig.ItemNum;
+                        rewardInfo.Level = boxConfig.Level;
+                        rewardInfo.Quality = boxConfig.Quality;
                         rewardInfos.Add(rewardInfo);
                     }
                 }

@@ -281,7 +281,7 @@ public class Sign1ItemMediator : BaseMediator
         RewardInfo rewardInfo = new RewardInfo();
         rewardInfo.Count = num;
         rewardInfo.ItemId = roleId;
-        int rewardType = 0;
+        int getType = 0;
         rewardInfos.Add(rewardInfo);
         new DoSign1Cmd(app)
             .Send(_sign1Info,isVideo)
@@ -289,7 +289,7 @@ public class Sign1ItemMediator : BaseMediator
             {
                 RewardData rewardData = new RewardData();
                 rewardData.rewardType = isVideo ? 1 : 0;
-                rewardData.getType = rewardType;
+                rewardData.getType = getType;
                 rewardData.rewardList = rewardInfos;
                 
                 stage.AddSystem(new RewardSystem(rewardData));
@@ -319,7 +319,7 @@ public class Sign1ItemMediator : BaseMediator
     {
         List<RewardInfo> rewardInfos = new List<RewardInfo>();
         int day = app.appData.sign1Data.signDay;
-        int rewardType = 0;
+        int getType = 0;
         int boxType = 0;
         if (index == 0)//免费
         {
@@ -331,7 +331,7 @@ public class Sign1ItemMediator : BaseMediator
                 boxType = info.ItemId == 1001 ? 1001 : 1002;
                 if (info.ItemId == 1001 || info.ItemId == 1002)
                 {
-                    if (rewardType != 1)
+                    if (getType != 1)
                     {
                         int id = info.ItemId;
                         int _num = _sign1Info.config.Nums[i];
@@ -358,7 +358,7 @@ public class Sign1ItemMediator : BaseMediator
                 boxType = info.ItemId == 1001 ? 1001 : 1002;
                 if (info.ItemId == 1001 || info.ItemId == 1002)
                 {
-                    if (rewardType != 1)
+                    if (getType != 1)
                     {
                         int id = info.ItemId;
                         int _num = _sign1Info.config.VedioRewardNums[i];
@@ -381,7 +381,7 @@ public class Sign1ItemMediator : BaseMediator
             .Then((v) => 
             {
                 RewardData rewardData = new RewardData();
-                rewardData.getType = rewardType;
+                rewardData.getType = getType;
                 rewardData.rewardList = rewardInfos;
                 rewardData.boxType = boxType;
                 stage.AddSystem(new RewardSystem(rewardData));

@@ -22,11 +22,11 @@ public class DanRewardMediator : BaseMediator
         ScreenAdapter.TopAddAdapter(adapter, -Config.NotchHeight);
         app.touchSystem.Regist(BtnClose,OnCloseClick);
         system.AddMediator(currenctMediator);
-        for (int i = app.appData.danRewardData.list.Count, index = 0; index < i; index++)
+        for (int count = app.appData.danRewardData.list.Count, index = 0; index < count; index++)
         {
-            var rewardInfo = Instantiate(DanItem, ItemContent.transform).GetComponent<DanItemMediator>();
-            system.AddMediator(rewardInfo);
-            rewardInfo.setData(app.appData.danRewardData.list[index]);
+            var danItem = Instantiate(DanItem, ItemContent.transform).GetComponent<DanItemMediator>();
+            system.AddMediator(danItem);
+            danItem.setData(app.appData.danRewardData.list[index]);
         }
         return base.DoInit();
 

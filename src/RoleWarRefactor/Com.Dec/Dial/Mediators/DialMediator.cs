@@ -24,7 +24,7 @@ public class DialMediator : BaseMediator
 
     private Dictionary<LotteryConfig, int> rotateConfigs;
     private bool                            isCompleted;
-    private int[]                           rang = { 0, -60, -120, -180, -240, -300 };
+    private int[]                           angles = { 0, -60, -120, -180, -240, -300 };
     private RewardData                      rewardData = new RewardData();
     [SerializeField] private GameObject rate;
 
@@ -157,11 +157,11 @@ public class DialMediator : BaseMediator
         app.cpsSystem.EventRequest("100001", "1");
         setBtnState(false);
         LotteryConfig lotteryResult = Utils.CalcWeightSection(rotateConfigs);
-        var _index = lotteryResult.ID - 1;
-        int _angle = rang[_index];
-        var _randomAngle = _angle - 25;
-        var _randomAngle1 = _angle + 25;
-        var rnd = Random.Range(_randomAngle, _randomAngle1);
+        var index = lotteryResult.ID - 1;
+        int angle = angles[index];
+        var minAngle = angle - 25;
+        var maxAngle = angle + 25;
+        var rnd = Random.Range(minAngle, maxAngle);
         rollPointer.transform.DORotate(new Vector3(0, 0, rotateCount + rnd), 3f, RotateMode.FastBeyond360);
         RewardInfo rewardInfo = new RewardInfo();
         rewardInfo.ItemId = lotteryResult.ItemId;
@@ -169,11 +169,11 @@ public class DialMediator : BaseMediator
         List<RewardInfo> rewardList = new List<RewardInfo>();
         ItemConfig itemConfig;
         app.configData.itemConfig.TryGetValue(lotteryResult.ItemId, out itemConfig);//奖励ID
-        int rewardType = 0;
+        int getType = 0;
         int boxType = 0;
         if (itemConfig!=null && itemConfig.Type == ItemType.Chest )
         {
-            rewardType = 1;
+            getType = 1;
             boxType = int.Parse(itemConfig.Icon);
             for (var j = 0; j < itemConfig.Param.Count; j++)
             {
@@ -195,7 +195,7 @@ public class DialMediator : BaseMediator
         }
         new SaveDialRewardCmd(app).Send().Then(v =>
         {
-            rewardData.getType = rewardType;
+            rewardData.getType = getType;
             rewardData.rewardList = rewardList;
             rewardData.boxType = boxType;
             Invoke("showReward", 4);
