@@ -67,7 +67,7 @@ public class Sign1ItemMediator : BaseMediator
         _index = data.day;
         app.configData.signConfig.TryGetValue(data.day, out _config);
         _sign1Info = data;
-        _sign1Info.regist("state-change", OnUpdateUI);
+        _sign1Info.regist(Sign1Info.STATE_CHANGE, OnUpdateUI);
         
         levelNode.text = _sign1Info.day.ToString();
         if (_sign1Info.config.Items.Count>0)
@@ -439,7 +439,7 @@ public class Sign1ItemMediator : BaseMediator
 
     public override IPromise DoStop()
     {
-        _sign1Info.unregist("state-change", OnUpdateUI);
+        _sign1Info.unregist(Sign1Info.STATE_CHANGE, OnUpdateUI);
         btn_nomal.onClick.RemoveListener(onFreeClick);
         btn_video.onClick.RemoveListener(onVideoClick);
         GameObject.Destroy(gameObject);

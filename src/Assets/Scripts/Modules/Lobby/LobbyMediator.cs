@@ -127,13 +127,13 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 		app.touchSystem.Regist(rank, rankClick);
 
 		app.appData.userInfo.regist(UserInfo.COIND_CHANGE, OnCoinChange);
-		app.appData.userInfo.regist("diamond-change", OnDiamondChange);
+		app.appData.userInfo.regist(UserInfo.DIAMOND_CHANGE, OnDiamondChange);
 		app.appData.userInfo.regist(UserInfo.LEVEL_CHANGE, OnExpChange);
 		app.appData.userInfo.regist(UserInfo.EXP_CHANGE, OnExpChange);
 		app.appData.userInfo.regist(UserInfo.RANK_CHANGE, OnDanChange);
 		app.appData.userInfo.regist(UserInfo.SELECT_ROLE_CHANGE, OnSelectRoleChange);
 		app.appData.taskData.regist(TaskData.TASK_LIST_CHANGE, OnTaskChange);
-		app.appData.itemData.regist("item-change", OnItemChange);
+		app.appData.itemData.regist(ItemData.ITEM_CHANGE, OnItemChange);
 
 		app.appData.signInfo.regist(SignInfo.DAY_CHANGE, OnSignRewardChange);
 		app.appData.userInfo.regist(UserInfo.DIAL_FREE_COUNT, OnDialRewardChange);
@@ -188,7 +188,7 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 		app.appData.userInfo.unregist(UserInfo.LEVEL_CHANGE, OnExpChange);
 		app.appData.userInfo.unregist(UserInfo.EXP_CHANGE, OnExpChange);
 		app.appData.userInfo.unregist(UserInfo.COIND_CHANGE, OnCoinChange);
-		app.appData.userInfo.unregist("diamond-change", OnDiamondChange);
+		app.appData.userInfo.unregist(UserInfo.DIAMOND_CHANGE, OnDiamondChange);
 		app.appData.userInfo.unregist(UserInfo.RANK_CHANGE, OnDanChange);
 		app.appData.userInfo.unregist(UserInfo.SELECT_ROLE_CHANGE, OnSelectRoleChange);
 		app.appData.taskData.unregist(TaskData.TASK_LIST_CHANGE, OnTaskChange);
@@ -196,7 +196,7 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 		app.appData.signInfo.unregist(SignInfo.DAY_CHANGE, OnSignRewardChange);
 		app.appData.userInfo.unregist(UserInfo.DIAL_FREE_COUNT, OnDialRewardChange); 
 		app.appData.userInfo.unregist(UserInfo.NEWBIT_EQUIP_TIME, onNewbieEquipChange);
-		app.appData.itemData.unregist("item-change", OnItemChange);
+		app.appData.itemData.unregist(ItemData.ITEM_CHANGE, OnItemChange);
 
 		int len = app.appData.shopItemsData.shopItemDatas.Count;
 		for(int i = 0; i < len; i++)
@@ -214,13 +214,13 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 			LevelRewardInfo levelRewardInfo = app.appData.levelRewardData.list[i];
 			if(levelRewardInfo != null)
 			{
-				levelRewardInfo.unregist("state-change", OnLvRewardChange);
+				levelRewardInfo.unregist(LevelRewardInfo.STATE_CHANGE, OnLvRewardChange);
 			}
 		}
 
 		if(this.currentRankInfo != null)
 		{
-			this.currentRankInfo.unregist ("rank-change", OnRankChange);
+			this.currentRankInfo.unregist (RankInfo.RANK_CHANGE, OnRankChange);
 		}
 
 		return base.DoStop();
@@ -297,7 +297,7 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 
 		if(this.currentRankInfo != null)
 		{
-			this.currentRankInfo.unregist ("rank-change", OnRankChange);
+			this.currentRankInfo.unregist (RankInfo.RANK_CHANGE, OnRankChange);
 		}
 
 		this.currentRankInfo = app.appData.rankData.rankByType[app.appData.rankData.RankType][roleInfo.config.Career].Find (
@@ -306,7 +306,7 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 				return info.config == null;
 			}
 		);
-		this.currentRankInfo.regist ("rank-change", OnRankChange);
+		this.currentRankInfo.regist (RankInfo.RANK_CHANGE, OnRankChange);
 		OnRankChange ();
 	}
 
@@ -640,9 +640,9 @@ public class LobbyMediator : BaseMediator, IDragHandler, UpdateAble
 			LevelRewardInfo info = app.appData.levelRewardData.list[i];
 			if(info != null)
 			{
-				info.unregist("state-change", OnLvRewardChange);
+				info.unregist(LevelRewardInfo.STATE_CHANGE, OnLvRewardChange);
 			}
-			info.regist("state-change", OnLvRewardChange);
+			info.regist(LevelRewardInfo.STATE_CHANGE, OnLvRewardChange);
 			if(info.ID <= app.appData.userInfo.level && !c)
 			{
 				c = (!info.state) || (!info.state2);
