@@ -5,10 +5,10 @@ using UnityEngine;
 [Serializable]
 public class WeaponSkinData:IData
 {
-    internal WeaponSkinInfo GetSkinById(GameApp app, int trialEquipSkin)
+    internal WeaponSkinInfo GetSkinById(GameApp app, int skinId)
     {
-        var skilConfig = app.configData.skinConfigs[trialEquipSkin];
-        return GetSkinById(weaponSkins[skilConfig.Type], skilConfig.ID);
+        var skinConfig = app.configData.skinConfigs[skinId];
+        return GetSkinById(weaponSkins[skinConfig.Type], skinConfig.ID);
     }
 
     public static WeaponSkinInfo GetSkinById(List<WeaponSkinInfo> list, int id)
