@@ -37,7 +37,7 @@ public class GetBossTicketCmd : MsgCmd
         rewardInfos.Add(rewardInfo);
 
         RewardData rewardData = new RewardData();
-        rewardData.getType = 0;
+        rewardData.getType = GetRewardType.Bag;
         rewardData.rewardList = rewardInfos;
         rewardData.boxType = 0;
 

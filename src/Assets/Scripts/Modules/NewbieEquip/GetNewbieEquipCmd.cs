@@ -46,7 +46,7 @@ public class GetNewbieEquipCmd : MsgCmd {
 				}
 			}
 			RewardData data = new RewardData();
-			data.getType = 0;
+			data.getType = GetRewardType.Bag;
 			data.rewardList = list;
 			data.boxType = 0;
 			app.appData.userInfo.newbieEquipTime ++;
