@@ -50,8 +50,8 @@ public class Sign1ItemMediator : BaseMediator
     Animation freeBox;
     [SerializeField]
     Animation vedioBox;
-    AnimationState state1;
-    AnimationState state2;
+    AnimationState freeBoxState;
+    AnimationState videoBoxState;
     
     Sign1Info _sign1Info;
     SignConfig _config;
@@ -62,8 +62,8 @@ public class Sign1ItemMediator : BaseMediator
     }
     public void setData(Sign1Info data)
     {
-        state1 = freeBox["shake"];
-        state2 = vedioBox["shake"];
+        freeBoxState = freeBox["shake"];
+        videoBoxState = vedioBox["shake"];
         _index = data.day;
         app.configData.signConfig.TryGetValue(data.day, out _config);
         _sign1Info = data;
@@ -148,43 +148,43 @@ public class Sign1ItemMediator : BaseMediator
                 {
                     if (!_sign1Info.state)
                     {
-                        state1.enabled = true;
+                        freeBoxState.enabled = true;
                     }
                     else
                     {
-                        state1.time = 0;
+                        freeBoxState.time = 0;
                         freeBox.Sample();
-                        state1.enabled = false;
+                        freeBoxState.enabled = false;
                     }
                     if (!_sign1Info.state2)
                     {
-                        state2.enabled = true;
+                        videoBoxState.enabled = true;
                     }
                     else
                     {
-                        state2.time = 0;
+                        videoBoxState.time = 0;
                         vedioBox.Sample();
-                        state2.enabled = false;
+                        videoBoxState.enabled = false;
                     }
                 }
                 else
                 {
-                    state1.time = 0;
+                    freeBoxState.time = 0;
                     freeBox.Sample();
-                    state1.enabled = false;
-                    state2.time = 0;
+                    freeBoxState.enabled = false;
+                    videoBoxState.time = 0;
                     vedioBox.Sample();
-                    state2.enabled = false;
+                    videoBoxState.enabled = false;
                 }
             }
             else
             {
-                state1.time = 0;
+                freeBoxState.time = 0;
                 freeBox.Sample();
-                state1.enabled = false;
-                state2.time = 0;
+                freeBoxState.enabled = false;
+                videoBoxState.time = 0;
                 vedioBox.Sample();
-                state2.enabled = false;
+                videoBoxState.enabled = false;
             }
         }
         else
@@ -196,12 +196,12 @@ public class Sign1ItemMediator : BaseMediator
             red_video.SetActive(false);
             cricleImage.sprite = dayBgSprites[0];
             line.SetActive(false);
-            state1.time = 0;
+            freeBoxState.time = 0;
             freeBox.Sample();
-            state1.enabled = false;
-            state2.time = 0;
+            freeBoxState.enabled = false;
+            videoBoxState.time = 0;
             vedioBox.Sample();
-            state2.enabled = false;
+            videoBoxState.enabled = false;
         }
         
     }

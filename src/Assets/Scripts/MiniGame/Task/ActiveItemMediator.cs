@@ -13,7 +13,7 @@ public class ActiveItemMediator : BaseMediator
     public GameObject Finished;
     public Animation Effect;
     public Animation Shake;
-    private AnimationState shake1;
+    private AnimationState shakeState;
     TaskInfo _taskInfo;
     int _index;
     public override IPromise DoInit()
@@ -49,7 +49,7 @@ public class ActiveItemMediator : BaseMediator
 
     void OnStatChange(params object[] obj)
     {
-        shake1 = Shake["shake"];
+        shakeState = Shake["shake"];
 
         Pro.text = _taskInfo.config.ConditionValues[0].ToString();
         if (_taskInfo.IsAllRewarded()==1)
@@ -58,9 +58,9 @@ public class ActiveItemMediator : BaseMediator
             Circle.sprite = app.assetSystem.LoadTaskSpriteAsset("Dengjixuanfuditu");
             Finished.gameObject.SetActive(true);
             Effect.gameObject.SetActive(false);
-            shake1.time = 0;
+            shakeState.time = 0;
             Shake.Sample();
-            shake1.enabled = false;
+            shakeState.enabled = false;
         }
         else
         {
@@ -70,16 +70,16 @@ public class ActiveItemMediator : BaseMediator
             {
                 Effect.gameObject.SetActive(true);
                 Effect.Play();
-                shake1.enabled = true;
+                shakeState.enabled = true;
                 Circle.sprite = app.assetSystem.LoadTaskSpriteAsset("Dengjixuanfuditu");
             }
             else
             {
                 Circle.sprite = app.assetSystem.LoadTaskSpriteAsset("Dengjixuanfuditu2");
                 Effect.gameObject.SetActive(false);
-                shake1.time = 0;
+                shakeState.time = 0;
                 Shake.Sample();
-                shake1.enabled = false;
+                shakeState.enabled = false;
             }
         }
     }
