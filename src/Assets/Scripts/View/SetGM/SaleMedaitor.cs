@@ -33,7 +33,7 @@ public class SaleMedaitor : BaseMediator
         AddQualityList();
         AddLevelOpetions();
         Dropdown_Quality.AddOptions(quality_TextContent);
-        Dropdown_Quality.onValueChanged.AddListener(initContent);
+        Dropdown_Quality.onValueChanged.AddListener(QualityChangeHandler);
         Dropdown_Level.AddOptions(level_TextContent);
         Dropdown_Level.onValueChanged.AddListener(LevelChangeHandler);
         roleAndEquipData = (RoleAndEquipData)system.systemData;
@@ -75,7 +75,7 @@ public class SaleMedaitor : BaseMediator
     /// 品质下拉列表选项
     /// </summary>
     /// <param name="index"></param>
-    public void initContent(int index)
+    public void QualityChangeHandler(int index)
     {
         _quality = index;
         RefreshByOption();
