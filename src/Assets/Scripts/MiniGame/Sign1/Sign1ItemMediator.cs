@@ -50,8 +50,8 @@ public class Sign1ItemMediator : BaseMediator
     Animation freeBox;
     [SerializeField]
     Animation vedioBox;
-    AnimationState state1;
-    AnimationState state2;
+    AnimationState freeBoxState;
+    AnimationState videoBoxState;
     
     Sign1Info _sign1Info;
     SignConfig _config;
@@ -62,12 +62,12 @@ public class Sign1ItemMediator : BaseMediator
     }
     public void setData(Sign1Info data)
     {
-        state1 = freeBox["shake"];
-        state2 = vedioBox["shake"];
+        freeBoxState = freeBox["shake"];
+        videoBoxState = vedioBox["shake"];
         _index = data.day;
         app.configData.signConfig.TryGetValue(data.day, out _config);
         _sign1Info = data;
-        _sign1Info.regist("state-change", OnUpdateUI);
+        _sign1Info.regist(Sign1Info.STATE_CHANGE, OnUpdateUI);
         
         levelNode.text = _sign1Info.day.ToString();
         if (_sign1Info.config.Items.Count>0)
@@ -148,43 +148,43 @@ public class Sign1ItemMediator : BaseMediator
                 {
                     if (!_sign1Info.state)
                     {
-                        state1.enabled = true;
+                        freeBoxState.enabled = true;
                     }
                     else
                     {
-                        state1.time = 0;
+                        freeBoxState.time = 0;
                         freeBox.Sample();
-                        state1.enabled = false;
+                        freeBoxState.enabled = false;
                     }
                     if (!_sign1Info.state2)
                     {
-                        state2.enabled = true;
+                        videoBoxState.enabled = true;
                     }
                     else
                     {
-                        state2.time = 0;
+                        videoBoxState.time = 0;
                         vedioBox.Sample();
-                        state2.enabled = false;
+                        videoBoxState.enabled = false;
                     }
                 }
                 else
                 {
-                    state1.time = 0;
+                    freeBoxState.time = 0;
                     freeBox.Sample();
-                    state1.enabled = false;
-                    state2.time = 0;
+                    freeBoxState.enabled = false;
+                    videoBoxState.time = 0;
                     vedioBox.Sample();
-                    state2.enabled = false;
+                    videoBoxState.enabled = false;
                 }
             }
             else
             {
-                state1.time = 0;
+                freeBoxState.time = 0;
                 freeBox.Sample();
-                state1.enabled = false;
-                state2.time = 0;
+                freeBoxState.enabled = false;
+                videoBoxState.time = 0;
                 vedioBox.Sample();
-                state2.enabled = false;
+                videoBoxState.enabled = false;
             }
         }
         else
@@ -196,12 +196,12 @@ public class Sign1ItemMediator : BaseMediator
             red_video.SetActive(false);
             cricleImage.sprite = dayBgSprites[0];
             line.SetActive(false);
-            state1.time = 0;
+            freeBoxState.time = 0;
             freeBox.Sample();
-            state1.enabled = false;
-            state2.time = 0;
+            freeBoxState.enabled = false;
+            videoBoxState.time = 0;
             vedioBox.Sample();
-            state2.enabled = false;
+            videoBoxState.enabled = false;
         }
         
     }
@@ -281,7 +281,7 @@ public class Sign1ItemMediator : BaseMediator
         RewardInfo rewardInfo = new RewardInfo();
         rewardInfo.Count = num;
         rewardInfo.ItemId = roleId;
-        int rewardType = 0;
+        int getType = 0;
         rewardInfos.Add(rewardInfo);
         new DoSign1Cmd(app)
             .Send(_sign1Info,isVideo)
@@ -289,7 +289,7 @@ public class Sign1ItemMediator : BaseMediator
             {
                 RewardData rewardData = new RewardData();
                 rewardData.rewardType = isVideo ? 1 : 0;
-                rewardData.getType = rewardType;
+                rewardData.getType = getType;
                 rewardData.rewardList = rewardInfos;
                 
                 stage.AddSystem(new RewardSystem(rewardData));
@@ -319,7 +319,7 @@ public class Sign1ItemMediator : BaseMediator
     {
         List<RewardInfo> rewardInfos = new List<RewardInfo>();
         int day = app.appData.sign1Data.signDay;
-        int rewardType = 0;
+        int getType = 0;
         int boxType = 0;
         if (index == 0)//免费
         {
@@ -331,7 +331,7 @@ public class Sign1ItemMediator : BaseMediator
                 boxType = info.ItemId == 1001 ? 1001 : 1002;
                 if (info.ItemId == 1001 || info.ItemId == 1002)
                 {
-                    if (rewardType != 1)
+                    if (getType != 1)
                     {
                         int id = info.ItemId;
                         int _num = _sign1Info.config.Nums[i];
@@ -358,7 +358,7 @@ public class Sign1ItemMediator : BaseMediator
                 boxType = info.ItemId == 1001 ? 1001 : 1002;
                 if (info.ItemId == 1001 || info.ItemId == 1002)
                 {
-                    if (rewardType != 1)
+                    if (getType != 1)
                     {
                         int id = info.ItemId;
                         int _num = _sign1Info.config.VedioRewardNums[i];
@@ -381,7 +381,7 @@ public class Sign1ItemMediator : BaseMediator
             .Then((v) => 
             {
                 RewardData rewardData = new RewardData();
-                rewardData.getType = rewardType;
+                rewardData.getType = getType;
                 rewardData.rewardList = rewardInfos;
                 rewardData.boxType = boxType;
                 stage.AddSystem(new RewardSystem(rewardData));
@@ -439,7 +439,7 @@ public class Sign1ItemMediator : BaseMediator
 
     public override IPromise DoStop()
     {
-        _sign1Info.unregist("state-change", OnUpdateUI);
+        _sign1Info.unregist(Sign1Info.STATE_CHANGE, OnUpdateUI);
         btn_nomal.onClick.RemoveListener(onFreeClick);
         btn_video.onClick.RemoveListener(onVideoClick);
         GameObject.Destroy(gameObject);
