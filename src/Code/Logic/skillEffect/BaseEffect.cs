@@ -29,7 +29,7 @@ public class BaseEffect
         {
             return false;
         }
-        if((effect.Target & 1<<0) > 0)
+        if((effect.Target & TargetType.SELF) > 0)
         {
             if(source == target)
             {
@@ -37,7 +37,7 @@ public class BaseEffect
             }
         }
 
-        if((effect.Target & 1 << 2) > 0)
+        if((effect.Target & TargetType.BULLET) > 0)
         {
             if(target is BulletEntity)
             {
@@ -45,7 +45,7 @@ public class BaseEffect
             }
         }
 
-        if ((effect.Target & 1 << 3) > 0)
+        if ((effect.Target & TargetType.Chest) > 0)
         {
             if (target is BoxEntity)
             {
@@ -53,7 +53,7 @@ public class BaseEffect
             }
         }
 
-        if ((effect.Target & 1 << 1) > 0)
+        if ((effect.Target & TargetType.ENEMY) > 0)
         {
             if (target is BattleEntity)
             {

@@ -131,7 +131,7 @@ public class CastOrder : SkillOrder
         statusComponent.attackMotion = skill.skillConfig.CastMotion;
         SkillAction.CreateActions(skill, source);
 
-        if((skill.skillConfig.CastInterrupt & 1) > 0)
+        if((skill.skillConfig.CastInterrupt & CastInterrupt.Spasticity) > 0)
         {
             statusComponent.spasticity++;
         }
@@ -199,7 +199,7 @@ public class CastOrder : SkillOrder
         moveComponent.skillRate -= skill.skillConfig.SpeedRate;
         moveComponent.skillRate = 1;
         statusComponent.attackMotion = MotionState.None;
-        if((skill.skillConfig.CastInterrupt & 1) > 0)
+        if((skill.skillConfig.CastInterrupt & CastInterrupt.Spasticity) > 0)
         {
             statusComponent.spasticity--;
         }

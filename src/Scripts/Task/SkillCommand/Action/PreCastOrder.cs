@@ -52,7 +52,7 @@ public class PreCastOrder : SkillOrder
     protected override void complete()
     {
 
-        if ((skill.skillConfig.PreCastInterrupt & 1) > 0)
+        if ((skill.skillConfig.PreCastInterrupt & CastInterrupt.Spasticity) > 0)
         {
             statusComponent.spasticity--;
         }
@@ -103,7 +103,7 @@ public class PreCastOrder : SkillOrder
 
     void setInterrupt()
     {
-        if ((skill.skillConfig.PreCastInterrupt & 1) > 0)
+        if ((skill.skillConfig.PreCastInterrupt & CastInterrupt.Spasticity) > 0)
         {
             statusComponent.spasticity++;
         }
@@ -119,7 +119,7 @@ public class PreCastOrder : SkillOrder
         moveComponent.skillRate -= skill.skillConfig.SpeedRate;
         moveComponent.skillRate = 1;
         statusComponent.attackMotion = MotionState.None;
-        if ((skill.skillConfig.PreCastInterrupt & 1) > 0)
+        if ((skill.skillConfig.PreCastInterrupt & CastInterrupt.Spasticity) > 0)
         {
             statusComponent.spasticity--;
         }

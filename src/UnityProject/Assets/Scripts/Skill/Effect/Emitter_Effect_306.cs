@@ -55,7 +55,7 @@ public class Emitter_Effect_306 : BaseEffect
         }
 
         //增加指示
-		if ((bulletEntity.config.ProjectileType & 2) > 0) {
+		if ((bulletEntity.config.ProjectileType & ProjectileType.warn) > 0) {
 			WarnComponent warnCom = source.GetComponent<WarnComponent>();
 			BuffInfo buffInfo = bulletEntity.GetComponent<BuffComponent>().GetBuffBySkillAndType(skill, BuffEffectType.Attack);
 			FrontSectorInfo indicateInfo = new FrontSectorInfo();
