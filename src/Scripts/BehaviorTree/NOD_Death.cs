@@ -43,7 +43,7 @@ public class NOD_Death : BTActionLeaf
             moveComponent.pos = tempPos;
             moveComponent.commit();
         }
-        return 0;
+        return BTNodeExecutionStatus.Running;
     }
 
     protected override void onExit(BTWorkData wData,int runningStatus){}

@@ -18,9 +18,9 @@ public class NOD_Empty : BTActionLeaf
         workData.waitTime -= Time.deltaTime;
         if (workData.waitTime < 0)
         {
-            return 1;
+            return BTNodeExecutionStatus.Success;
         }
-        return 0;
+        return BTNodeExecutionStatus.Running;
     }
 
     protected override void onExit(BTWorkData wData,int runningStatus){}

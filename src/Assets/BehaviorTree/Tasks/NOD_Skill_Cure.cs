@@ -7,7 +7,7 @@ public class NOD_Skill_Cure : ChaseBase {
     }
     protected override void onEnter(BTWorkData wData) {
         AIEntityWorkingData context = wData.As<AIEntityWorkingData>();
-        SkillInfo skill = context.player.GetComponent<SkillComponent>().GetSkillByConfigId(17);
+        SkillInfo skill = context.player.GetComponent<SkillComponent>().GetSkillByConfigId(SkillId.cure);
         UseSkill(context, context.player, context.target, skill);
         context.attackingTime = 0;
     }

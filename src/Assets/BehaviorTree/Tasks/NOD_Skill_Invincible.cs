@@ -7,7 +7,7 @@ public class NOD_Skill_Invincible : ChaseBase {
     }
     protected override void onEnter(BTWorkData wData) {
         AIEntityWorkingData context = wData.As<AIEntityWorkingData>();
-        SkillInfo skill = context.player.GetComponent<SkillComponent>().GetSkillByConfigId(11);
+        SkillInfo skill = context.player.GetComponent<SkillComponent>().GetSkillByConfigId(SkillId.AINoDamage);
         UseSkill(context, context.player, context.target, skill);
         context.attackingTime = 0;
     }

@@ -103,7 +103,7 @@ namespace Game
                 randomPos = moveComponent.pos + forward * Utils.CountRoundRandom(8, 15);
                 if (tWData.battleData.entityComponent.isInSafeArea(randomPos))
                 {
-                    NavMesh.CalculatePath(moveComponent.pos, randomPos, -1, moveComponent.path);
+                    NavMesh.CalculatePath(moveComponent.pos, randomPos, NavMesh.AllAreas, moveComponent.path);
                     if (moveComponent.path.status == NavMeshPathStatus.PathComplete)
                     {
                         break;
@@ -192,7 +192,7 @@ namespace Game
             for (int i = 0; i < 20; i++)
             {
                 randomPos = Utils.GetRandomPointInRange(Vector3.zero, tWData.battleData.entityComponent.safeAreaEntity.minRadius - 5 , tWData.battleData.entityComponent.safeAreaEntity.radius);
-                NavMesh.CalculatePath(moveComponent.pos, randomPos, -1, moveComponent.path);
+                NavMesh.CalculatePath(moveComponent.pos, randomPos, NavMesh.AllAreas, moveComponent.path);
                 if (moveComponent.path.status == NavMeshPathStatus.PathComplete)
                 {
                     break;
@@ -326,7 +326,7 @@ namespace Game
 
             randomPos = Utils.GetRandomPointInRange(randomPos, bossComponent.r, bossComponent.r + 1); 
 
-            NavMesh.CalculatePath(moveComponent.pos, randomPos, -1, moveComponent.path);
+            NavMesh.CalculatePath(moveComponent.pos, randomPos, NavMesh.AllAreas, moveComponent.path);
             if (moveComponent.path.corners.Length != 0)
             {
                 moveComponent.nextPathIndex = 0;

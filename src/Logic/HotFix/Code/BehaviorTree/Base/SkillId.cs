@@ -1,4 +1,4 @@
-// Skill config ids, the same as the literals in NOD_Skill_Cure (17) and NOD_Skill_Invincible (11).
+// Skill config ids of the skills that NOD_Skill_Cure and NOD_Skill_Invincible cast.
 public static class SkillId
 {
     public const int cure = 17;
