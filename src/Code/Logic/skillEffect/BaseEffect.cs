@@ -67,7 +67,7 @@ public class BaseEffect
     public float GetFinalValue(float baseValue, EffectConfig effect, int level)
     {
         float finalValue = effect.BaseValue + effect.LvUpValue * (level - 1);
-        switch ((EffectValueType)effect.ValueType)
+        switch (effect.ValueType)
         {
             case EffectValueType.BASE_VALUE:
                 finalValue += baseValue;

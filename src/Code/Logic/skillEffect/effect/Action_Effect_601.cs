@@ -38,7 +38,7 @@ public class Action_Effect_601 : BaseEffect
             if (target.GetComponent<RoleStatusComponent>().isCanHited())
             {
                 HeroHitedAction action = new HeroHitedAction(target);
-                action.duration = GetFinalValue((float)pause, effect, 1);
+                action.duration = GetFinalValue(pause, effect, 1);
                 (target as BattleEntity).AddAction(action);
             }
         }

@@ -11,7 +11,7 @@ public class BulletExplodeAction : BaseAction
     BulletEntity target;
     public BulletExplodeAction(BulletEntity entity)
     {
-        target = (BulletEntity)entity;
+        target = entity;
     }
 
     public override void frameUpdate(float delta)
