@@ -41,16 +41,16 @@ public class NOD_Skill_1_Chase : ChaseBase {
             return BTNodeExecutionStatus.Success;
         }
 
-        MoveComponent player = context.player.GetComponent<MoveComponent>();
-        MoveComponent target = context.target.GetComponent<MoveComponent>();
+        MoveComponent selfMove = context.player.GetComponent<MoveComponent>();
+        MoveComponent targetMove = context.target.GetComponent<MoveComponent>();
 
         if (context.isAttacking) {
             context.attackingTime -= Time.deltaTime;
-            if ((target.pos - player.pos).sqrMagnitude > context.player.aIConfig.SkillAttackRange_1 * context.player.aIConfig.SkillAttackRange_1) {
-                NavMesh.CalculatePath(player.pos, target.pos, NavMesh.AllAreas, player.path);
-                if (player.path.corners.Length != 0) {
-                    player.nextPathIndex = 0;
-                    player.commit();
+            if ((targetMove.pos - selfMove.pos).sqrMagnitude > context.player.aIConfig.SkillAttackRange_1 * context.player.aIConfig.SkillAttackRange_1) {
+                NavMesh.CalculatePath(selfMove.pos, targetMove.pos, NavMesh.AllAreas, selfMove.path);
+                if (selfMove.path.corners.Length != 0) {
+                    selfMove.nextPathIndex = 0;
+                    selfMove.commit();
                     roleStatus.isMove = 1;
                     roleStatus.commit();
                 }
@@ -69,7 +69,7 @@ public class NOD_Skill_1_Chase : ChaseBase {
         }
         context.chaseTime += Time.deltaTime;
         SkillInfo skill = context.player.GetComponent<SkillComponent>().getSkillByIndex(1);
-        if ((target.pos - player.pos).sqrMagnitude < context.player.aIConfig.SkillAttackRange_1 * context.player.aIConfig.SkillAttackRange_1) {            
+        if ((targetMove.pos - selfMove.pos).sqrMagnitude < context.player.aIConfig.SkillAttackRange_1 * context.player.aIConfig.SkillAttackRange_1) {            
             if (AIFightRate(context) == false) {
                 return BTNodeExecutionStatus.Success;
             }
@@ -99,10 +99,10 @@ public class NOD_Skill_1_Chase : ChaseBase {
             context.attackingTime = context.attackingTime / attackSpeed - Time.deltaTime * comboTime;
             context.isAttacking = true;
         } else {
-            NavMesh.CalculatePath(player.pos, target.pos, NavMesh.AllAreas, player.path);
-            if (player.path.corners.Length != 0) {
-                player.nextPathIndex = 0;
-                player.commit();
+            NavMesh.CalculatePath(selfMove.pos, targetMove.pos, NavMesh.AllAreas, selfMove.path);
+            if (selfMove.path.corners.Length != 0) {
+                selfMove.nextPathIndex = 0;
+                selfMove.commit();
                 roleStatus.isMove = 1;
                 roleStatus.commit();
             }
@@ -118,9 +118,9 @@ public class NOD_Skill_1_Chase : ChaseBase {
             context.chaseTime = 0;
             context.isAttacking = false;
             context.target = null;
-            MoveComponent player = context.player.GetComponent<MoveComponent>();
-            player.path.ClearCorners();
-            player.nextPathIndex = 0;
+            MoveComponent selfMove = context.player.GetComponent<MoveComponent>();
+            selfMove.path.ClearCorners();
+            selfMove.nextPathIndex = 0;
             context.player.GetComponent<RoleStatusComponent>().isMove = 0;
             context.player.GetComponent<RoleStatusComponent>().commit();
         }

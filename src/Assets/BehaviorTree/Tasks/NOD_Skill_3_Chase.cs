@@ -59,10 +59,10 @@ public class NOD_Skill_3_Chase : ChaseBase {
             return BTNodeExecutionStatus.Success;
         }
 
-        MoveComponent player = context.player.GetComponent<MoveComponent>();
-        MoveComponent target = context.target.GetComponent<MoveComponent>();
+        MoveComponent selfMove = context.player.GetComponent<MoveComponent>();
+        MoveComponent targetMove = context.target.GetComponent<MoveComponent>();
         SkillInfo skill = context.player.GetComponent<SkillComponent>().getSkillByIndex(3);
-        if ((target.pos - player.pos).sqrMagnitude < context.player.aIConfig.SkillAttackRange_3 * context.player.aIConfig.SkillAttackRange_3) {
+        if ((targetMove.pos - selfMove.pos).sqrMagnitude < context.player.aIConfig.SkillAttackRange_3 * context.player.aIConfig.SkillAttackRange_3) {
             if (roleStatus.isCanMove() == false) {
                 return BTNodeExecutionStatus.Success;
             }
@@ -76,10 +76,10 @@ public class NOD_Skill_3_Chase : ChaseBase {
             context.isAttacking = true;
         } else {
             context.chaseTime += Time.deltaTime;
-            NavMesh.CalculatePath(player.pos, target.pos, NavMesh.AllAreas, player.path);
-            if (player.path.corners.Length != 0) {
-                player.nextPathIndex = 0;
-                player.commit();
+            NavMesh.CalculatePath(selfMove.pos, targetMove.pos, NavMesh.AllAreas, selfMove.path);
+            if (selfMove.path.corners.Length != 0) {
+                selfMove.nextPathIndex = 0;
+                selfMove.commit();
                 roleStatus.isMove = 1;
                 roleStatus.commit();
             }
@@ -93,9 +93,9 @@ public class NOD_Skill_3_Chase : ChaseBase {
             context.chaseTime = 0;
             context.isAttacking = false;
             context.target = null;
-            MoveComponent player = context.player.GetComponent<MoveComponent>();
-            player.path.ClearCorners();
-            player.nextPathIndex = 0;
+            MoveComponent selfMove = context.player.GetComponent<MoveComponent>();
+            selfMove.path.ClearCorners();
+            selfMove.nextPathIndex = 0;
             context.player.GetComponent<RoleStatusComponent>().isMove = 0;
             context.player.GetComponent<RoleStatusComponent>().commit();      
         }

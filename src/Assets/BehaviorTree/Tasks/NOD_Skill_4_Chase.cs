@@ -58,10 +58,10 @@ public class NOD_Skill_4_Chase : ChaseBase {
             return BTNodeExecutionStatus.Success;
         }
 
-        MoveComponent player = context.player.GetComponent<MoveComponent>();
-        MoveComponent target = context.target.GetComponent<MoveComponent>();
+        MoveComponent selfMove = context.player.GetComponent<MoveComponent>();
+        MoveComponent targetMove = context.target.GetComponent<MoveComponent>();
         SkillInfo skill = context.player.GetComponent<SkillComponent>().getSkillByIndex(4);
-        if ((target.pos - player.pos).sqrMagnitude < context.player.aIConfig.SkillAttackRange_4 * context.player.aIConfig.SkillAttackRange_4) {
+        if ((targetMove.pos - selfMove.pos).sqrMagnitude < context.player.aIConfig.SkillAttackRange_4 * context.player.aIConfig.SkillAttackRange_4) {
             if (AIFightRate(context) == false) {
                 return BTNodeExecutionStatus.Success;
             }
@@ -75,10 +75,10 @@ public class NOD_Skill_4_Chase : ChaseBase {
             context.isAttacking = true;
         } else {
             context.chaseTime += Time.deltaTime;
-            NavMesh.CalculatePath(player.pos, target.pos, NavMesh.AllAreas, player.path);
-            if (player.path.corners.Length != 0) {
-                player.nextPathIndex = 0;
-                player.commit();
+            NavMesh.CalculatePath(selfMove.pos, targetMove.pos, NavMesh.AllAreas, selfMove.path);
+            if (selfMove.path.corners.Length != 0) {
+                selfMove.nextPathIndex = 0;
+                selfMove.commit();
                 context.player.GetComponent<RoleStatusComponent>().isMove = 1;
                 context.player.GetComponent<RoleStatusComponent>().commit();
             }
@@ -92,9 +92,9 @@ public class NOD_Skill_4_Chase : ChaseBase {
             context.chaseTime = 0;
             context.isAttacking = false;
             context.target = null;
-            MoveComponent player = context.player.GetComponent<MoveComponent>();
-            player.path.ClearCorners();
-            player.nextPathIndex = 0;
+            MoveComponent selfMove = context.player.GetComponent<MoveComponent>();
+            selfMove.path.ClearCorners();
+            selfMove.nextPathIndex = 0;
             context.player.GetComponent<RoleStatusComponent>().isMove = 0;
             context.player.GetComponent<RoleStatusComponent>().commit();      
         }

@@ -43,8 +43,8 @@ public class NOD_Skill_Cyclone_Chase : ChaseBase {
             return BTNodeExecutionStatus.Success;
         }
 
-        MoveComponent player = context.player.GetComponent<MoveComponent>();
-        MoveComponent target = context.target.GetComponent<MoveComponent>();
+        MoveComponent selfMove = context.player.GetComponent<MoveComponent>();
+        MoveComponent targetMove = context.target.GetComponent<MoveComponent>();
 
         if (context.isAttacking) {
             context.attackingTime -= Time.deltaTime;
@@ -54,11 +54,11 @@ public class NOD_Skill_Cyclone_Chase : ChaseBase {
                     context.SearchCd = Utils.CountRoundRandom(0.0f, context.player.aIConfig.SearchCd);
                     return BTNodeExecutionStatus.Success;
                 }
-            } else if ((target.pos - player.pos).sqrMagnitude > context.player.aIConfig.SkillAttackRange_3 * context.player.aIConfig.SkillAttackRange_3) {
-                NavMesh.CalculatePath(player.pos, target.pos, NavMesh.AllAreas, player.path);
-                if (player.path.corners.Length != 0) {
-                    player.nextPathIndex = 0;
-                    player.commit();
+            } else if ((targetMove.pos - selfMove.pos).sqrMagnitude > context.player.aIConfig.SkillAttackRange_3 * context.player.aIConfig.SkillAttackRange_3) {
+                NavMesh.CalculatePath(selfMove.pos, targetMove.pos, NavMesh.AllAreas, selfMove.path);
+                if (selfMove.path.corners.Length != 0) {
+                    selfMove.nextPathIndex = 0;
+                    selfMove.commit();
                     context.player.GetComponent<RoleStatusComponent>().isMove = 1;
                     context.player.GetComponent<RoleStatusComponent>().commit();
                 }
@@ -69,7 +69,7 @@ public class NOD_Skill_Cyclone_Chase : ChaseBase {
             return BTNodeExecutionStatus.Success;
         }
         SkillInfo skill = context.player.GetComponent<SkillComponent>().getSkillByIndex(3);
-        if ((target.pos - player.pos).sqrMagnitude < context.player.aIConfig.SkillAttackRange_3 * context.player.aIConfig.SkillAttackRange_3) {
+        if ((targetMove.pos - selfMove.pos).sqrMagnitude < context.player.aIConfig.SkillAttackRange_3 * context.player.aIConfig.SkillAttackRange_3) {
             if (roleStatus.isCanMove() == false) {
                 return BTNodeExecutionStatus.Success;
             }
@@ -78,10 +78,10 @@ public class NOD_Skill_Cyclone_Chase : ChaseBase {
             context.isAttacking = true;
         } else {
             context.chaseTime += Time.deltaTime;
-            NavMesh.CalculatePath(player.pos, target.pos, NavMesh.AllAreas, player.path);
-            if (player.path.corners.Length != 0) {
-                player.nextPathIndex = 0;
-                player.commit();
+            NavMesh.CalculatePath(selfMove.pos, targetMove.pos, NavMesh.AllAreas, selfMove.path);
+            if (selfMove.path.corners.Length != 0) {
+                selfMove.nextPathIndex = 0;
+                selfMove.commit();
                 roleStatus.isMove = 1;
                 roleStatus.commit();
             }
@@ -95,9 +95,9 @@ public class NOD_Skill_Cyclone_Chase : ChaseBase {
             context.chaseTime = 0;
             context.isAttacking = false;
             context.target = null;
-            MoveComponent player = context.player.GetComponent<MoveComponent>();
-            player.path.ClearCorners();
-            player.nextPathIndex = 0;
+            MoveComponent selfMove = context.player.GetComponent<MoveComponent>();
+            selfMove.path.ClearCorners();
+            selfMove.nextPathIndex = 0;
             context.player.GetComponent<RoleStatusComponent>().isMove = 0;
             context.player.GetComponent<RoleStatusComponent>().commit();
         }
