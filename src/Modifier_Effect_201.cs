@@ -37,23 +37,23 @@ public class Move_Effect_201:BaseEffect
         }
     }
 
-    private Vector3 getDirection(MoveComponent moveComponent,MoveComponent tempTargetMoveComponent, EffectConfig effect)
+    private Vector3 getDirection(MoveComponent moveComponent,MoveComponent targetMoveComponent, EffectConfig effect)
     {
         switch(effect.CompelMoveType)
         {
             case CompelMoveType.SourceToTarget:
-                return  (tempTargetMoveComponent.pos - moveComponent.pos).normalized;
+                return  (targetMoveComponent.pos - moveComponent.pos).normalized;
             case CompelMoveType.Forward:
                 return moveComponent.forward.normalized;
             case CompelMoveType.LeftOrRight:
-                var characterret = Quaternion.AngleAxis(-90,Vector3.up)*moveComponent.forward;
-                if(Vector3.Dot(characterret.normalized,(tempTargetMoveComponent.pos - moveComponent.pos).normalized) > 0)
+                var left = Quaternion.AngleAxis(-90,Vector3.up)*moveComponent.forward;
+                if(Vector3.Dot(left.normalized,(targetMoveComponent.pos - moveComponent.pos).normalized) > 0)
                 {
-                    return characterret.normalized;
+                    return left.normalized;
                 }
                 else
                 {
-                    return -characterret.normalized;
+                    return -left.normalized;
                 }
             default:
                 throw new Exception("错误的击退方向。");

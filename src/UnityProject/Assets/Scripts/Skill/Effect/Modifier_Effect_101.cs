@@ -11,9 +11,9 @@ public class Modifier_Effect_101:BaseEffect
         {
             return;
         }
-        RoleStatusComponent targetAttribute;
-        targetAttribute = target.GetComponent<RoleStatusComponent>();
-        targetAttribute.invincible++;
+        RoleStatusComponent targetStatus;
+        targetStatus = target.GetComponent<RoleStatusComponent>();
+        targetStatus.invincible++;
     }
 
     /// <summary>
@@ -29,9 +29,9 @@ public class Modifier_Effect_101:BaseEffect
         {
             return;
         }
-        RoleStatusComponent targetAttribute;
-        targetAttribute = target.GetComponent<RoleStatusComponent>();
-        targetAttribute.invincible++;
+        RoleStatusComponent targetStatus;
+        targetStatus = target.GetComponent<RoleStatusComponent>();
+        targetStatus.invincible++;
     }
 
     /// <summary>
@@ -43,8 +43,8 @@ public class Modifier_Effect_101:BaseEffect
     /// <param name="effect"></param>
     public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
     {
-        RoleStatusComponent targetAttribute;
-        targetAttribute = target.GetComponent<RoleStatusComponent>();
-        targetAttribute.invincible--;
+        RoleStatusComponent targetStatus;
+        targetStatus = target.GetComponent<RoleStatusComponent>();
+        targetStatus.invincible--;
     }
 }

@@ -12,10 +12,10 @@ public class Modifier_Effect_102:BaseEffect
             return;
         }
 
-        RoleStatusComponent targetAttribute;
-        targetAttribute = target.GetComponent<RoleStatusComponent>();
-        targetAttribute.stun++;
-        targetAttribute.commit();
+        RoleStatusComponent targetStatus;
+        targetStatus = target.GetComponent<RoleStatusComponent>();
+        targetStatus.stun++;
+        targetStatus.commit();
         target.CleanAction();
     }
 
@@ -33,10 +33,10 @@ public class Modifier_Effect_102:BaseEffect
             return;
         }
 
-        RoleStatusComponent targetAttribute;
-        targetAttribute = target.GetComponent<RoleStatusComponent>();
-        targetAttribute.stun++;
-        targetAttribute.commit();
+        RoleStatusComponent targetStatus;
+        targetStatus = target.GetComponent<RoleStatusComponent>();
+        targetStatus.stun++;
+        targetStatus.commit();
 
         target.CleanAction();
     }
@@ -50,11 +50,11 @@ public class Modifier_Effect_102:BaseEffect
     /// <param name="effect"></param>
     public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
     {
-        RoleStatusComponent targetAttribute;
-        targetAttribute = target.GetComponent<RoleStatusComponent>();
-        if (targetAttribute.stun > 0) {
-            targetAttribute.stun--;
-            targetAttribute.commit();
+        RoleStatusComponent targetStatus;
+        targetStatus = target.GetComponent<RoleStatusComponent>();
+        if (targetStatus.stun > 0) {
+            targetStatus.stun--;
+            targetStatus.commit();
         }
     }
 }

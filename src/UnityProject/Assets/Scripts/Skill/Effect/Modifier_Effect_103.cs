@@ -14,9 +14,9 @@ public class Modifier_Effect_103:BaseEffect
         //目前BOSS buff免打断了
         if(target as BattleEntity !=null)
         {
-            RoleStatusComponent targetAttribute = target.GetComponent<RoleStatusComponent>();
-            targetAttribute.immuneInterrupt++;
-            targetAttribute.commit();
+            RoleStatusComponent targetStatus = target.GetComponent<RoleStatusComponent>();
+            targetStatus.immuneInterrupt++;
+            targetStatus.commit();
         }
     }
 
@@ -35,9 +35,9 @@ public class Modifier_Effect_103:BaseEffect
         }
         if (target as BattleEntity != null)
         {
-            RoleStatusComponent targetAttribute = target.GetComponent<RoleStatusComponent>();
-            targetAttribute.immuneInterrupt++;
-            targetAttribute.commit();
+            RoleStatusComponent targetStatus = target.GetComponent<RoleStatusComponent>();
+            targetStatus.immuneInterrupt++;
+            targetStatus.commit();
         }
     }
 
@@ -50,9 +50,9 @@ public class Modifier_Effect_103:BaseEffect
     /// <param name="effect"></param>
     public override void RemoveBuff(BaseEntity source, BaseEntity target, SkillInfo skill, EffectConfig effect)
     {
-        RoleStatusComponent targetAttribute;
-        targetAttribute = target.GetComponent<RoleStatusComponent>();
-        targetAttribute.immuneInterrupt--;
-        targetAttribute.commit();
+        RoleStatusComponent targetStatus;
+        targetStatus = target.GetComponent<RoleStatusComponent>();
+        targetStatus.immuneInterrupt--;
+        targetStatus.commit();
     }
 }

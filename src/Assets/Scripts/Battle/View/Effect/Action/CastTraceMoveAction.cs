@@ -16,9 +16,9 @@ public class CastTraceMoveAction : InterruptDurationUpdateAction
     {
         if (source.time > 0) {
             source.time -= delta;
-            var targetTransform = target.GetComponent<MoveComponent>();
+            var targetMove = target.GetComponent<MoveComponent>();
             //朝向处理
-            var targetRotate = targetTransform.pos - moveComponent.pos;
+            var targetRotate = targetMove.pos - moveComponent.pos;
             targetRotate.y = moveComponent.forward.y;
             var angle = Utils.AngleSigned(moveComponent.forward, targetRotate, Vector3.up);
             if (Mathf.Abs(angle) < perFrameAngle)
