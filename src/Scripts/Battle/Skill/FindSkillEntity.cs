@@ -16,8 +16,8 @@ public class FindEntity
         MoveComponent moveComponent = source.GetComponent<MoveComponent>();
         List<BaseEntity> attackList = new List<BaseEntity>();
 
-        FindRangeType indicateType = skill.skillConfig.FindRangeType;
-        switch (indicateType)
+        FindRangeType findRangeType = skill.skillConfig.FindRangeType;
+        switch (findRangeType)
         {
             case FindRangeType.FrontSector:
 

@@ -30,16 +30,16 @@ public class SkillAction
                     source.AddAction(heroCompelMoveAction);
                     break;
                 case ActionType.HeroModolRollAction:
-                    HeroModelRotationAction heroModelRotationAction2 = new HeroModelRotationAction(source, values[0], ModolRotaType.x);
-                    heroModelRotationAction2.duration = skill.skillConfig.CastTime;
-                    source.AddAction(heroModelRotationAction2);
+                    HeroModelRotationAction heroModelRollAction = new HeroModelRotationAction(source, values[0], ModolRotaType.x);
+                    heroModelRollAction.duration = skill.skillConfig.CastTime;
+                    source.AddAction(heroModelRollAction);
                     break;
                 case ActionType.HeroCompelMoveActionNotInterrupt:
-                    MoveComponent moveComponent1 = source.GetComponent<MoveComponent>();
-                    HeroCompelMoveAction heroCompelMoveAction1 = new HeroCompelMoveAction(source, moveComponent1.forward.normalized, values[0]);
-                    heroCompelMoveAction1.canInterrupt = false;
-                    heroCompelMoveAction1.duration = skill.skillConfig.CastTime;
-                    source.AddAction(heroCompelMoveAction1);
+                    MoveComponent sourceMoveComponent = source.GetComponent<MoveComponent>();
+                    HeroCompelMoveAction heroCompelMoveActionNotInterrupt = new HeroCompelMoveAction(source, sourceMoveComponent.forward.normalized, values[0]);
+                    heroCompelMoveActionNotInterrupt.canInterrupt = false;
+                    heroCompelMoveActionNotInterrupt.duration = skill.skillConfig.CastTime;
+                    source.AddAction(heroCompelMoveActionNotInterrupt);
                     break;
             }
         }

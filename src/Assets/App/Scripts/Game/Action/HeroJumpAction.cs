@@ -9,7 +9,7 @@ public class HeroJumpAction : InterruptDurationUpdateAction
     BaseEntity target;
     MoveComponent moveComponent;
     float speed;
-    float tempY;
+    float startY;
     float speedChange;
 
     public HeroJumpAction(BaseEntity entity, float startSpeed)
@@ -17,7 +17,7 @@ public class HeroJumpAction : InterruptDurationUpdateAction
         target = entity;
         speed = startSpeed;
         moveComponent = entity.GetComponent<MoveComponent>();
-        tempY = moveComponent.pos.y;
+        startY = moveComponent.pos.y;
 
     }
 
@@ -45,7 +45,7 @@ public class HeroJumpAction : InterruptDurationUpdateAction
     public void resetHero()
     {
         Vector3 pos = moveComponent.pos;
-        pos.y = tempY;
+        pos.y = startY;
         moveComponent.pos = pos;
         moveComponent.commit();
     }
