@@ -1,13 +1,10 @@
 using UnityEngine.SceneManagement;
 using UnityEngine;
 
-public class CastKeepPosAction<TEntity, TComponent> : InterruptAction
-    where TEntity : WarnEntity
-    where TComponent : WarnComponent
+public class CastKeepPosAction : InterruptAction
 {
-    TEntity target;
-
-    public CastKeepPosAction(TEntity entity)
+    CastEntity target;
+    public CastKeepPosAction(CastEntity entity)
     {
         this.target = entity;
     }
@@ -17,8 +14,7 @@ public class CastKeepPosAction<TEntity, TComponent> : InterruptAction
         if (target.time > 0)
         {
             target.time -= delta;
-            if (target.time <= 0)
-            {
+            if(target.time<=0){
                 removeCast();
             }
         }
@@ -26,9 +22,7 @@ public class CastKeepPosAction<TEntity, TComponent> : InterruptAction
 
     void removeCast()
     {
-        TComponent warnComponent = target.source.GetComponent<TComponent>();
-        warnComponent.removeCast(target);
-        warnComponent.commit();
+        target.die();
     }
 
     public override void Interrupt()

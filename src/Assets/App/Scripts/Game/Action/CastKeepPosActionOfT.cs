@@ -1,10 +1,13 @@
 using UnityEngine.SceneManagement;
 using UnityEngine;
 
-public class CastKeepPosAction : InterruptAction
+public class CastKeepPosAction<TEntity, TComponent> : InterruptAction
+    where TEntity : WarnEntity
+    where TComponent : WarnComponent
 {
-    CastEntity target;
-    public CastKeepPosAction(CastEntity entity)
+    TEntity target;
+
+    public CastKeepPosAction(TEntity entity)
     {
         this.target = entity;
     }
@@ -14,7 +17,8 @@ public class CastKeepPosAction : InterruptAction
         if (target.time > 0)
         {
             target.time -= delta;
-            if(target.time<=0){
+            if (target.time <= 0)
+            {
                 removeCast();
             }
         }
@@ -22,7 +26,9 @@ public class CastKeepPosAction : InterruptAction
 
     void removeCast()
     {
-        target.die();
+        TComponent warnComponent = target.source.GetComponent<TComponent>();
+        warnComponent.removeCast(target);
+        warnComponent.commit();
     }
 
     public override void Interrupt()
