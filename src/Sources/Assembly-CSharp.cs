@@ -115,8 +115,8 @@ public class ArrowItemMediator : BaseMediator
 			Vector3 worldPoint = (moveComponent.pos - battleData.playerInfo.GetComponent<MoveComponent>().pos).normalized * 5f + battleData.playerInfo.GetComponent<MoveComponent>().pos;
 			Vector3 vector = Camera.main.WorldToScreenPoint(worldPoint);
 			Vector3 vector2 = Camera.main.WorldToScreenPoint(battleData.playerInfo.GetComponent<MoveComponent>().pos);
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(((Component)rectTransform.parent.parent).GetComponent<RectTransform>(), vector, null, out var localPoint);
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(((Component)rectTransform.parent.parent).GetComponent<RectTransform>(), vector2, null, out var localPoint2);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform.parent.parent.GetComponent<RectTransform>(), vector, null, out var localPoint);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform.parent.parent.GetComponent<RectTransform>(), vector2, null, out var localPoint2);
 			float num = Vector2.Distance(localPoint2, localPoint);
 			if (num > 350f)
 			{
@@ -126,13 +126,13 @@ public class ArrowItemMediator : BaseMediator
 			rectTransform.localPosition = new Vector3(localPoint.x, localPoint.y, 0f);
 			Quaternion identity = Quaternion.identity;
 			identity.SetFromToRotation(Vector3.up, localPoint - localPoint2);
-			if (((Component)EnemyArrow).gameObject.activeSelf)
+			if (EnemyArrow.gameObject.activeSelf)
 			{
-				((Transform)EnemyArrow).eulerAngles = new Vector3(identity.eulerAngles.x, 0f, identity.eulerAngles.z - 90f);
+				EnemyArrow.eulerAngles = new Vector3(identity.eulerAngles.x, 0f, identity.eulerAngles.z - 90f);
 			}
-			if (((Component)boxArrow).gameObject.activeSelf)
+			if (boxArrow.gameObject.activeSelf)
 			{
-				((Transform)boxArrow).eulerAngles = new Vector3(identity.eulerAngles.x, 0f, identity.eulerAngles.z - 90f);
+				boxArrow.eulerAngles = new Vector3(identity.eulerAngles.x, 0f, identity.eulerAngles.z - 90f);
 			}
 		}
 		else
@@ -165,7 +165,7 @@ public class ArrowMediator : BaseMediator
 		for (int i = 0; i < battleData.entityComponent.boxes.Count; i++)
 		{
 			ArrowItemMediator component = Object.Instantiate(ArrowPrefab).GetComponent<ArrowItemMediator>();
-			((Component)component).transform.SetParent(((Component)ArrowParent).transform);
+			component.transform.SetParent(ArrowParent.transform);
 			system.AddMediator(component);
 			component.entity = battleData.entityComponent.boxes[i];
 		}
@@ -195,10 +195,10 @@ public class ArrowMediator : BaseMediator
 	private void OnAddPlayer(object[] obj)
 	{
 		BattleEntity battleEntity = obj[0] as BattleEntity;
-		if (!((battleEntity == battleData.playerInfo)))
+		if (battleEntity != battleData.playerInfo)
 		{
 			ArrowItemMediator component = Object.Instantiate(ArrowPrefab).GetComponent<ArrowItemMediator>();
-			((Component)component).transform.SetParent(((Component)ArrowParent).transform);
+			component.transform.SetParent(ArrowParent.transform);
 			system.AddMediator(component);
 			component.entity = battleEntity;
 		}
@@ -295,11 +295,11 @@ public class BattleMedalEffect : BaseMediator
 		{
 			if (i < danRewardInfoById.config.Star)
 			{
-				((Component)m_StarList[i]).gameObject.SetActive(true);
+				m_StarList[i].gameObject.SetActive(true);
 			}
 			else
 			{
-				((Component)m_StarList[i]).gameObject.SetActive(false);
+				m_StarList[i].gameObject.SetActive(false);
 			}
 			if (i < app.appData.userInfo.DanStar)
 			{
@@ -404,11 +404,11 @@ public class BattleMedalEffect : BaseMediator
 			{
 				if (i < info.config.Star)
 				{
-					((Component)m_StarList[i]).gameObject.SetActive(true);
+					m_StarList[i].gameObject.SetActive(true);
 				}
 				else
 				{
-					((Component)m_StarList[i]).gameObject.SetActive(false);
+					m_StarList[i].gameObject.SetActive(false);
 				}
 				m_StarList[i].overrideSprite = m_StateStars[1];
 			}
@@ -474,7 +474,7 @@ public class BattleMedalEffect : BaseMediator
 	private void SetTempStarPos(int index)
 	{
 		Vector2 anchoredPosition = m_StarList[index].rectTransform.localPosition;
-		tempStar.anchoredPosition = anchoredPosition + ((Component)((Component)m_StarList[index]).transform.parent).GetComponent<RectTransform>().anchoredPosition;
+		tempStar.anchoredPosition = anchoredPosition + m_StarList[index].transform.parent.GetComponent<RectTransform>().anchoredPosition;
 	}
 }
 public class BattleResultBoxMediator : BaseMediator
