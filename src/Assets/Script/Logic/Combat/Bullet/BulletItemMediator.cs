@@ -131,7 +131,7 @@ public class BulletItemMediator : BaseMediator
 
     private void OnDirectionChange(object[] obj)
     {
-        if (bulletEntity.config.ModolRotateType == 0)
+        if (bulletEntity.config.ModolRotateType == ModolRotateType.Direction)
         {
             transform.forward = moveComponent.forward;
         }

@@ -19,7 +19,7 @@ public class BulletMediator : BaseMediator
 
         foreach (ProjectileConfig bulletConfig in app.configData.projectileConfigs.Values)
         {
-            if ((bulletConfig.ProjectileType & 1) > 0)
+            if ((bulletConfig.ProjectileType & ProjectileType.bullet) > 0)
             {
                 if (bulletConfig.Res != "null")
                 {
