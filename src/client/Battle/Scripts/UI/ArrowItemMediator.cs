@@ -108,26 +108,26 @@ public class ArrowItemMediator : BaseMediator
 			}
 			Transparent.SetActive(true);
 			Vector3 worldPoint = (moveComponent.pos - battleData.playerInfo.GetComponent<MoveComponent>().pos).normalized * 5f + battleData.playerInfo.GetComponent<MoveComponent>().pos;
-			Vector3 vector = Camera.main.WorldToScreenPoint(worldPoint);
-			Vector3 vector2 = Camera.main.WorldToScreenPoint(battleData.playerInfo.GetComponent<MoveComponent>().pos);
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform.parent.parent.GetComponent<RectTransform>(), vector, null, out var localPoint);
-			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform.parent.parent.GetComponent<RectTransform>(), vector2, null, out var localPoint2);
-			float num = Vector2.Distance(localPoint2, localPoint);
-			if (num > 350f)
+			Vector3 screenPoint = Camera.main.WorldToScreenPoint(worldPoint);
+			Vector3 playerScreenPoint = Camera.main.WorldToScreenPoint(battleData.playerInfo.GetComponent<MoveComponent>().pos);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform.parent.parent.GetComponent<RectTransform>(), screenPoint, null, out var localPoint);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform.parent.parent.GetComponent<RectTransform>(), playerScreenPoint, null, out var playerLocalPoint);
+			float length = Vector2.Distance(playerLocalPoint, localPoint);
+			if (length > 350f)
 			{
-				num = 350f;
+				length = 350f;
 			}
-			localPoint = localPoint2 + (localPoint - localPoint2).normalized * num;
+			localPoint = playerLocalPoint + (localPoint - playerLocalPoint).normalized * length;
 			rectTransform.localPosition = new Vector3(localPoint.x, localPoint.y, 0f);
-			Quaternion identity = Quaternion.identity;
-			identity.SetFromToRotation(Vector3.up, localPoint - localPoint2);
+			Quaternion rotation = Quaternion.identity;
+			rotation.SetFromToRotation(Vector3.up, localPoint - playerLocalPoint);
 			if (EnemyArrow.gameObject.activeSelf)
 			{
-				EnemyArrow.eulerAngles = new Vector3(identity.eulerAngles.x, 0f, identity.eulerAngles.z - 90f);
+				EnemyArrow.eulerAngles = new Vector3(rotation.eulerAngles.x, 0f, rotation.eulerAngles.z - 90f);
 			}
 			if (boxArrow.gameObject.activeSelf)
 			{
-				boxArrow.eulerAngles = new Vector3(identity.eulerAngles.x, 0f, identity.eulerAngles.z - 90f);
+				boxArrow.eulerAngles = new Vector3(rotation.eulerAngles.x, 0f, rotation.eulerAngles.z - 90f);
 			}
 		}
 		else
