@@ -90,21 +90,21 @@ public class DamageItemMediator : WorldElement {
     }
 
     Vector3 moveVector = Vector3.zero;
-    Vector3 posOffet = Vector3.zero;
+    Vector3 posOffset = Vector3.zero;
     protected override void UpdatePosition()
     {
         if (owner == null)
             return;
         
-        posOffet += moveVector * Time.deltaTime;
-        transform.position = owner.pos + posOffet + offset;
+        posOffset += moveVector * Time.deltaTime;
+        transform.position = owner.pos + posOffset + offset;
 
         disappearTimer -= Time.deltaTime;
         if (disappearTimer <= (DISAPPEAR_TIMER_MAX * 0.5f))
         {
             _roleEntity = null;
             owner = null;
-            posOffet = Vector3.zero;
+            posOffset = Vector3.zero;
             this.gameObject.SetActive(false);
             DamageTextPool.Release(this);
         }

@@ -6,11 +6,11 @@ public class BoxHpPool
 
     static List<BoxHpItemMediator> pool = new List<BoxHpItemMediator>();
     static GameObject prefab;
-    static Transform parant;
+    static Transform parent;
 
-    public static void Init(GameObject gameObject, Transform parantTrans, int num)
+    public static void Init(GameObject gameObject, Transform parentTrans, int num)
     {
-        parant = parantTrans;
+        parent = parentTrans;
         prefab = gameObject;
         for (int i = 0; i < num; i++)
         {
@@ -23,9 +23,9 @@ public class BoxHpPool
         Transform instance = GameObject.Instantiate(prefab).transform;
         BoxHpItemMediator item = instance.GetComponent<BoxHpItemMediator>();
         item.worldCamera = GameObject.Find("Main Camera").transform;
-        if (parant != null)
+        if (parent != null)
         {
-            instance.SetParent(parant);
+            instance.SetParent(parent);
         }
 
         Release(item);

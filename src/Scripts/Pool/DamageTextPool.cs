@@ -5,11 +5,11 @@ public class DamageTextPool
 {
     private static List<DamageItemMediator> pool = new List<DamageItemMediator>();
     private static GameObject prefab;
-    private static Transform parant;
+    private static Transform parent;
 
-    public static void Init(GameObject gameObject, Transform parantTrans, int num)
+    public static void Init(GameObject gameObject, Transform parentTrans, int num)
     {
-        parant = parantTrans;
+        parent = parentTrans;
         prefab = gameObject;
         for (int i = 0; i < num; i++)
         {
@@ -22,9 +22,9 @@ public class DamageTextPool
         Transform instance = GameObject.Instantiate(prefab).transform;
         DamageItemMediator item = instance.GetComponent<DamageItemMediator>();
         item.worldCamera = GameObject.Find("Main Camera").transform;
-        if (parant != null)
+        if (parent != null)
         {
-            instance.SetParent(parant);
+            instance.SetParent(parent);
         }
         Release(item);
     }

@@ -5,11 +5,11 @@ public class HpPool
 {
     private static List<HpItemMediator> pool = new List<HpItemMediator>();
     private static GameObject prefab;
-    private static Transform parant;
+    private static Transform parent;
 
-    public static void Init(GameObject gameObject, Transform parantTrans, int num)
+    public static void Init(GameObject gameObject, Transform parentTrans, int num)
     {
-        parant = parantTrans;
+        parent = parentTrans;
         prefab = gameObject;
         for (int i = 0; i < num; i++)
         {
@@ -22,9 +22,9 @@ public class HpPool
         Transform obj = GameObject.Instantiate(prefab).transform;
         HpItemMediator mediator = obj.GetComponent<HpItemMediator>();
         mediator.worldCamera = GameObject.Find("Main Camera").transform;
-        if (parant != null)
+        if (parent != null)
         {
-            obj.SetParent(parant);
+            obj.SetParent(parent);
         }
         Release(mediator);
     }

@@ -5,11 +5,11 @@ public class HpTextPool
 {
     private static List<HpTextItemMediator> pool = new List<HpTextItemMediator> ();
     private static GameObject prefab;
-    private static Transform parant;
+    private static Transform parent;
 
-    public static void Init (GameObject gameObject, Transform parantTrans, int num)
+    public static void Init (GameObject gameObject, Transform parentTrans, int num)
     {
-        parant = parantTrans;
+        parent = parentTrans;
         prefab = gameObject;
         for (int i = 0; i < num; i++) {
             CreateItem ();
@@ -21,8 +21,8 @@ public class HpTextPool
         Transform obj = GameObject.Instantiate (prefab).transform;
         HpTextItemMediator mediator = obj.GetComponent <HpTextItemMediator> ();
         mediator.worldCamera = GameObject.Find ("Main Camera").transform;
-        if (parant != null) {
-            obj.SetParent (parant);
+        if (parent != null) {
+            obj.SetParent (parent);
         }
         Release (mediator);
     }

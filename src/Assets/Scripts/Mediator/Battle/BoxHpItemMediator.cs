@@ -26,7 +26,7 @@ public class BoxHpItemMediator : WorldElement
         if (_boxEntity != null)
         {
             moveComponent.unregist("pos-change", OnPosChange);
-            currentAttributeComponent.unregist("hp-change", OnHpCgange);
+            currentAttributeComponent.unregist("hp-change", OnHpChange);
         }
         _boxEntity = null;
         gameObject.SetActive(false);
@@ -42,7 +42,7 @@ public class BoxHpItemMediator : WorldElement
             if (boxEntity != null)
             {
                 moveComponent.unregist("pos-change", OnPosChange);
-                currentAttributeComponent.unregist("hp-change", OnHpCgange);
+                currentAttributeComponent.unregist("hp-change", OnHpChange);
             }
             _boxEntity = value;
             moveComponent = boxEntity.GetComponent<MoveComponent>();
@@ -50,12 +50,12 @@ public class BoxHpItemMediator : WorldElement
             currentAttributeComponent = boxEntity.GetComponent<CurrentAttributeComponent>();
 
             moveComponent.regist("pos-change", OnPosChange);
-            currentAttributeComponent.regist("hp-change", OnHpCgange);
+            currentAttributeComponent.regist("hp-change", OnHpChange);
 
             gameObject.SetActive(true);
             owner = moveComponent;
             OnPosChange(null);
-            OnHpCgange(null);
+            OnHpChange(null);
         }
     }
 
@@ -64,7 +64,7 @@ public class BoxHpItemMediator : WorldElement
         transform.position = moveComponent.pos;
     }
 
-    private void OnHpCgange(object[] args)
+    private void OnHpChange(object[] args)
     {
         hp.value = currentAttributeComponent.hp / attributeComponent.maxHp.value;
     }

@@ -30,7 +30,7 @@ public class HpItemMediator : WorldElement
         if (_roleEntity != null)
         {
             moveComponent.unregist("pos-change", OnPosChange);
-            currentAttributeComponent.unregist("hp-change", OnHpCgange);
+            currentAttributeComponent.unregist("hp-change", OnHpChange);
         }
         _roleEntity = null;
         gameObject.SetActive(false);
@@ -47,7 +47,7 @@ public class HpItemMediator : WorldElement
             if (roleEntity != null)
             {
                 moveComponent.unregist("pos-change", OnPosChange);
-                currentAttributeComponent.unregist("hp-change", OnHpCgange);
+                currentAttributeComponent.unregist("hp-change", OnHpChange);
             }
             _roleEntity = value;
             moveComponent = roleEntity.GetComponent<MoveComponent>();
@@ -55,7 +55,7 @@ public class HpItemMediator : WorldElement
             currentAttributeComponent = roleEntity.GetComponent<CurrentAttributeComponent>();
 
             moveComponent.regist("pos-change", OnPosChange);
-            currentAttributeComponent.regist("hp-change", OnHpCgange);
+            currentAttributeComponent.regist("hp-change", OnHpChange);
 
             Red.gameObject.SetActive(roleEntity != battleData.playerInfo);
             Blue.gameObject.SetActive(roleEntity == battleData.playerInfo);
@@ -63,7 +63,7 @@ public class HpItemMediator : WorldElement
             gameObject.SetActive(true);
             owner = moveComponent;
             OnPosChange(null);
-            OnHpCgange(null);
+            OnHpChange(null);
         }
     }
 
@@ -72,7 +72,7 @@ public class HpItemMediator : WorldElement
         transform.position = moveComponent.pos;
     }
 
-    private void OnHpCgange(object[] args)
+    private void OnHpChange(object[] args)
     {
         if (Red.gameObject.activeSelf)
         {

@@ -30,7 +30,7 @@ public class HpTextItemMediator : WorldElement
         if (_roleEntity != null)
         {
             moveComponent.unregist("pos-change", OnPosChange);
-            currentAttributeComponent.unregist("hp-change", OnHpCgange);
+            currentAttributeComponent.unregist("hp-change", OnHpChange);
             currentAttributeComponent.unregist("level-change", OnLevelChange);
         }
         _roleEntity = null;
@@ -47,7 +47,7 @@ public class HpTextItemMediator : WorldElement
             if (_roleEntity != null)
             {
                 moveComponent.unregist("pos-change", OnPosChange);
-                currentAttributeComponent.unregist("hp-change", OnHpCgange);
+                currentAttributeComponent.unregist("hp-change", OnHpChange);
                 currentAttributeComponent.unregist("level-change", OnLevelChange);
             }
             _roleEntity = value;
@@ -56,13 +56,13 @@ public class HpTextItemMediator : WorldElement
             currentAttributeComponent = roleEntity.GetComponent<CurrentAttributeComponent>();
 
             moveComponent.regist("pos-change", OnPosChange);
-            currentAttributeComponent.regist("hp-change", OnHpCgange);
+            currentAttributeComponent.regist("hp-change", OnHpChange);
             currentAttributeComponent.regist("level-change", OnLevelChange);
 
             gameObject.SetActive(true);
             owner = moveComponent;
             OnPosChange(null);
-            OnHpCgange(null);
+            OnHpChange(null);
             OnLevelChange(null);
             OnDanChange(null);
             Name.text=roleEntity.nick;
@@ -74,7 +74,7 @@ public class HpTextItemMediator : WorldElement
         transform.position = moveComponent.pos;
     }
 
-    private void OnHpCgange(object[] args)
+    private void OnHpChange(object[] args)
     {
         Hp.text=Mathf.Round(currentAttributeComponent.hp)+"/"+Mathf.Round(attributeComponent.maxHpValue);
     }

@@ -99,28 +99,28 @@ public class BattleResultMediator : BaseMediator
 
     private void ReportBattleTotalTime()
     {
-        TimeSpan totleTime = System.DateTime.Now - battleData.startTime;
-        if (totleTime.TotalSeconds < 30)
+        TimeSpan totalTime = System.DateTime.Now - battleData.startTime;
+        if (totalTime.TotalSeconds < 30)
         {
             app.cpsSystem.EventRequest("90001", "1");
         }
-        else if (totleTime.TotalSeconds < 60)
+        else if (totalTime.TotalSeconds < 60)
         {
             app.cpsSystem.EventRequest("90002", "1");
         }
-        else if (totleTime.TotalSeconds < 90)
+        else if (totalTime.TotalSeconds < 90)
         {
             app.cpsSystem.EventRequest("90003", "1");
         }
-        else if (totleTime.TotalSeconds < 120)
+        else if (totalTime.TotalSeconds < 120)
         {
             app.cpsSystem.EventRequest("90004", "1");
         }
-        else if (totleTime.TotalSeconds < 150)
+        else if (totalTime.TotalSeconds < 150)
         {
             app.cpsSystem.EventRequest("90005", "1");
         }
-        else if (totleTime.TotalSeconds < 180)
+        else if (totalTime.TotalSeconds < 180)
         {
             app.cpsSystem.EventRequest("90006", "1");
         }
@@ -664,7 +664,7 @@ public class BattleResultMediator : BaseMediator
         }
     }
 
-    private bool isDubble = false;
+    private bool isDouble = false;
     private void OnBtnDoubleClick()
     {
         if (battleData.isFirstBattle == 1)
@@ -687,7 +687,7 @@ public class BattleResultMediator : BaseMediator
                 if (battleData.IsWin())
                 {
                     app.cpsSystem.ExtraRequest("3005", "1");
-                    isDubble = true;
+                    isDouble = true;
                     BtnDouble.gameObject.SetActive(false);
                     var danRewardInfo = app.appData.danRewardData.GetDanRewardInfoById(app.appData.userInfo.Dan);
                     UpgradeStar(danRewardInfo);
@@ -719,7 +719,7 @@ public class BattleResultMediator : BaseMediator
         app.cpsSystem.EventRequest("3006", "1");
         if (battleData.isFirstBattle == 0)
         {
-            if (isDubble)
+            if (isDouble)
             {
                 app.cpsSystem.EventRequest("7", "1");
             }

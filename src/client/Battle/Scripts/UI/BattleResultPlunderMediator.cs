@@ -18,7 +18,7 @@ public class BattleResultPlunderMediator : BaseMediator
     private List<ItemInfo> items = new List<ItemInfo>();
     private List<BattleResultRewardMediator> mediators = new List<BattleResultRewardMediator>();
 
-    private bool isDubble = false;
+    private bool isDouble = false;
 
     public override IPromise DoInit()
     {
@@ -109,7 +109,7 @@ public class BattleResultPlunderMediator : BaseMediator
 
         if (battleData.isFirstBattle == 0)
         {
-            if (isDubble)
+            if (isDouble)
             {
                 app.cpsSystem.EventRequest("4");
             }
@@ -188,7 +188,7 @@ public class BattleResultPlunderMediator : BaseMediator
                     app.cpsSystem.EventRequest("103");
                 }
 
-                isDubble = true;
+                isDouble = true;
                 app.cpsSystem.ExtraRequest("3002");
                 
                 BtnDouble.gameObject.SetActive(false);

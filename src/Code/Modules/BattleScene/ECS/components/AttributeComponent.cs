@@ -61,33 +61,33 @@ public class AttributeComponent:IComp
 
 	public AttributeComponent()
 	{
-		maxHp = AddAttrinbute("生命", 1, 1,true);
-		maxHpRate = AddAttrinbute("生命", 2, 2,true);
-		attack = AddAttrinbute("攻击", 3, 1,true);
-		attackRate = AddAttrinbute("伤害", 4, 2,true);
-		attackSpeed = AddAttrinbute("攻速", 5, 1, false);
-		attackSpeedRate = AddAttrinbute("攻速", 6, 2,true);
-		moveSpeed = AddAttrinbute("速度", 7, 1, false);
-		moveSpeedRate = AddAttrinbute("速度", 8, 2,true);
-		critical = AddAttrinbute("暴击", 9, 2,true);
-		criticalDamage = AddAttrinbute("暴击伤害", 10, 2, false);
-		dodge = AddAttrinbute("闪避", 11, 2,true);
-		guard = AddAttrinbute("格挡", 12, 2,true);
-		cure = AddAttrinbute("治愈", 13, 1,true);
-		lifeSteal = AddAttrinbute("吸血", 14, 2,true);
-		cdReduceRate = AddAttrinbute("技能冷却", 15, 2,true);
-		skillDamageAdd = AddAttrinbute("技能伤害", 16, 2,true);
-		skillDamageReduce = AddAttrinbute("技能伤害减免", 17, 2, false);
-		damageAdd = AddAttrinbute("伤害增加", 18, 2,true);
-		thorns = AddAttrinbute("伤害反弹", 19, 2, false);
-		damageReduce = AddAttrinbute("伤害减免", 20, 2, false);
-		rotateSpeed = AddAttrinbute("转身速度", 21, 1, false);
-		rotateSpeedRate = AddAttrinbute("转身速度", 22, 2, false);
+		maxHp = AddAttribute("生命", 1, 1,true);
+		maxHpRate = AddAttribute("生命", 2, 2,true);
+		attack = AddAttribute("攻击", 3, 1,true);
+		attackRate = AddAttribute("伤害", 4, 2,true);
+		attackSpeed = AddAttribute("攻速", 5, 1, false);
+		attackSpeedRate = AddAttribute("攻速", 6, 2,true);
+		moveSpeed = AddAttribute("速度", 7, 1, false);
+		moveSpeedRate = AddAttribute("速度", 8, 2,true);
+		critical = AddAttribute("暴击", 9, 2,true);
+		criticalDamage = AddAttribute("暴击伤害", 10, 2, false);
+		dodge = AddAttribute("闪避", 11, 2,true);
+		guard = AddAttribute("格挡", 12, 2,true);
+		cure = AddAttribute("治愈", 13, 1,true);
+		lifeSteal = AddAttribute("吸血", 14, 2,true);
+		cdReduceRate = AddAttribute("技能冷却", 15, 2,true);
+		skillDamageAdd = AddAttribute("技能伤害", 16, 2,true);
+		skillDamageReduce = AddAttribute("技能伤害减免", 17, 2, false);
+		damageAdd = AddAttribute("伤害增加", 18, 2,true);
+		thorns = AddAttribute("伤害反弹", 19, 2, false);
+		damageReduce = AddAttribute("伤害减免", 20, 2, false);
+		rotateSpeed = AddAttribute("转身速度", 21, 1, false);
+		rotateSpeedRate = AddAttribute("转身速度", 22, 2, false);
 		criticalDamage.skillValue = 200;
 		rotateSpeed.skillValue = 1f;
 	}
 
-    private BaseFloatAttribute AddAttrinbute(string name, int icon, int type,bool show)
+    private BaseFloatAttribute AddAttribute(string name, int icon, int type,bool show)
 	{
 		BaseFloatAttribute attr = new BaseFloatAttribute(name, icon, type,show);
 		attributes.Add(attr);

@@ -15,7 +15,7 @@ public class BossRank : BaseMediator
     private Text MyDamage;
     private Color ColorMe = new Color(1f, 211f / 255, 118f / 255);
     private BattleData battleData;
-    private DamageStatisticSelementComponent myDamageCompoent;
+    private DamageStatisticSelementComponent myDamageComponent;
     private DamageStatisticComponent damageStatisticComponent;
 
     public override IPromise DoInit()
@@ -24,11 +24,11 @@ public class BossRank : BaseMediator
 
         gameObject.SetActive(battleData.battleType == BattleType.Boss);
 
-        myDamageCompoent = battleData.playerInfo.GetComponent<DamageStatisticSelementComponent>();
+        myDamageComponent = battleData.playerInfo.GetComponent<DamageStatisticSelementComponent>();
         damageStatisticComponent = battleData.damageStatisticComponent;
 
-        myDamageCompoent.regist("boss-damage-chang", OnMyDamageChange);
-        myDamageCompoent.regist("rank-change", OnMyDamageChange);
+        myDamageComponent.regist("boss-damage-chang", OnMyDamageChange);
+        myDamageComponent.regist("rank-change", OnMyDamageChange);
         damageStatisticComponent.regist("rank-change", OnRankChange);
 
         return base.DoInit();
@@ -44,8 +44,8 @@ public class BossRank : BaseMediator
 
     public override IPromise DoStop()
     {
-        myDamageCompoent.unregist("boss-damage-chang", OnMyDamageChange);
-        myDamageCompoent.unregist("rank-change", OnMyDamageChange);
+        myDamageComponent.unregist("boss-damage-chang", OnMyDamageChange);
+        myDamageComponent.unregist("rank-change", OnMyDamageChange);
         damageStatisticComponent.unregist("rank-change", OnRankChange);
 
         return base.DoStop();
@@ -70,7 +70,7 @@ public class BossRank : BaseMediator
                 Names[i].text = string.Format("{0}. {1}", damageStatisticComponent.damageStatistic[i].Rank, nick);
                 Damages[i].text = ((int)damageStatisticComponent.damageStatistic[i].BossDamage).ToString();
 
-                Color color = damageStatisticComponent.damageStatistic[i] == myDamageCompoent ? ColorMe : Color.white;
+                Color color = damageStatisticComponent.damageStatistic[i] == myDamageComponent ? ColorMe : Color.white;
 
                 Names[i].color = color;
                 Damages[i].color = color;
@@ -85,7 +85,7 @@ public class BossRank : BaseMediator
 
     void OnMyDamageChange(object[] obj)
     {
-        MyName.text = string.Format("{0}. {1}", myDamageCompoent.Rank, battleData.playerInfo.nick);
-        MyDamage.text = ((int)myDamageCompoent.BossDamage).ToString();
+        MyName.text = string.Format("{0}. {1}", myDamageComponent.Rank, battleData.playerInfo.nick);
+        MyDamage.text = ((int)myDamageComponent.BossDamage).ToString();
     }
 }

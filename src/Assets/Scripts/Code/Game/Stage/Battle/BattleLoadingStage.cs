@@ -443,29 +443,29 @@ public class BattleLoadingSystem : BaseSystem
     {
         SkillComponent skillComponent = player.GetComponent<SkillComponent>();
         List<int> lockSkill = new List<int>();
-        List<int> oper = new List<int>();
-        oper.Add(app.configData.gameConfig[40].Value);
-        oper.Add(app.configData.gameConfig[41].Value);
-        oper.Add(app.configData.gameConfig[42].Value);
-        oper.Add(app.configData.gameConfig[43].Value);
-        int value = Utils.GetValueByWeight(oper);
+        List<int> weights = new List<int>();
+        weights.Add(app.configData.gameConfig[40].Value);
+        weights.Add(app.configData.gameConfig[41].Value);
+        weights.Add(app.configData.gameConfig[42].Value);
+        weights.Add(app.configData.gameConfig[43].Value);
+        int value = Utils.GetValueByWeight(weights);
         //根据权重随机取一个技能Index
-        if (value == oper[0])
+        if (value == weights[0])
         {
             SkillInfo skillInfo = skillComponent.getSkillByIndex(2);
             lockSkill.Add(skillInfo.id);
         }
-        else if (value == oper[1])
+        else if (value == weights[1])
         {
             SkillInfo skillInfo = skillComponent.getSkillByIndex(3);
             lockSkill.Add(skillInfo.id);
         }
-        else if (value == oper[2])
+        else if (value == weights[2])
         {
             SkillInfo skillInfo = skillComponent.getSkillByIndex(4);
             lockSkill.Add(skillInfo.id);
         }
-        else if (value == oper[3])
+        else if (value == weights[3])
         {
             SkillInfo skillInfo = skillComponent.getSkillByIndex(2);
             lockSkill.Add(skillInfo.id);
