@@ -30,7 +30,7 @@ public class DropItemMediator : BaseMediator
     public override RSG.IPromise DoStop()
     {
         if (pickItemEntity != null) {
-            pickItemEntity.unregist("be-pick", BePickAcion);
+            pickItemEntity.unregist("be-pick", OnBePick);
             pickItemEntity = null;
         }
         return base.DoStop();
@@ -65,7 +65,7 @@ public class DropItemMediator : BaseMediator
         moveType = 2;
         this.fx = fx;
         this.pickItemEntity = pickItemEntity;
-        pickItemEntity.regist("be-pick", BePickAcion);
+        pickItemEntity.regist("be-pick", OnBePick);
         collider.enabled = true;
         this.transform.position = pickItemEntity.GetComponent<MoveComponent>().pos;
         this.gameObject.SetActive(true);
@@ -73,7 +73,7 @@ public class DropItemMediator : BaseMediator
         this.transform.localScale = Vector3.one;
     }
 
-    private void BePickAcion(object[] obj)
+    private void OnBePick(object[] obj)
     {
         var roleEntity = obj[0] as BattleEntity;
         this.SetData(fx, roleEntity.GetComponent<MoveComponent>(), pickItemEntity.itemInfo, pickItemEntity.GetComponent<MoveComponent>().pos);
@@ -97,7 +97,7 @@ public class DropItemMediator : BaseMediator
     {
         switch (moveType) {
             case 1:
-                Acion_1();
+                FlyToOwner();
                 break;
         }
     }
@@ -105,7 +105,7 @@ public class DropItemMediator : BaseMediator
     /// <summary>
     /// 稍微往上跳一下再被吸收
     /// </summary>
-    private void Acion_1()
+    private void FlyToOwner()
     {
         if (this.itemInfo == null)
             return;
@@ -158,7 +158,7 @@ public class DropItemMediator : BaseMediator
         itemInfo = null;
         moveType = 0;
         if (pickItemEntity != null) {
-            pickItemEntity.unregist("be-pick", BePickAcion);
+            pickItemEntity.unregist("be-pick", OnBePick);
             pickItemEntity = null;
         }
     }

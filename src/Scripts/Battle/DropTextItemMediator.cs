@@ -34,7 +34,7 @@ public class DropTextItemMediator : WorldElement {
     {
         this.gameObject.SetActive(false);
         if (pickItemEntity != null) {
-            pickItemEntity.unregist("be-pick", BePickAcion);
+            pickItemEntity.unregist("be-pick", OnBePick);
             pickItemEntity = null;
         }
         return base.DoStop();
@@ -84,7 +84,7 @@ public class DropTextItemMediator : WorldElement {
         moveType = 2;
         this.fx = fx;
         this.pickItemEntity = pickItemEntity;
-        pickItemEntity.regist("be-pick", BePickAcion);
+        pickItemEntity.regist("be-pick", OnBePick);
         this.transform.position = pickItemEntity.GetComponent<MoveComponent>().pos + Vector3.up * 1.2f;
         setText(pickItemEntity.itemInfo);
         this.gameObject.SetActive(true);
@@ -108,12 +108,12 @@ public class DropTextItemMediator : WorldElement {
     {
         switch (moveType) {
             case 1:
-                Acion_1();
+                FlyToOwner();
                 break;
         }
     }
 
-    private void Acion_1()
+    private void FlyToOwner()
     {
         if (this.itemInfo == null)
             return;
@@ -167,7 +167,7 @@ public class DropTextItemMediator : WorldElement {
         itemInfo = null;
         moveType = 0;
         if (pickItemEntity != null) {
-            pickItemEntity.unregist("be-pick", BePickAcion);
+            pickItemEntity.unregist("be-pick", OnBePick);
             pickItemEntity = null;
         }
     }
@@ -176,7 +176,7 @@ public class DropTextItemMediator : WorldElement {
     {
     }
 
-    private void BePickAcion(object[] obj)
+    private void OnBePick(object[] obj)
     {
         var roleEntity = obj[0] as BattleEntity;
         this.SetData(fx, roleEntity.GetComponent<MoveComponent>(), pickItemEntity.itemInfo, pickItemEntity.GetComponent<MoveComponent>().pos);
