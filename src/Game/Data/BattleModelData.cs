@@ -48,7 +48,7 @@ public class BattleModelData : IData
         info.icon = "primary";
         info.name = "普通场";
         info.Desc = "匹配<color=#fff591>10</color>名敌人";
-        HeroChoutlist.Add(info);
+        HeroCountList.Add(info);
         info = new BattleModelInfo();
         info.HeroCount = 15;
         info.battleModelType = BattleModelType.Middle;
@@ -56,7 +56,7 @@ public class BattleModelData : IData
         info.name = "进阶场";
         info.Desc = "匹配<color=#fff591>15</color>名敌人";
         info.UnLockDan = app.configData.gameConfig[80].Value;
-        HeroChoutlist.Add(info);
+        HeroCountList.Add(info);
         info = new BattleModelInfo();
         info.HeroCount = 20;
         info.battleModelType = BattleModelType.Hight;
@@ -64,12 +64,12 @@ public class BattleModelData : IData
         info.name = "至尊场";
         info.Desc = "匹配<color=#fff591>20</color>名敌人";
         info.UnLockDan = app.configData.gameConfig[81].Value;
-        HeroChoutlist.Add(info);
+        HeroCountList.Add(info);
     }
 
     public List<BattleModelInfo> CareerList = new List<BattleModelInfo>();
 
-    public List<BattleModelInfo> HeroChoutlist = new List<BattleModelInfo>();
+    public List<BattleModelInfo> HeroCountList = new List<BattleModelInfo>();
 }
 
 public class BattleModelInfo

@@ -58,13 +58,13 @@ public class BattleModelMediator : BaseMediator
         {
             content.transform.DetachChildren();
             var roundNum = app.appData.levelRewardData.list.Count;
-            if (battleModelData.HeroChoutlist.Count != 0)
+            if (battleModelData.HeroCountList.Count != 0)
             {
-                for (int i = 0; i < battleModelData.HeroChoutlist.Count; i++)
+                for (int i = 0; i < battleModelData.HeroCountList.Count; i++)
                 {
                     var item = Instantiate(prefab, content.transform).GetComponent<BattleModelItemMediator>();
                     system.AddMediator(item);
-                    item.setData(battleModelData.HeroChoutlist[i], i);
+                    item.setData(battleModelData.HeroCountList[i], i);
                     item.transform.localScale = Vector3.one;
                 }
             }
