@@ -70,7 +70,7 @@ public class BattleModelItemMediator : BaseMediator
     private void OnChooseClick()
     {
         RoleInfo roleInfo = app.appData.roles.Find(r => r.roleId == app.appData.userInfo.roldId);
-        if (info.type > 0)
+        if (info.type > CareerType.None)
         {
             if (roleInfo.config.Career != info.type)
             {

@@ -323,7 +323,7 @@ public class BattleLoadingSystem : BaseSystem
     {
         CareerType careerType = GMConfig.AI_Career;
         List<AIConfig> configs;
-        if (careerType > 0)
+        if (careerType > CareerType.None)
         {
             configs = app.configData.aiConfigs.FindAll((ai) =>
             {
