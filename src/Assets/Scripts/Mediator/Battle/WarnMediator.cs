@@ -61,9 +61,9 @@ public class WarnMediator : BaseMediator
 	}
 	void OnRemoveWarn(params object[] obj)
 	{
-		var warnRadio = usedWarns.Find(m => m.warnEntity == obj[0]);
-		system.RemoveBean(warnRadio);
-		usedWarns.Remove(warnRadio);
-        WarnPool.Release(warnRadio.warnEntity.url, warnRadio);
+		var item = usedWarns.Find(m => m.warnEntity == obj[0]);
+		system.RemoveBean(item);
+		usedWarns.Remove(item);
+        WarnPool.Release(item.warnEntity.url, item);
 	}
 }
