@@ -155,6 +155,6 @@ public class BuffComponent : IData,IComp,UpdateAble
         BattleEntityComponent battleEntity = buffInfo.target.GetComponent<BattleEntityComponent>();
         MoveComponent moveComponent = buffInfo.target.GetComponent<MoveComponent>();
         frontSectorInfo.SetData(moveComponent.pos, buffInfo.config.Range, moveComponent.forward,buffInfo.config.Angle + buffInfo.config.LvUpRange*(buffInfo.skill.level-1));
-        buffTargets.AddRange(battleEntity.GetRangeEntity(frontSectorInfo.IsInRange, 3));
+        buffTargets.AddRange(battleEntity.GetRangeEntity(frontSectorInfo.IsInRange, (int)WorldGridType.Target));
     }
 }
