@@ -8,8 +8,7 @@ public class MapSystem : BaseSystem, UpdateAble
 
     public override IPromise DoInit()
     {
-        var battleData = stageData as BattleData;
-        _battleData = battleData;
+        _battleData = stageData as BattleData;
         
         GameObject canvas = GameObject.Find("MapRoot");
         var m=canvas.GetComponent<MapMediator>();

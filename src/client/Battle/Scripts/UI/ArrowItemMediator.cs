@@ -61,7 +61,7 @@ public class ArrowItemMediator : BaseMediator
 
 	public override IPromise DoInit()
 	{
-		rectTransform = base.gameObject.GetComponent<RectTransform>();
+		rectTransform = gameObject.GetComponent<RectTransform>();
 		battleData = stageData as BattleData;
 		battleData.entityComponent.regist("mvp-change", MVPChange);
 		return base.DoInit();

@@ -48,16 +48,15 @@ public class BattleResultRewardMediator : BaseMediator
             }
         }
 
-        var num = rewardNum;
         var itemId = danRewardInfo != null ? danRewardInfo.config.Items[index] : index;
-        NewAd.transform.gameObject.SetActive(isAd);
+        NewAd.gameObject.SetActive(isAd);
         ItemConfig item = app.configData.itemConfig[itemId];
         if (quality != 0)
         {
             ImgBg.sprite = app.assetSystem.LoadItemQualityBgAsset(quality);
         }
         ImgIcon.sprite = app.assetSystem.LoadItemIconAsset(item.Icon);
-        TextNum.text = BigNumUtils.ToString(num, 2);
+        TextNum.text = BigNumUtils.ToString(rewardNum, 2);
     }
 
     public override IPromise DoStart()

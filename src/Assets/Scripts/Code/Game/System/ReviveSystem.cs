@@ -16,7 +16,7 @@ public class ReviveSystem : BaseSystem
     private void showRevive(object[] obj)
     {
         GameObject gameObject = app.assetSystem.LoadGameObject("Battle/UI/Revive/Revive");
-        gameObject = (GameObject.Instantiate(gameObject));
+        gameObject = GameObject.Instantiate(gameObject);
         ReviveMediator mediator = gameObject.GetComponent<ReviveMediator>();
         mediator.SetKillTip(obj);
         app.layerSystem.addToUILayer(gameObject.GetComponent<RectTransform>());
