@@ -8,8 +8,7 @@ public class HpSystem : BaseSystem, UpdateAble
 
     public override IPromise DoInit()
     {
-        var battleData = stageData as BattleData;
-        _battleData = battleData;
+        _battleData = stageData as BattleData;
 
         GameObject canvas = GameObject.Find("WorldCanvas");
         var m = canvas.GetComponent<HpMediator>();
