@@ -26,11 +26,11 @@ public class FxPool
         if (!pool.ContainsKey (name)) {
             pool.Add (name, new List<FxItemMediator> ());
         }
-        var go = obj.GetComponent <FxItemMediator> ();
-        pool [name].Add (go);
+        var mediator = obj.GetComponent <FxItemMediator> ();
+        pool [name].Add (mediator);
         obj.transform.SetParent (initParent);
         obj.transform.position = new Vector3 (0, 0, -10000f);
-        go.Init ();
+        mediator.Init ();
 
     }
 

@@ -52,10 +52,10 @@ public class HpMediator : BaseMediator
         system.AddMediator(mediator);
         mediator.roleEntity = role;
         usedHP.Add(mediator);
-        var mediator2 = HpTextPool.Get();
-        system.AddMediator(mediator2);
-        mediator2.roleEntity = role;
-        usedHpText.Add(mediator2);
+        var textMediator = HpTextPool.Get();
+        system.AddMediator(textMediator);
+        textMediator.roleEntity = role;
+        usedHpText.Add(textMediator);
     }
     void OnRemovePlayer(object[] args)
     {

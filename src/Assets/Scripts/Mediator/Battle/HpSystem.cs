@@ -11,11 +11,11 @@ public class HpSystem : BaseSystem, UpdateAble
         _battleData = stageData as BattleData;
 
         GameObject canvas = GameObject.Find("WorldCanvas");
-        var m = canvas.GetComponent<HpMediator>();
-        AddMediator(m);
+        var hpMediator = canvas.GetComponent<HpMediator>();
+        AddMediator(hpMediator);
 
-        var m2 = canvas.GetComponent<BoxHpMediator>();
-        AddMediator(m2);
+        var boxHpMediator = canvas.GetComponent<BoxHpMediator>();
+        AddMediator(boxHpMediator);
         return base.DoInit();
     }
 
