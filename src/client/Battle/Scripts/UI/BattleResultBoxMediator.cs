@@ -30,7 +30,7 @@ public class BattleResultBoxMediator : BaseMediator
 		percent = (int)((float)app.appData.battleResultBoxData.GetValue() / (float)app.appData.battleResultBoxData.GetMax() * 100f);
 		expSlider.value = percent;
 		textPercent.text = percent + "%";
-		fightUIData.regist("change-box-exp", ChangBoxExp);
+		fightUIData.regist("change-box-exp", ChangeBoxExp);
 		return base.DoInit();
 	}
 
@@ -41,11 +41,11 @@ public class BattleResultBoxMediator : BaseMediator
 
 	public override IPromise DoStop()
 	{
-		fightUIData.unregist("change-box-exp", ChangBoxExp);
+		fightUIData.unregist("change-box-exp", ChangeBoxExp);
 		return base.DoStop();
 	}
 
-	private void ChangBoxExp(params object[] obj)
+	private void ChangeBoxExp(params object[] obj)
 	{
 		endPercent = (int)((float)app.appData.battleResultBoxData.GetValue() / (float)app.appData.battleResultBoxData.GetMax() * 100f);
 		endPercent = Mathf.Min(endPercent, 100);

@@ -65,7 +65,7 @@ public class BattleResultMediator : BaseMediator
         BtnNormalContent.SetActive(false);
         BtnDouble.gameObject.SetActive(true);
         BtnContinue.gameObject.SetActive(true);
-        fightUIData.regist("change-star", ChangStar);
+        fightUIData.regist("change-star", ChangeStar);
         fightUIData.regist("start-result-action", StartAction);
         system.AddMediator(resultBox);
         system.AddMediator(DanView);
@@ -92,7 +92,7 @@ public class BattleResultMediator : BaseMediator
         app.appData.userInfo.selectRoleId = app.appData.userInfo.roldId;
         app.appData.userInfo.commit();
         Destroy(gameObject);
-        fightUIData.unregist("change-star", ChangStar);
+        fightUIData.unregist("change-star", ChangeStar);
         fightUIData.unregist("start-result-action", StartAction);
         return base.DoStop();
     }
@@ -230,7 +230,7 @@ public class BattleResultMediator : BaseMediator
     {
         var totalTime = 0f;
 
-        totalTime = ShowDanChangPanal(totalTime);
+        totalTime = ShowDanChangePanel(totalTime);
         totalTime = Mathf.Max(totalTime, 1f);
 
         totalTime = ShowStarChange(totalTime);
@@ -242,11 +242,11 @@ public class BattleResultMediator : BaseMediator
         totalTime = ShowBtnAction(totalTime);
     }
 
-    private float ShowDanChangPanal(float totalTime)
+    private float ShowDanChangePanel(float totalTime)
     {
         if (isAddDan)
         {
-            fightUIData.ShowUpDanPanle();
+            fightUIData.ShowUpDanPanel();
             fightUIData.commit();
             totalTime += 4.5f;
         }
@@ -704,7 +704,7 @@ public class BattleResultMediator : BaseMediator
                 }
 
                 var totalTime = 0f;
-                totalTime = ShowDanChangPanal(totalTime);
+                totalTime = ShowDanChangePanel(totalTime);
                 totalTime = ShowStarChange(totalTime);
             }
         });
@@ -746,7 +746,7 @@ public class BattleResultMediator : BaseMediator
         });
     }
 
-    private void ChangStar(object[] obj)
+    private void ChangeStar(object[] obj)
     {
         CalcDanReward();
     }

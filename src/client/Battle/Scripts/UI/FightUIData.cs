@@ -11,7 +11,7 @@ public class FightUIData : IData
     public const string ADD_DAN = "add-dan";
     public const string REMOVE_DAN = "remove-dan";
 
-    public const string SHOW_UP_DAN_PANLE = "show-Up-Dan";
+    public const string SHOW_UP_DAN_PANEL = "show-Up-Dan";
     
 
 
@@ -50,9 +50,9 @@ public class FightUIData : IData
         this.changeProperty(REMOVE_DAN);
     }
 
-    public void ShowUpDanPanle()
+    public void ShowUpDanPanel()
     {
-        this.changeProperty(SHOW_UP_DAN_PANLE);
+        this.changeProperty(SHOW_UP_DAN_PANEL);
     }
 
     

@@ -32,7 +32,7 @@ public class FightUISystem : BaseSystem
         }
 
 
-        fightUIData.regist(FightUIData.SHOW_UP_DAN_PANLE, ShowUpDanpanel);
+        fightUIData.regist(FightUIData.SHOW_UP_DAN_PANEL, ShowUpDanPanel);
         return base.DoInit();
     }
 
@@ -43,11 +43,11 @@ public class FightUISystem : BaseSystem
 
     public override IPromise DoStop()
     {   
-        fightUIData.unregist(FightUIData.SHOW_UP_DAN_PANLE, ShowUpDanpanel);
+        fightUIData.unregist(FightUIData.SHOW_UP_DAN_PANEL, ShowUpDanPanel);
         return base.DoStop();
     }
 
-    private void ShowUpDanpanel(object[] obj)
+    private void ShowUpDanPanel(object[] obj)
     {
         GameObject node = Object.Instantiate(app.assetSystem.LoadGameObject("Battle/UI/DanChange/DanChange"));
         app.layerSystem.addToUILayer(node.GetComponent<RectTransform>());
