@@ -14,9 +14,9 @@ public class RoleMediator : BaseMediator
     private void Reset()
     {
         RoleRoot = this.transform;
-        int a = this.transform.childCount;
+        int childCount = this.transform.childCount;
         totalSpawns.Clear();
-        for (int i = 0; i < a; ++i)
+        for (int i = 0; i < childCount; ++i)
         {
             totalSpawns.Add(this.transform.GetChild(i));
         }
@@ -72,10 +72,10 @@ public class RoleMediator : BaseMediator
         mediator.transform.SetParent(RoleRoot);
         usedRoles.Add(mediator);
 
-        var ps = spawns[0];
+        var spawn = spawns[0];
         spawns.RemoveAt(0);
         entity.GetComponent<MoveComponent>().path = new NavMeshPath();
-        entity.GetComponent<MoveComponent>().pos =ps.position;
+        entity.GetComponent<MoveComponent>().pos =spawn.position;
         entity.GetComponent<MoveComponent>().commit();
     }
 
