@@ -13,7 +13,6 @@ public class DamageMediator : BaseMediator
     public override IPromise DoInit()
     {
         battleData = stageData as BattleData;
-        battleData = stageData as BattleData;
         battleData.damageComponent.regist("show-damage", OnShowDamage);
 
         DamageTextPool.Init(app.assetSystem.LoadGameObject(DAMAGE_PREFAB_PATH), DamaeTextRoot, 42);

@@ -20,7 +20,7 @@ public class WeaponPool
     private static void CreateItem(string name, GameObject prefab)
     {
         Transform trans = GameObject.Instantiate(prefab).transform;
-        Release(name, trans.GetComponent<Transform>());
+        Release(name, trans);
     }
 
     public static Transform Get(string name, Transform parent)
