@@ -299,7 +299,7 @@ public class BattleLoadingSystem : BaseSystem
         }
 
         //武器皮肤技能
-        InitWeaponSKinSKill(player);
+        InitWeaponSkinSkill(player);
 
         AttributeUtils.RefreshSingleAttribute(player);
         //AI属性
@@ -564,19 +564,19 @@ public class BattleLoadingSystem : BaseSystem
                 int skinId = weaponSkins[Utils.CountRoundRandom(0, weaponSkins.Count)].ID;
                 if (app.configData.skinConfigs.ContainsKey(skinId))
                 {
-                    heroModel.weaponSkinInfo = new WeaponSkinInfo(app.configData.skinConfigs[skinId]); ;
+                    heroModel.weaponSkinInfo = new WeaponSkinInfo(app.configData.skinConfigs[skinId]);
                 }
             }
         }
         //武器皮肤技能
-        InitWeaponSKinSKill(player);
+        InitWeaponSkinSkill(player);
     }
 
     /// <summary>
     /// 为玩家初始化武器皮肤带来的技能
     /// </summary>
     /// <param name="player"></param>
-    private void InitWeaponSKinSKill(BattleEntity player)
+    private void InitWeaponSkinSkill(BattleEntity player)
     {
         HeroModelComponent heroModel = player.GetComponent<HeroModelComponent>();
         if (heroModel.weaponSkinInfo != null)
@@ -586,8 +586,8 @@ public class BattleLoadingSystem : BaseSystem
             SkinConfig skinConfig = app.configData.skinConfigs[skinInfo.ID];
             //技能
             SkillComponent skillComponent = player.GetComponent<SkillComponent>();
-            int intCount = skinConfig.Skills.Count;
-            for (int j = 0; j < intCount; j++)
+            int skillCount = skinConfig.Skills.Count;
+            for (int j = 0; j < skillCount; j++)
             {
                 SkillInfo skillInfo = new SkillInfo(skinConfig.Skills[j], skinConfig.SkillLevels[j]);
                 skillInfo.skillConfig = app.configData.skillConfigs[skillInfo.id];
