@@ -448,7 +448,7 @@ public class BattleResultMediator : BaseMediator
 
     private void SetTitle(bool isWin)
     {
-        titleBg.overrideSprite = app.assetSystem.LoadBattleSpriteAsset(isWin ? "di_shengli" : "di_shibbai"); ;
+        titleBg.overrideSprite = app.assetSystem.LoadBattleSpriteAsset(isWin ? "di_shengli" : "di_shibbai");
         ImgWin.sprite = app.assetSystem.LoadBattleSpriteAsset(isWin ? "battle_victory" : "battle_failure");
     }
 
