@@ -115,21 +115,21 @@ public class BattleMedalEffect : BaseMediator
 		}
 	}
 
-	private static float addStartTime_1 = 0.1f;
+	private static float addStarTime_1 = 0.1f;
 
-	private static float addStartTime_2 = 1f;
+	private static float addStarTime_2 = 1f;
 
-	private static float addStartTime_3 = 0.5f;
+	private static float addStarTime_3 = 0.5f;
 
-	public static float GetAddStartTime()
+	public static float GetAddStarTime()
 	{
-		return addStartTime_1 + addStartTime_2 + addStartTime_3;
+		return addStarTime_1 + addStarTime_2 + addStarTime_3;
 	}
 
 	private void AddStar(params object[] obj)
 	{
 		ClearActions();
-		float time = addStartTime_1;
+		float time = addStarTime_1;
 		action1 = new DelayAction(time, delegate
 		{
 			app.appData.danRewardData.GetDanRewardInfoById(app.appData.userInfo.Dan);
@@ -140,13 +140,13 @@ public class BattleMedalEffect : BaseMediator
 			}
 		});
 		app.updateSystem.regist(action1);
-		time += addStartTime_2;
+		time += addStarTime_2;
 		action2 = new DelayAction(time, delegate
 		{
 			RefreshDanStar();
 		});
 		app.updateSystem.regist(action2);
-		time += addStartTime_3;
+		time += addStarTime_3;
 		action3 = new DelayAction(time, delegate
 		{
 			addStar.SetActive(false);
@@ -154,19 +154,19 @@ public class BattleMedalEffect : BaseMediator
 		app.updateSystem.regist(action3);
 	}
 
-	private static float removeStartTime_1 = 0.1f;
+	private static float removeStarTime_1 = 0.1f;
 
-	private static float removeStartTime_2 = 1f;
+	private static float removeStarTime_2 = 1f;
 
-	public static float GetRemoveStartTime()
+	public static float GetRemoveStarTime()
 	{
-		return removeStartTime_1 + removeStartTime_2;
+		return removeStarTime_1 + removeStarTime_2;
 	}
 
 	private void RemoveStar(params object[] obj)
 	{
 		ClearActions();
-		float time = removeStartTime_1;
+		float time = removeStarTime_1;
 		action1 = new DelayAction(time, delegate
 		{
 			app.appData.danRewardData.GetDanRewardInfoById(app.appData.userInfo.Dan);
@@ -175,7 +175,7 @@ public class BattleMedalEffect : BaseMediator
 			RefreshDanStar();
 		});
 		app.updateSystem.regist(action1);
-		time += removeStartTime_2;
+		time += removeStarTime_2;
 		action2 = new DelayAction(time, delegate
 		{
 			removeStar.SetActive(false);
@@ -245,11 +245,11 @@ public class BattleMedalEffect : BaseMediator
 	private void RemoveDan(params object[] obj)
 	{
 		ClearActions();
-		DanRewardInfo value = app.appData.danRewardData.GetDanRewardInfoById(app.appData.userInfo.Dan);
+		DanRewardInfo info = app.appData.danRewardData.GetDanRewardInfoById(app.appData.userInfo.Dan);
 		float time = removeDanTime_1;
 		action1 = new DelayAction(time, delegate
 		{
-			if (app.appData.userInfo.DanStar == value.config.Star)
+			if (app.appData.userInfo.DanStar == info.config.Star)
 			{
 				SetTempStarPos(0);
 				removeStar.SetActive(true);

@@ -282,7 +282,7 @@ public class BattleResultMediator : BaseMediator
         }
         if (isAddStar)
         {
-            totalTime += BattleMedalEffect.GetAddStartTime();
+            totalTime += BattleMedalEffect.GetAddStarTime();
         }
         if (isRemoveDan)
         {
@@ -290,7 +290,7 @@ public class BattleResultMediator : BaseMediator
         }
         if (isRemoveStar)
         {
-            totalTime += BattleMedalEffect.GetRemoveStartTime();
+            totalTime += BattleMedalEffect.GetRemoveStarTime();
         }
         return totalTime;
     }
