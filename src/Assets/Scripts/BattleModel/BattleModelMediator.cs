@@ -25,15 +25,15 @@ public class BattleModelMediator : BaseMediator
         ScreenAdapter.TopAddAdapter(adapter, -Config.NotchHeight);
         app.touchSystem.Regist(btnClose, onCloseClick);
         //战斗模式Toggle绑定
-        app.touchSystem.Regist(HeroModel, OnHeroModelValueChang);
+        app.touchSystem.Regist(HeroModel, OnHeroModelValueChange);
         //英雄数量Toggle绑定
-        app.touchSystem.Regist(HeroCount, OnHeroCountValueChang);
+        app.touchSystem.Regist(HeroCount, OnHeroCountValueChange);
         HeroCount.isOn = true;
         return base.DoInit();
     }
 
     //战斗模式
-    private void OnHeroModelValueChang(bool isTrue)
+    private void OnHeroModelValueChange(bool isTrue)
     {
         if (isTrue)
         {
@@ -52,7 +52,7 @@ public class BattleModelMediator : BaseMediator
     }
 
     //英雄数量
-    private void OnHeroCountValueChang(bool isTrue)
+    private void OnHeroCountValueChange(bool isTrue)
     {
         if (isTrue)
         {

@@ -281,7 +281,7 @@ public class FxMediator : BaseMediator
     }
 
     [ContextMenu("fffff")]
-    void showdd()
+    void TestBulletExplode()
     {
         object[] obj1 = {
             "Battle/Prefabs/SpecialEffects/16_FX_YD_shengji",

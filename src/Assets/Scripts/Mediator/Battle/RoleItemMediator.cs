@@ -204,7 +204,7 @@ public class RoleItemMediator : BaseMediator
 
     void OnDirectionChange(params object[] args)
     {
-        if (moveComponent.IsChangDirection)
+        if (moveComponent.IsChangeDirection)
         {
             transform.forward = moveComponent.forward;
             arrow.forward = moveComponent.forward;

@@ -25,7 +25,7 @@ public class BattleMedalEffect : BaseMediator
 
 	public UnityArmatureComponent m_CaiDaiArmature;
 
-	public bool isPlayArmatrue;
+	public bool isPlayArmature;
 
 	private FightUIData fightUIData;
 

@@ -19,7 +19,7 @@ public class HeroModelRotationAction : InterruptDurationUpdateAction
         this.modolRotaType = modolRotaType;
         heroModelComponent = target.GetComponent<HeroModelComponent>();
         moveComponent = target.GetComponent<MoveComponent>();
-        moveComponent.IsChangDirection = false;
+        moveComponent.IsChangeDirection = false;
     }
 
     public override void execute()
@@ -41,7 +41,7 @@ public class HeroModelRotationAction : InterruptDurationUpdateAction
     private void resetHero()
     {
         heroModelComponent.quaternion = Vector3.zero;
-        moveComponent.IsChangDirection = true;
+        moveComponent.IsChangeDirection = true;
         heroModelComponent.commit();
     }
     private Vector3 addAngle(Vector3 eulerAngles)

@@ -58,7 +58,7 @@ public class MoveComponent : IData, IComp
     public int nextPathIndex;
 
     //表现层是否跟随 forward 转向
-    public bool IsChangDirection = true;
+    public bool IsChangeDirection = true;
 
     /// <summary>
     /// 两者中心距离不超过 range
