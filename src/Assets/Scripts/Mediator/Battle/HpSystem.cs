@@ -8,15 +8,14 @@ public class HpSystem : BaseSystem, UpdateAble
 
     public override IPromise DoInit()
     {
-        var battleData = stageData as BattleData;
-        _battleData = battleData;
+        _battleData = stageData as BattleData;
 
         GameObject canvas = GameObject.Find("WorldCanvas");
-        var m = canvas.GetComponent<HpMediator>();
-        AddMediator(m);
+        var hpMediator = canvas.GetComponent<HpMediator>();
+        AddMediator(hpMediator);
 
-        var m2 = canvas.GetComponent<BoxHpMediator>();
-        AddMediator(m2);
+        var boxHpMediator = canvas.GetComponent<BoxHpMediator>();
+        AddMediator(boxHpMediator);
         return base.DoInit();
     }
 

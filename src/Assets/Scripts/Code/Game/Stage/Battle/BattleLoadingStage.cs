@@ -299,7 +299,7 @@ public class BattleLoadingSystem : BaseSystem
         }
 
         //武器皮肤技能
-        InitWeaponSKinSKill(player);
+        InitWeaponSkinSkill(player);
 
         AttributeUtils.RefreshSingleAttribute(player);
         //AI属性
@@ -323,7 +323,7 @@ public class BattleLoadingSystem : BaseSystem
     {
         CareerType careerType = GMConfig.AI_Career;
         List<AIConfig> configs;
-        if (careerType > 0)
+        if (careerType > CareerType.None)
         {
             configs = app.configData.aiConfigs.FindAll((ai) =>
             {
@@ -443,29 +443,29 @@ public class BattleLoadingSystem : BaseSystem
     {
         SkillComponent skillComponent = player.GetComponent<SkillComponent>();
         List<int> lockSkill = new List<int>();
-        List<int> oper = new List<int>();
-        oper.Add(app.configData.gameConfig[40].Value);
-        oper.Add(app.configData.gameConfig[41].Value);
-        oper.Add(app.configData.gameConfig[42].Value);
-        oper.Add(app.configData.gameConfig[43].Value);
-        int value = Utils.GetValueByWeight(oper);
+        List<int> weights = new List<int>();
+        weights.Add(app.configData.gameConfig[40].Value);
+        weights.Add(app.configData.gameConfig[41].Value);
+        weights.Add(app.configData.gameConfig[42].Value);
+        weights.Add(app.configData.gameConfig[43].Value);
+        int value = Utils.GetValueByWeight(weights);
         //根据权重随机取一个技能Index
-        if (value == oper[0])
+        if (value == weights[0])
         {
             SkillInfo skillInfo = skillComponent.getSkillByIndex(2);
             lockSkill.Add(skillInfo.id);
         }
-        else if (value == oper[1])
+        else if (value == weights[1])
         {
             SkillInfo skillInfo = skillComponent.getSkillByIndex(3);
             lockSkill.Add(skillInfo.id);
         }
-        else if (value == oper[2])
+        else if (value == weights[2])
         {
             SkillInfo skillInfo = skillComponent.getSkillByIndex(4);
             lockSkill.Add(skillInfo.id);
         }
-        else if (value == oper[3])
+        else if (value == weights[3])
         {
             SkillInfo skillInfo = skillComponent.getSkillByIndex(2);
             lockSkill.Add(skillInfo.id);
@@ -564,19 +564,19 @@ public class BattleLoadingSystem : BaseSystem
                 int skinId = weaponSkins[Utils.CountRoundRandom(0, weaponSkins.Count)].ID;
                 if (app.configData.skinConfigs.ContainsKey(skinId))
                 {
-                    heroModel.weaponSkinInfo = new WeaponSkinInfo(app.configData.skinConfigs[skinId]); ;
+                    heroModel.weaponSkinInfo = new WeaponSkinInfo(app.configData.skinConfigs[skinId]);
                 }
             }
         }
         //武器皮肤技能
-        InitWeaponSKinSKill(player);
+        InitWeaponSkinSkill(player);
     }
 
     /// <summary>
     /// 为玩家初始化武器皮肤带来的技能
     /// </summary>
     /// <param name="player"></param>
-    private void InitWeaponSKinSKill(BattleEntity player)
+    private void InitWeaponSkinSkill(BattleEntity player)
     {
         HeroModelComponent heroModel = player.GetComponent<HeroModelComponent>();
         if (heroModel.weaponSkinInfo != null)
@@ -586,8 +586,8 @@ public class BattleLoadingSystem : BaseSystem
             SkinConfig skinConfig = app.configData.skinConfigs[skinInfo.ID];
             //技能
             SkillComponent skillComponent = player.GetComponent<SkillComponent>();
-            int intCount = skinConfig.Skills.Count;
-            for (int j = 0; j < intCount; j++)
+            int skillCount = skinConfig.Skills.Count;
+            for (int j = 0; j < skillCount; j++)
             {
                 SkillInfo skillInfo = new SkillInfo(skinConfig.Skills[j], skinConfig.SkillLevels[j]);
                 skillInfo.skillConfig = app.configData.skillConfigs[skillInfo.id];

@@ -1,11 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
-public class HpItemMediator : WorldElement
+public class HpTextItemMediator : WorldElement
 {
-    public Image Red;
-    public Image Blue;
-    public GameObject MVPIcon;
     BattleData battleData;
+    public Text Name;
+    public Text Level;
+    public Text Hp;
+    [SerializeField]
+    Image dan;
     MoveComponent moveComponent;
     AttributeComponent attributeComponent;
     CurrentAttributeComponent currentAttributeComponent;
@@ -14,14 +16,12 @@ public class HpItemMediator : WorldElement
     public override RSG.IPromise DoInit()
     {
         battleData = (BattleData)stageData;
-        battleData.entityComponent.regist("mvp-change", MVPChange);
-        MVPChange(null);
         return base.DoInit();
     }
 
     public override RSG.IPromise DoStart()
     {
-       
+
         return base.DoStart();
     }
 
@@ -30,12 +30,12 @@ public class HpItemMediator : WorldElement
         if (_roleEntity != null)
         {
             moveComponent.unregist("pos-change", OnPosChange);
-            currentAttributeComponent.unregist("hp-change", OnHpCgange);
+            currentAttributeComponent.unregist("hp-change", OnHpChange);
+            currentAttributeComponent.unregist("level-change", OnLevelChange);
         }
         _roleEntity = null;
         gameObject.SetActive(false);
         owner = null;
-        battleData.entityComponent.unregist("mvp-change", MVPChange);
         return base.DoStop();
     }
 
@@ -44,26 +44,28 @@ public class HpItemMediator : WorldElement
         get { return _roleEntity; }
         set
         {
-            if (roleEntity != null)
+            if (_roleEntity != null)
             {
                 moveComponent.unregist("pos-change", OnPosChange);
-                currentAttributeComponent.unregist("hp-change", OnHpCgange);
+                currentAttributeComponent.unregist("hp-change", OnHpChange);
+                currentAttributeComponent.unregist("level-change", OnLevelChange);
             }
             _roleEntity = value;
-            moveComponent = roleEntity.GetComponent<MoveComponent>();
+            moveComponent = _roleEntity.GetComponent<MoveComponent>();
             attributeComponent = roleEntity.GetComponent<AttributeComponent>();
             currentAttributeComponent = roleEntity.GetComponent<CurrentAttributeComponent>();
 
             moveComponent.regist("pos-change", OnPosChange);
-            currentAttributeComponent.regist("hp-change", OnHpCgange);
-
-            Red.gameObject.SetActive(roleEntity != battleData.playerInfo);
-            Blue.gameObject.SetActive(roleEntity == battleData.playerInfo);
+            currentAttributeComponent.regist("hp-change", OnHpChange);
+            currentAttributeComponent.regist("level-change", OnLevelChange);
 
             gameObject.SetActive(true);
             owner = moveComponent;
             OnPosChange(null);
-            OnHpCgange(null);
+            OnHpChange(null);
+            OnLevelChange(null);
+            OnDanChange(null);
+            Name.text=roleEntity.nick;
         }
     }
 
@@ -72,21 +74,16 @@ public class HpItemMediator : WorldElement
         transform.position = moveComponent.pos;
     }
 
-    private void OnHpCgange(object[] args)
+    private void OnHpChange(object[] args)
     {
-        if (Red.gameObject.activeSelf)
-        {
-            Red.fillAmount = currentAttributeComponent.hp / attributeComponent.maxHpValue;
-            return;
-        }
-        if (Blue.gameObject.activeSelf)
-        {
-            Blue.fillAmount = currentAttributeComponent.hp / attributeComponent.maxHpValue;
-        }
+        Hp.text=Mathf.Round(currentAttributeComponent.hp)+"/"+Mathf.Round(attributeComponent.maxHpValue);
     }
-
-    private void MVPChange(object[] obj)
+    private void OnLevelChange(object[] args)
     {
-        MVPIcon.SetActive(battleData.entityComponent.IsMVP(_roleEntity));
+        Level.text=currentAttributeComponent.level.ToString();
+    }
+    void OnDanChange(object[] args)
+    {
+        dan.overrideSprite = app.assetSystem.LoadBattleDanIconAsset(app.configData.danConfigs[currentAttributeComponent.Dan].Icon);
     }
 }

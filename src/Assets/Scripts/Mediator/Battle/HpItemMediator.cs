@@ -1,13 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
-public class HpTextItemMediator : WorldElement
+public class HpItemMediator : WorldElement
 {
+    public Image Red;
+    public Image Blue;
+    public GameObject MVPIcon;
     BattleData battleData;
-    public Text Name;
-    public Text Level;
-    public Text Hp;
-    [SerializeField]
-    Image dan;
     MoveComponent moveComponent;
     AttributeComponent attributeComponent;
     CurrentAttributeComponent currentAttributeComponent;
@@ -16,12 +14,14 @@ public class HpTextItemMediator : WorldElement
     public override RSG.IPromise DoInit()
     {
         battleData = (BattleData)stageData;
+        battleData.entityComponent.regist("mvp-change", MVPChange);
+        MVPChange(null);
         return base.DoInit();
     }
 
     public override RSG.IPromise DoStart()
     {
-
+       
         return base.DoStart();
     }
 
@@ -30,12 +30,12 @@ public class HpTextItemMediator : WorldElement
         if (_roleEntity != null)
         {
             moveComponent.unregist("pos-change", OnPosChange);
-            currentAttributeComponent.unregist("hp-change", OnHpCgange);
-            currentAttributeComponent.unregist("level-change", OnLevelChange);
+            currentAttributeComponent.unregist("hp-change", OnHpChange);
         }
         _roleEntity = null;
         gameObject.SetActive(false);
         owner = null;
+        battleData.entityComponent.unregist("mvp-change", MVPChange);
         return base.DoStop();
     }
 
@@ -44,28 +44,26 @@ public class HpTextItemMediator : WorldElement
         get { return _roleEntity; }
         set
         {
-            if (_roleEntity != null)
+            if (roleEntity != null)
             {
                 moveComponent.unregist("pos-change", OnPosChange);
-                currentAttributeComponent.unregist("hp-change", OnHpCgange);
-                currentAttributeComponent.unregist("level-change", OnLevelChange);
+                currentAttributeComponent.unregist("hp-change", OnHpChange);
             }
             _roleEntity = value;
-            moveComponent = _roleEntity.GetComponent<MoveComponent>();
+            moveComponent = roleEntity.GetComponent<MoveComponent>();
             attributeComponent = roleEntity.GetComponent<AttributeComponent>();
             currentAttributeComponent = roleEntity.GetComponent<CurrentAttributeComponent>();
 
             moveComponent.regist("pos-change", OnPosChange);
-            currentAttributeComponent.regist("hp-change", OnHpCgange);
-            currentAttributeComponent.regist("level-change", OnLevelChange);
+            currentAttributeComponent.regist("hp-change", OnHpChange);
+
+            Red.gameObject.SetActive(roleEntity != battleData.playerInfo);
+            Blue.gameObject.SetActive(roleEntity == battleData.playerInfo);
 
             gameObject.SetActive(true);
             owner = moveComponent;
             OnPosChange(null);
-            OnHpCgange(null);
-            OnLevelChange(null);
-            OnDanChange(null);
-            Name.text=roleEntity.nick;
+            OnHpChange(null);
         }
     }
 
@@ -74,16 +72,21 @@ public class HpTextItemMediator : WorldElement
         transform.position = moveComponent.pos;
     }
 
-    private void OnHpCgange(object[] args)
+    private void OnHpChange(object[] args)
     {
-        Hp.text=Mathf.Round(currentAttributeComponent.hp)+"/"+Mathf.Round(attributeComponent.maxHpValue);
+        if (Red.gameObject.activeSelf)
+        {
+            Red.fillAmount = currentAttributeComponent.hp / attributeComponent.maxHpValue;
+            return;
+        }
+        if (Blue.gameObject.activeSelf)
+        {
+            Blue.fillAmount = currentAttributeComponent.hp / attributeComponent.maxHpValue;
+        }
     }
-    private void OnLevelChange(object[] args)
+
+    private void MVPChange(object[] obj)
     {
-        Level.text=currentAttributeComponent.level.ToString();
-    }
-    void OnDanChange(object[] args)
-    {
-        dan.overrideSprite = app.assetSystem.LoadBattleDanIconAsset(app.configData.danConfigs[currentAttributeComponent.Dan].Icon);
+        MVPIcon.SetActive(battleData.entityComponent.IsMVP(_roleEntity));
     }
 }

@@ -65,7 +65,7 @@ public class BattleResultMediator : BaseMediator
         BtnNormalContent.SetActive(false);
         BtnDouble.gameObject.SetActive(true);
         BtnContinue.gameObject.SetActive(true);
-        fightUIData.regist("change-star", ChangStar);
+        fightUIData.regist("change-star", ChangeStar);
         fightUIData.regist("start-result-action", StartAction);
         system.AddMediator(resultBox);
         system.AddMediator(DanView);
@@ -92,35 +92,35 @@ public class BattleResultMediator : BaseMediator
         app.appData.userInfo.selectRoleId = app.appData.userInfo.roldId;
         app.appData.userInfo.commit();
         Destroy(gameObject);
-        fightUIData.unregist("change-star", ChangStar);
+        fightUIData.unregist("change-star", ChangeStar);
         fightUIData.unregist("start-result-action", StartAction);
         return base.DoStop();
     }
 
     private void ReportBattleTotalTime()
     {
-        TimeSpan totleTime = System.DateTime.Now - battleData.startTime;
-        if (totleTime.TotalSeconds < 30)
+        TimeSpan totalTime = System.DateTime.Now - battleData.startTime;
+        if (totalTime.TotalSeconds < 30)
         {
             app.cpsSystem.EventRequest("90001", "1");
         }
-        else if (totleTime.TotalSeconds < 60)
+        else if (totalTime.TotalSeconds < 60)
         {
             app.cpsSystem.EventRequest("90002", "1");
         }
-        else if (totleTime.TotalSeconds < 90)
+        else if (totalTime.TotalSeconds < 90)
         {
             app.cpsSystem.EventRequest("90003", "1");
         }
-        else if (totleTime.TotalSeconds < 120)
+        else if (totalTime.TotalSeconds < 120)
         {
             app.cpsSystem.EventRequest("90004", "1");
         }
-        else if (totleTime.TotalSeconds < 150)
+        else if (totalTime.TotalSeconds < 150)
         {
             app.cpsSystem.EventRequest("90005", "1");
         }
-        else if (totleTime.TotalSeconds < 180)
+        else if (totalTime.TotalSeconds < 180)
         {
             app.cpsSystem.EventRequest("90006", "1");
         }
@@ -230,7 +230,7 @@ public class BattleResultMediator : BaseMediator
     {
         var totalTime = 0f;
 
-        totalTime = ShowDanChangPanal(totalTime);
+        totalTime = ShowDanChangePanel(totalTime);
         totalTime = Mathf.Max(totalTime, 1f);
 
         totalTime = ShowStarChange(totalTime);
@@ -242,11 +242,11 @@ public class BattleResultMediator : BaseMediator
         totalTime = ShowBtnAction(totalTime);
     }
 
-    private float ShowDanChangPanal(float totalTime)
+    private float ShowDanChangePanel(float totalTime)
     {
         if (isAddDan)
         {
-            fightUIData.ShowUpDanPanle();
+            fightUIData.ShowUpDanPanel();
             fightUIData.commit();
             totalTime += 4.5f;
         }
@@ -282,7 +282,7 @@ public class BattleResultMediator : BaseMediator
         }
         if (isAddStar)
         {
-            totalTime += BattleMedalEffect.GetAddStartTime();
+            totalTime += BattleMedalEffect.GetAddStarTime();
         }
         if (isRemoveDan)
         {
@@ -290,7 +290,7 @@ public class BattleResultMediator : BaseMediator
         }
         if (isRemoveStar)
         {
-            totalTime += BattleMedalEffect.GetRemoveStartTime();
+            totalTime += BattleMedalEffect.GetRemoveStarTime();
         }
         return totalTime;
     }
@@ -448,7 +448,7 @@ public class BattleResultMediator : BaseMediator
 
     private void SetTitle(bool isWin)
     {
-        titleBg.overrideSprite = app.assetSystem.LoadBattleSpriteAsset(isWin ? "di_shengli" : "di_shibbai"); ;
+        titleBg.overrideSprite = app.assetSystem.LoadBattleSpriteAsset(isWin ? "di_shengli" : "di_shibbai");
         ImgWin.sprite = app.assetSystem.LoadBattleSpriteAsset(isWin ? "battle_victory" : "battle_failure");
     }
 
@@ -664,7 +664,7 @@ public class BattleResultMediator : BaseMediator
         }
     }
 
-    private bool isDubble = false;
+    private bool isDouble = false;
     private void OnBtnDoubleClick()
     {
         if (battleData.isFirstBattle == 1)
@@ -687,7 +687,7 @@ public class BattleResultMediator : BaseMediator
                 if (battleData.IsWin())
                 {
                     app.cpsSystem.ExtraRequest("3005", "1");
-                    isDubble = true;
+                    isDouble = true;
                     BtnDouble.gameObject.SetActive(false);
                     var danRewardInfo = app.appData.danRewardData.GetDanRewardInfoById(app.appData.userInfo.Dan);
                     UpgradeStar(danRewardInfo);
@@ -704,7 +704,7 @@ public class BattleResultMediator : BaseMediator
                 }
 
                 var totalTime = 0f;
-                totalTime = ShowDanChangPanal(totalTime);
+                totalTime = ShowDanChangePanel(totalTime);
                 totalTime = ShowStarChange(totalTime);
             }
         });
@@ -719,7 +719,7 @@ public class BattleResultMediator : BaseMediator
         app.cpsSystem.EventRequest("3006", "1");
         if (battleData.isFirstBattle == 0)
         {
-            if (isDubble)
+            if (isDouble)
             {
                 app.cpsSystem.EventRequest("7", "1");
             }
@@ -746,7 +746,7 @@ public class BattleResultMediator : BaseMediator
         });
     }
 
-    private void ChangStar(object[] obj)
+    private void ChangeStar(object[] obj)
     {
         CalcDanReward();
     }
